@@ -1,0 +1,16 @@
+using System.ComponentModel;
+
+namespace Alvario.Infrastructure
+{
+    /// <summary>
+    /// Licence state as reported in analytics, kept separate from ActivationState.
+    /// </summary>
+    public enum ActivationStatus
+    {
+        [Description("Trial")]
+        Trial = 0,
+        [Description("Paid")]
+        Paid = 1,
+    }
+
+}

@@ -1,0 +1,13 @@
+namespace Alvario.Infrastructure.Enums.Modules
+{
+    public enum ModuleView
+    {
+        /// <summary>
+        /// The screens a module can show, from tutorial through to completion or manual removal.
+        /// </summary>
+        TutorialView,
+        MainView,
+        CompletedView,
+        ManualRemovalView
+    }
+}

@@ -1,0 +1,16 @@
+namespace Alvario.Infrastructure.MainModules.Enums
+{
+    /// <summary>
+    /// Views of the My Computer module, in flow order from search to clean completed.
+    /// </summary>
+    public enum MyComputerModuleView
+    {
+        MainSearchView,
+        MainSearchingView,
+        ShowDetailsView,
+        MainCleanView,
+        MainCleaningView,
+        MainCleanCompletedView,
+        ShowCleanManuallyView,
+    }
+}

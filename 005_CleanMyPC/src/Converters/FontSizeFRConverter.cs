@@ -1,0 +1,39 @@
+using System;
+using System.Globalization;
+using System.Windows;
+
+using CleanMyPC.Common;
+
+using System.Globalization;
+using System.Windows.Data;
+
+namespace CleanMyPC.Converters
+{
+    /// <summary>
+    /// Reduces the parameter size by two points when the interface language is French.
+    /// </summary>
+    public class FontSizeFRConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            double size = 14;
+            bool Parried = double.TryParse((string)parameter, out size);
+            if (UserSettings.Current != null)
+            {
+                // Only "FR" is adjusted; every other language, and missing settings, keep the
+                // parsed size.
+                switch (UserSettings.Current.InterfaceLanguage)
+                {
+                    case "FR":
+                        return size - 2.0;
+                }
+            }
+            return size;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System.Windows.Input;
+using CleanMyPC.Common;
+using CleanMyPC.View.HelpControls;
+
+namespace CleanMyPC.HelpControls
+{
+    /// <summary>
+    /// Interaction logic for HelpHelp.xaml
+    /// </summary>
+    public partial class HelpHelp
+    {
+        public HelpHelp()
+        {
+            InitializeComponent();
+        }
+
+        private void StackPanel_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+        }
+
+        private void TBlManageIgnoreList_OnMouseDown(object sender, MouseButtonEventArgs e)
+        {
+            // ShowDialog blocks until the ignore-list window closes; setting Owner to the main
+            // shell view keeps the dialog above it and centred on it.
+            var v = new IgnoreListView { Owner = MainWindowHelper.Current.MainShellView }.ShowDialog();
+        }
+    }
+}

@@ -1,0 +1,74 @@
+namespace CleanMyPC.Onboarding.Views.Storyboards
+{
+    using System;
+    using System.Windows;
+    using System.Windows.Media.Animation;
+
+    /// <summary>
+    /// Resizes the frame for the subscription step. No From values are set, so every animation
+    /// continues from the current animated value.
+    /// </summary>
+    public class SubscriptionStoryboardHelper
+    {
+        /// <summary>
+        /// Animates the main border Width to left and Top to top, and the frame's content size to
+        /// width and height. The storyboard is fire-and-forget and has no completion callback.
+        /// </summary>
+        public void Subscription(
+            DependencyObject onboardingControl,
+            DependencyObject mainBorder,
+            DependencyProperty contentHeightProperty,
+            DependencyProperty contentWidthProperty,
+            double left,
+            double top,
+            double width,
+            double height,
+            int timeAnimation = 250)
+        {
+            var toWidthAnimation = new DoubleAnimation
+            {
+                To = left,
+                Duration = new Duration(TimeSpan.FromMilliseconds(timeAnimation))
+            };
+
+            // Main canvas
+            Storyboard.SetTarget(toWidthAnimation, mainBorder);
+            // Width is a string path, so it resolves against whatever object mainBorder is at run
+            // time.
+            Storyboard.SetTargetProperty(toWidthAnimation, new PropertyPath("Width"));
+
+            var toTopAnimation = new DoubleAnimation
+            {
+                To = top,
+                Duration = new Duration(TimeSpan.FromMilliseconds(timeAnimation))
+            };
+
+            // Main canvas
+            Storyboard.SetTarget(toTopAnimation, mainBorder);
+            Storyboard.SetTargetProperty(toTopAnimation, new PropertyPath("Top"));
+
+            var onboardingToHeightAnimation = new DoubleAnimation
+            {
+                To = height,
+                Duration = new Duration(TimeSpan.FromMilliseconds(timeAnimation))
+            };
+
+            // Onboarding control
+            Storyboard.SetTarget(onboardingToHeightAnimation, onboardingControl);
+            Storyboard.SetTargetProperty(onboardingToHeightAnimation, new PropertyPath(contentHeightProperty));
+
+            var onboardingToWidthAnimation = new DoubleAnimation
+            {
+                To = width,
+                Duration = new Duration(TimeSpan.FromMilliseconds(timeAnimation))
+            };
+
+            // Onboarding control
+            Storyboard.SetTarget(onboardingToWidthAnimation, onboardingControl);
+            Storyboard.SetTargetProperty(onboardingToWidthAnimation, new PropertyPath(contentWidthProperty));
+
+            var storyBoard = new Storyboard { Children = { toWidthAnimation, toTopAnimation, onboardingToHeightAnimation, onboardingToWidthAnimation } };
+            storyBoard.Begin();
+        }
+    }
+}

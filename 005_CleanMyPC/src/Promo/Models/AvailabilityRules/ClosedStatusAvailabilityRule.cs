@@ -1,0 +1,53 @@
+using Alvario.Infrastructure.Interfaces;
+using CleanMyPC.Common;
+using Alvario.Common.ActivationContent;
+using Alvario.Common.A;
+using Alvario.Common.PackageResolve;
+using Alvario.Common.DevMate;
+using CleanMyPC.Resources.Services;
+using Alvario.Common.UserTracks.Planner;
+using Alvario.Data;
+using Alvario.Common.Infra;
+using Alvario.Common.ActivationContent.UserTrackAnalyse;
+using Alvario.Common.UserTracks.Analytics;
+using Alvario.Common.ExperimentsManager;
+using Alvario.Common;
+using Alvario.Common.FileCocoonService;
+using Alvario.CommonExperiments;
+using Alvario.Common.ConstructorInterception;
+using Alvario.Common.MemoryManaging;
+using Alvario.Common.Systems.Cmpc;
+using CleanMyPC.PurchaseManaging;
+
+namespace CleanMyPC.Promo.Models.AvailabilityRules
+{
+    /// <summary>
+    /// Hides an offer once the user has closed the offer with this id; reads the stored status on
+    /// every access.
+    /// </summary>
+    public class ClosedStatusAvailabilityRule : IAvailabilityRule
+    {
+        private readonly string id;
+        private readonly IUserSettings userSettings;
+
+        public ClosedStatusAvailabilityRule(string id, IUserSettings userSettings)
+        {
+            this.id = id;
+            this.userSettings = userSettings;
+        }
+
+        public bool IsAvailable
+        {
+            get
+            {
+                // Inverted: a closed status means not available.
+                return !this.userSettings.GetClosedStatus(id);
+            }
+        }
+
+        public void InvalidateAvailability()
+        {
+            // nothig to do 
+        }
+    }
+}

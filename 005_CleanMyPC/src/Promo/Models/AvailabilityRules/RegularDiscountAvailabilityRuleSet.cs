@@ -1,0 +1,40 @@
+using Alvario.Infrastructure.Interfaces;
+using CleanMyPC.Common;
+using Alvario.Common.ActivationContent;
+using Alvario.Common.A;
+using Alvario.Common.PackageResolve;
+using Alvario.Common.DevMate;
+using CleanMyPC.Resources.Services;
+using Alvario.Common.UserTracks.Planner;
+using Alvario.Data;
+using Alvario.Common.Infra;
+using Alvario.Common.ActivationContent.UserTrackAnalyse;
+using Alvario.Common.UserTracks.Analytics;
+using Alvario.Common.ExperimentsManager;
+using Alvario.Common;
+using Alvario.Common.FileCocoonService;
+using Alvario.CommonExperiments;
+using Alvario.Common.ConstructorInterception;
+using Alvario.Common.MemoryManaging;
+using Alvario.Common.Systems.Cmpc;
+using CleanMyPC.PurchaseManaging;
+
+namespace CleanMyPC.Promo.Models.AvailabilityRules
+{
+    /// <summary>
+    /// Regular discount needs all three: not activated, six days plus a full scan, and Trial
+    /// activation content.
+    /// </summary>
+    public class RegularDiscountAvailabilityRuleSet : AvailabilityRuleSet
+    {
+        /// <summary>
+        /// Order does not change the result, since the set requires every rule to pass.
+        /// </summary>
+        public RegularDiscountAvailabilityRuleSet() : base()
+        {
+            this.Add(new TrialUsersOnlyRule());
+            this.Add(new AfterFullScanAvailabilityRule());
+            this.Add(new ActivationTypeTestsAreOffAvailabilityRule());
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using CleanMyPC.PurchaseManaging;
+using CleanMyPC.Resources.Services;
+using CleanMyPC.Resources.Services.ResourceLoader;
+using Alvario.Common;
+using Alvario.Common.A;
+using Alvario.Common.ActivationContent;
+using Alvario.Common.ConstructorInterception;
+using Alvario.Common.DevMate;
+using Alvario.Common.ExperimentsManager;
+using Alvario.Common.FileCocoonService;
+using Alvario.Common.Infra;
+using Alvario.Common.MemoryManaging;
+using Alvario.Common.PackageResolve;
+
+namespace CleanMyPC.Promo.Models.ContentBags
+{
+    /// <summary>
+    /// Content bag that yields no text, for promos that carry no content.
+    /// </summary>
+    public class EmptyContentBag : ContentBag
+    {
+        public EmptyContentBag() : base() { }
+
+        /// <summary>
+        /// Returns an empty string whether or not the app is activated.
+        /// </summary>
+        public override string GetContent(bool isActivated)
+        {
+            return string.Empty;
+        }
+    }
+}

@@ -1,0 +1,34 @@
+namespace CleanMyPC.View.HelpControls
+{
+    using System.Windows;
+    using CleanMyPC.Common;
+    using CleanMyPC.ViewModel.HelpControls;
+    using Unity;
+
+    /// <summary>
+    /// Interaction logic for PreferencesView.xaml
+    /// </summary>
+    public partial class PreferencesView
+    {
+        /// <summary>
+        /// Represents Unity container
+        /// </summary>
+        private readonly IUnityContainer _container;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PreferencesView"/> class.
+        /// </summary>
+        /// <param name="container">Unity container</param>
+        public PreferencesView(IUnityContainer container)
+        {
+            this._container = container;
+            // DataContext is assigned before InitializeComponent, so bindings find the resolved
+            // view model as soon as the XAML loads.
+            this.DataContext = this._container.Resolve<PreferencesViewModel>();
+            // The owner is the main shell view, so the preferences window stays tied to the main
+            // window; the cast throws if that view is not a Window.
+            this.Owner = (Window)MainWindowHelper.Current.MainShellView;
+            InitializeComponent();
+        }
+    }
+}

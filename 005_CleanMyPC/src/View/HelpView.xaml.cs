@@ -1,0 +1,18 @@
+using System.Windows;
+using Alvario.Infrastructure.Base;
+using Common.Helper;
+using CleanMyPC.Languages.Localization;
+
+namespace CleanMyPC.View
+{
+    public partial class HelpView : CleanMyPcWindowBase
+    {
+        /// <summary>
+        /// Loads the XAML and nothing more.
+        /// </summary>
+        public HelpView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using Alvario.Infrastructure.Interfaces;
+
+using System.Windows.Controls;
+
+using Unity;
+
+namespace CleanMyPC.View
+{
+    /// <summary>
+    /// Логика взаимодействия для PrivacyGuardView.xaml
+    /// </summary>
+    public partial class PrivacyGuardView : IMainView
+    {
+        private readonly IUnityContainer _container;
+
+        public PrivacyGuardView(IUnityContainer container)
+        {
+            InitializeComponent();
+
+            _container = container;
+
+            // Set after InitializeComponent, so it overrides any DataContext declared in the XAML.
+            DataContext = _container.Resolve<IPrivacyGuardViewModel>();
+
+            // A model that does not implement IMainViewModel gets no back-reference, and no error
+            // is raised.
+            if (DataContext is IMainViewModel viewModel)
+                viewModel.ViewCore = this;
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace A
+{
+    class AssemblyInfoAttribute : System.Attribute { public AssemblyInfoAttribute(string str) : base() { } }
+}

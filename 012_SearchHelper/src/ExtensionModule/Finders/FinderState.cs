@@ -1,0 +1,25 @@
+using Extension;
+using Microsoft.Win32;
+using scmn;
+using SearchHelper.ExtensionModule.Extensions;
+using SearchHelper.PrivacyFinder;
+using System.Collections.Concurrent;
+using System.Management.Automation;
+
+#nullable enable
+
+namespace SearchHelper.ExtensionModule.Finders
+{
+    /// <summary>
+    /// Lifecycle states of a finder. Paused and Cleaning are distinct from Scanning, so callers can
+    /// tell an interrupted scan from removal in progress.
+    /// </summary>
+    public enum FinderState
+    {
+        Idle,
+        WillBeStarted,
+        Scanning,
+        Paused,
+        Cleaning
+    }
+}

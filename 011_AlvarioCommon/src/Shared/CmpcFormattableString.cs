@@ -1,14 +1,14 @@
 namespace Alvario.Common.Shared
 {
-    public class FormattableString
+    public class CmpcFormattableString
     {
 
-        public FormattableString(string sourceStringKey)
+        public CmpcFormattableString(string sourceStringKey)
         {
             this.SourceStringKey = sourceStringKey;
         }
 
-        public FormattableString(string sourceStringKey, object[] arguments)
+        public CmpcFormattableString(string sourceStringKey, object[] arguments)
         {
             this.SourceStringKey = sourceStringKey;
             this.Arguments = arguments;

@@ -1,0 +1,9 @@
+namespace Alvario.Common.Uninstall.Data
+{
+    /// <summary>
+    /// An application known to the leftovers database.
+    /// </summary>
+    public class ApplicationEntity : BaseEntity
+    {
+    }
+}

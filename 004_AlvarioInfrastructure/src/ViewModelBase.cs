@@ -1,3 +1,4 @@
+using System;
 using Newtonsoft.Json;
 using Alvario.Infrastructure.Interfaces;
 using System.ComponentModel;
@@ -23,6 +24,16 @@ namespace Alvario.Infrastructure
             PropertyChangedEventHandler h = this.PropertyChanged;
             if (h != null)
                 h.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        /// <summary>
+        /// Raises the change of the property the expression reads, e.g. () => IsVisible.
+        /// </summary>
+        protected void RaisePropertyChanged<T>(Expression<Func<T>> propertyExpression)
+        {
+            MemberExpression member = propertyExpression.Body as MemberExpression;
+            if (member != null)
+                RaisePropertyChanged(member.Member.Name);
         }
     }
 }

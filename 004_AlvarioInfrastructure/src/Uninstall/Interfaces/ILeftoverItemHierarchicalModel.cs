@@ -1,4 +1,5 @@
 using System;
+using Alvario.Infrastructure.Collections;
 
 namespace Alvario.Infrastructure.Uninstall.Interfaces
 {

@@ -1,0 +1,9 @@
+namespace Alvario.Infrastructure.MyComputer.FlashScanner.IgnoreList
+{
+    /// <summary>
+    /// A language entry of the scanner's ignore list.
+    /// </summary>
+    public class LanguageIgnoreListItem
+    {
+    }
+}

@@ -11,6 +11,8 @@ namespace Alvario.Infrastructure
         Trial = 0,
         [Description("Paid")]
         Paid = 1,
+        InActivated = 2,
+        Activated = 3,
     }
 
 }

@@ -111,6 +111,29 @@ namespace Alvario.Infrastructure
         Onboarding = 33,
 
         [Description("New Faster Scan")]
-        NewFasterScan = 34
+        NewFasterScan = 34,
+        Uninstaller = 35,
+        Extension = 36,
+        MyComputerViewMainWindow = 37,
+        RegistryViewMainWindow = 38,
+        ActivationStatus = 39,
+        Button = 40,
+        Reminder = 41,
+        BubbleBanners = 42,
+        Update = 43,
+        ButtonPushed = 44,
+        RestorableSettings = 45,
+        TabHelp = 46,
+        UserAction = 47,
+        ClickButton = 48,
+        Scan = 49,
+        Clean = 50,
+        ClickButtonOfferUniversalActivation = 51,
+        Registry_Scan = 52,
+        ScanCleanRepair = 53,
+        Settings = 54,
+        ShredderUsage = 55,
+        Popup = 56,
+        SpecialOffersForJack = 57,
     }
 }

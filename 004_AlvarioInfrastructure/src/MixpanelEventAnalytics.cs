@@ -14,6 +14,7 @@ namespace Alvario.Infrastructure
         Launch = 1,
 
         [Description("Activation")]
-        Activation = 2
+        Activation = 2,
+        TotalSales = 3,
     }
 }

@@ -21,5 +21,6 @@ namespace Alvario.Infrastructure
 
         [Description("Source")]
         Source = 4,
+        TotalPostSale = 5,
     }
 }

@@ -18,5 +18,6 @@ namespace Alvario.Infrastructure
 
         [Description("Empty Trash Bin")]
         EmptyTrashBin = 3,
+        TrialIcon = 4,
     }
 }

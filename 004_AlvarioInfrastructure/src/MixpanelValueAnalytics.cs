@@ -48,6 +48,19 @@ namespace Alvario.Infrastructure
         Erase = 12,
 
         [Description("ReSubscription")]
-        ReSubscription = 13
+        ReSubscription = 13,
+        EverythingIsActivated = 14,
+        EverythingIsNotActivated = 15,
+        AppIsNotActivatedOrJackLocked = 16,
+        CleanMyPc = 17,
+        MyComputer = 18,
+        Twofish = 19,
+        GBCharts = 20,
+        CleanRegistry = 21,
+        UninstallManager = 22,
+        UninstallManagerLeftMenu = 23,
+        StartupManager = 24,
+        AppNotActivated = 25,
+        NoLicense = 26,
     }
 }

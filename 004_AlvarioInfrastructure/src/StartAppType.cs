@@ -10,5 +10,6 @@ namespace Alvario.Infrastructure
         start,
 
         end,
+        Manually,
     }
 }

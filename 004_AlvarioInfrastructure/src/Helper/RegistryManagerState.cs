@@ -13,5 +13,9 @@ namespace Alvario.Infrastructure.Helper
 
         DashboardRegistryClean,
         Cleaner,
+        StartRemove,
+        RemovedAllSelected,
+        Error,
+        End,
     }
 }

@@ -7,5 +7,7 @@ namespace Alvario.Infrastructure.Interfaces
     {
         Normal,
         Uks,
+        UniversalKey,
+        OrdinartKeys,
     }
 }

@@ -24,5 +24,10 @@ namespace Alvario.Infrastructure.Interfaces
         SelectedFromApp,
         SelectedFromUser,
         SelectedFromOnboarding,
+        LeftClick,
+        ContextMenu,
+        DoubleClick,
+        None,
+        Menu,
     }
 }

@@ -11,10 +11,10 @@ namespace Alvario.Infrastructure.Interfaces
         bool IsManualCleanupForFree { get; set; }
 
         /// <summary>
-        /// Optional arguments default to After timing, zero size and count, and an empty autorun
-        /// name.
+        /// Optional arguments default to the activation step of a not-activated offer, After
+        /// timing, zero size and count, and an empty autorun name.
         /// </summary>
-        void SetNewWindows(ScreensAnalytics screensAnalytics, string eventLabel, UniversalActivationStep activationStep, UniversalActivationType activationType,
+        void SetNewWindows(ScreensAnalytics screensAnalytics, string eventLabel, UniversalActivationStep activationStep = UniversalActivationStep.Activation, UniversalActivationType activationType = UniversalActivationType.NotActivated,
             UniversalActivationTime activationTime = UniversalActivationTime.After, double sizeToBeCleaned = 0, long countToBeCleaned = 0, string autorunName = "");
     }
 
@@ -35,6 +35,32 @@ namespace Alvario.Infrastructure.Interfaces
         Shredder,
         Extensions,
         ReSubscription,
+        ActivityInProgress,
+        AutomaticTimeMachine,
+        Activated,
+        Hidden,
+        NotActivated,
+        Wait,
+        UnitradeNextVersionInfoViewModel,
+        OptimizeSystemAllMemory,
+        AwokenWidget,
+        NeedRestart,
+        WithOneStepFree,
+        StoreAppTrial,
+        UninstallActionTrial,
+        Purchase,
+        Registry,
+        ProUpgradeMenu,
+        NoLicense,
+        DownloadTheFileToClean,
+        LeftMenuSpaceActivate,
+        ButtonChangebleSpaceActivate,
+        ShowDiagramActivate,
+        ButtonCleanRegistry,
+        ButtonUniInstallActivate,
+        LeftMenuMyCompInstallActivate,
+        AutorunActivate,
+        AppsActivate,
     }
 
     public enum UniversalActivationContent
@@ -43,6 +69,15 @@ namespace Alvario.Infrastructure.Interfaces
         TierTest,
         SubscriptionTest,
         ReSubscription,
+        Test,
+        HappyDay,
+        NotActivated,
+        Activated,
+        RestoreSalePrice,
+        Other,
+        Trial,
+        AnonymousActivation,
+        RegularLicense,
     }
 
     /// <summary>
@@ -53,6 +88,15 @@ namespace Alvario.Infrastructure.Interfaces
         Start,
         EnterKey,
         Done,
+        None,
+        RunUnlimitedTrial,
+        UpgradeTo,
+        Trial,
+        SubmitCode,
+        ActivatedMenu,
+        Activation,
+        Ready,
+        ActivationComplete,
     }
 
     /// <summary>
@@ -61,6 +105,12 @@ namespace Alvario.Infrastructure.Interfaces
     public enum UniversalActivationTime
     {
         After,
-        Before
+        Before,
+        PreScan,
+        PostUninstall,
+        None,
+        OneYear,
+        OnlyClean,
+        OnlyRegClean,
     }
 }

@@ -18,6 +18,7 @@ namespace Alvario.Infrastructure.RemoteConfiguration
         CheckError,
         ParseError,
         UpdateDoesNotExist,
-        UpdateExist
+        UpdateExist,
+        Success,
     }
 }

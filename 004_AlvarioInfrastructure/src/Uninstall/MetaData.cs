@@ -111,7 +111,11 @@ namespace Alvario.Infrastructure.Uninstall
     public enum UninstallTypes
     {
         Win32,
-        WindowsStore
+        WindowsStore,
+        CustomAction,
+        Normal,
+        Registry,
+        Store,
     }
 
     /// <summary>
@@ -156,7 +160,10 @@ namespace Alvario.Infrastructure.Uninstall
         WithoutUninstallerFile = 0x0001,
         SeveralItemsInRegistry = 0x0002,
         Leftovers = 0x0004,
-        Empty = 0x0008
+        Empty = 0x0008,
+        NonExistingHkcu = 0x0010,
+        NonExistingHklm = 0x0020,
+        NonExistingWow64 = 0x0040,
     }
     
     public enum UninstallLoadingIndicatorState
@@ -165,14 +172,20 @@ namespace Alvario.Infrastructure.Uninstall
         BlueFill,
         GreenFill,
         Pulse,
-        Block
+        Block,
+        None,
+        Loading,
+        Finished,
+        Error,
+        NotFound,
     }
     
     public enum UninstallProgressBarType
     {
         Win32,
         WinStore,
-        Leftovers
+        Leftovers,
+        Sky,
     }
     public enum InstalledProgramsState
     {

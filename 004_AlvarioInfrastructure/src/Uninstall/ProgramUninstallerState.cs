@@ -11,6 +11,20 @@ namespace Alvario.Infrastructure.Uninstall
         Searching, 
         WaitToClean,
         Cleaning,
-        Completed
+        Completed,
+        Waiting,
+        WaitingFor,
+        SearchLeftovers,
+        SearchLeftoversCompleted,
+        CleanLeftovers,
+        CleanLeftoversCompleted,
+        UninstallCompleted,
+        NotStarted,
+        Starting,
+        UninstallingProgram,
+        FindingLeftovers,
+        ReadyForCleanup,
+        CleaningUp,
+        Finished,
     }
 }

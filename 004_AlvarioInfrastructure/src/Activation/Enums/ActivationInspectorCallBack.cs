@@ -6,6 +6,8 @@ namespace Alvario.Infrastructure.Activation.Enums
     public enum ActivationInspectorCallBack
     {
         BeforeShowActivationWindow,
-        AfterShowActivationWindow
+        AfterShowActivationWindow,
+        Activate,
+        StopScanOrClean,
     }
 }

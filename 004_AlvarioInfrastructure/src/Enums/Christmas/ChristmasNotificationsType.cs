@@ -6,6 +6,8 @@ namespace Alvario.Infrastructure.Enums.Christmas
         /// Picks which of the two seasonal notifications is meant.
         /// </summary>
         FirstChristmasNotification,
-        SecondChristmasNotification
+        SecondChristmasNotification,
+        FirstNew,
+        SecondNew,
     }
 }

@@ -8,6 +8,16 @@ namespace Alvario.Infrastructure.Enums.Modules
         TutorialView,
         MainView,
         CompletedView,
-        ManualRemovalView
+        ManualRemovalView,
+        Completed,
+        Main,
+        Tutorial,
+        TutorialControl,
+        ShowCleanManualy,
+        StartControl,
+        CleanManuallyWholePC,
+        ShowDetails,
+        FinishedView,
+        StarView,
     }
 }

@@ -7,5 +7,7 @@ namespace Alvario.Infrastructure.Enums.Settings
         /// </summary>
         Default,
         OrangeTest,
+        FirstButton,
+        SecondButton,
     }
 }

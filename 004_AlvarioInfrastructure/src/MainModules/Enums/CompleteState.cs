@@ -23,6 +23,24 @@ namespace Alvario.Infrastructure.MainModules.Enums
 
         ShowDetails,
 
-        ShowCleanManually
+        ShowCleanManually,
+        NeedSearch,
+        Search,
+        SearchStoppedResultZero,
+        NothingToClean,
+        NeedClean,
+        SearchCompleted,
+        CleaningStoppedResultNothing,
+        CleaningStoppedResultNothingManually,
+        NeedCleanManually,
+        Begin,
+        Progress,
+        CleanManually,
+        Success,
+        HaveNothingToClean,
+        ScanBegin,
+        ScanCompleted,
+        ScanNothingFoundStoped,
+        ScanNothingFound,
     }
 }

@@ -6,6 +6,7 @@ namespace Alvario.Infrastructure.TerminationProcesses.Enums
     public enum ProcessType
     {
         Application,
-        WindowsService
+        WindowsService,
+        FullName,
     }
 }

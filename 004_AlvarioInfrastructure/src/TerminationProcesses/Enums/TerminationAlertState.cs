@@ -8,6 +8,7 @@ namespace Alvario.Infrastructure.TerminationProcesses.Enums
         CloseWindows,
         SkipAll,
         ForceQuitAll,
-        QuitAllBySelf
+        QuitAllBySelf,
+        Cancel,
     }
 }

@@ -10,6 +10,8 @@ namespace Alvario.Infrastructure.Uninstall.Enums
         UninstallerList,
         Uninstalling,
         CleaningTrash,
-        Finish
+        Finish,
+        Cleaning,
+        Wait,
     }
 }

@@ -57,6 +57,15 @@ namespace Alvario.Infrastructure.Uninstall.Interfaces
         File = 4,
         Key = 5,
         Value = 6,
-        ApplicationRoot = 7
+        ApplicationRoot = 7,
+        Directory = 8,
+        Registry = 9,
+        StartMenu = 10,
+        DesktopFile = 11,
+        None = 12,
+        Other = 13,
+        Process = 14,
+        Wmi = 15,
+        Service = 16,
     }
 }

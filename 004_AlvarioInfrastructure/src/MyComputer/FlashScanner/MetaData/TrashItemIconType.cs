@@ -7,6 +7,7 @@ namespace Alvario.Infrastructure.MyComputer.FlashScanner.MetaData
     {
         DirectData,
         ResourceKey,
-        PathToFile
+        PathToFile,
+        DataIcon,
     }
 }

@@ -1,6 +1,4 @@
-using Alvario.Modules.Language.Providers;
- 
-namespace InstallerExtensions.Localization.Translations
+namespace Alvario.Modules.Language.Managers
 {
     /// <summary>
     /// Plain holder of display strings for the dialog. Each property stays null until something

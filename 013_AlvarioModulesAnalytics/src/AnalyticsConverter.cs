@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using Alvario.Infrastructure;
+using Alvario.Modules.Analytics.Events;
+
+namespace Alvario.Modules.Analytics
+{
+    /// <summary>
+    /// Turns the program's events into the events the tracker sends, with the interface language
+    /// the program last set. Enum values go by their Description.
+    /// </summary>
+    public class AnalyticsConverter
+    {
+        private string language;
+
+        public static AnalyticsConverter Current { get; } = new AnalyticsConverter();
+
+        public void SetLanguage(string language)
+        {
+            this.language = language;
+        }
+
+        /// <summary>
+        /// The event is named by EventName, else by its Mixpanel event, else by its action.
+        /// </summary>
+        public AnalyticsEvent Convert(IAnalyticsEvent analyticsEvent)
+        {
+            string name = !string.IsNullOrEmpty(analyticsEvent.EventName) ? analyticsEvent.EventName
+                : analyticsEvent.MixpanelEvent != MixpanelEventAnalytics.None ? Describe(analyticsEvent.MixpanelEvent)
+                : Describe(analyticsEvent.Action);
+
+            var properties = new Dictionary<string, object>
+            {
+                ["Screen"] = Describe(analyticsEvent.Screens),
+                ["Category"] = Describe(analyticsEvent.Category),
+                ["Action"] = Describe(analyticsEvent.Action),
+                ["Hit"] = analyticsEvent.Hit.ToString(),
+                ["StartApp"] = analyticsEvent.StartApp.ToString()
+            };
+
+            if (analyticsEvent.Label != null) properties["Label"] = analyticsEvent.Label;
+            if (analyticsEvent.Value.HasValue) properties["Value"] = analyticsEvent.Value.Value;
+            if (this.language != null) properties["Language"] = this.language;
+
+            AddProperty(properties, analyticsEvent.MixpanelProperty, analyticsEvent.MixpanelValue);
+            AddProperty(properties, analyticsEvent.MixpanelSecondProperty, analyticsEvent.MixpanelSecondValue);
+            AddProperty(properties, analyticsEvent.MixpanelThirdProperty, analyticsEvent.MixpanelThirdValue);
+
+            return new AnalyticsEvent(name, properties);
+        }
+
+        private static void AddProperty(IDictionary<string, object> properties, MixpanelPropertyAnalytics property, object value)
+        {
+            if (property != MixpanelPropertyAnalytics.None)
+            {
+                properties[Describe(property)] = value;
+            }
+        }
+
+        private static string Describe(Enum value)
+        {
+            var field = value.GetType().GetField(value.ToString());
+            var attribute = field == null ? null : (DescriptionAttribute)Attribute.GetCustomAttribute(field, typeof(DescriptionAttribute));
+
+            return attribute?.Description ?? value.ToString();
+        }
+    }
+}

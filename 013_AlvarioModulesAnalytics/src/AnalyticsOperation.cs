@@ -24,8 +24,8 @@ namespace Alvario.Modules.Analytics
         }
 
         /// <summary>
-        /// The server's address: the "AnalyticsAddress" app setting, else this machine. It is read
-        /// when the first event is sent.
+        /// The server's address: the "AnalyticsAddress" app setting, else this machine. The
+        /// tracker takes it when the first event is sent.
         /// </summary>
         public string Address { get; set; } = ConfigurationManager.AppSettings["AnalyticsAddress"] ?? "http://localhost/analytics/";
 

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Security.Principal;
 
 using Common;
-using Common.Helpers.MessageBox;
 
 using Microsoft.Win32;
 
@@ -25,7 +24,7 @@ namespace SearchHelper.ExtensionModule
         /// </summary>
         public class GetSpecialExtensionNames : Attribute
         {
-            public GetSpecialExtensionNames(string[] values)
+            public GetSpecialExtensionNames(params string[] values)
             {
                 Values = values;
             }

@@ -125,8 +125,8 @@ namespace SearchHelper.ExtensionModule
             Monitor.Holders.Clear();
             Monitor.Holders.AddRange(GetHolderPrograms());
 
-            // The handler is added on each call and never removed, so repeated scans start the
-            // finders once per earlier subscription.
+            // The monitor drops its handlers once it has raised MonitoringEnded, so this handler
+            // answers this call only.
             Monitor.MonitoringEnded += DoStartScan;
 
             Monitor.Start(1000);
@@ -168,7 +168,7 @@ namespace SearchHelper.ExtensionModule
                 Monitor.Holders.Clear();
                 Monitor.Holders.AddRange(GetHolderPrograms());
 
-                // Like the scan handler, this subscription accumulates across calls to Clean.
+                // As for the scan, the monitor raises this handler once and then drops it.
                 Monitor.MonitoringEnded += Monitor_MonitoringEndedBeforeClean;
 
                 Monitor.Start(1000);

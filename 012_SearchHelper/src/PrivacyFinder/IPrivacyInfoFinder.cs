@@ -36,18 +36,4 @@ namespace SearchHelper.PrivacyFinder
         DateTime? GetLastCleanTime(PrivacyInfoType type);
         ExtensionHolder GetHolderProgram();
     }
-    /// <summary>
-    /// Categories of private data. Clean times are keyed by these values, so renaming or reordering
-    /// them can change which stored time a category reads.
-    /// </summary>
-    public enum PrivacyInfoType
-    {
-        Cache,
-        History,
-        Cookies,
-        Authorization,
-        Html5Storage,
-        Session,
-        DownloadsHistory,
-    }
 }

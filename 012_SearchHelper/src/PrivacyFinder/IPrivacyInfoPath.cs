@@ -1,4 +1,3 @@
-using scmn;
 
 namespace SearchHelper.PrivacyFinder
 {

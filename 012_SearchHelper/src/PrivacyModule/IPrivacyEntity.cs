@@ -1,4 +1,3 @@
-using Extension;
 using SearchHelper.PrivacyModule;
 
 namespace SearchHelper.PrivacyModule

@@ -1,4 +1,3 @@
-using scmn;
 using System.Collections.Generic;
 
 namespace SearchHelper.PrivacyModule

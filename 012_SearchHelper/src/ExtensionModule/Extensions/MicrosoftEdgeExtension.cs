@@ -8,7 +8,6 @@ using System.Security.Policy;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
-using Extension;
 using Newtonsoft.Json;
 using SearchHelper.ExtensionModule.Finders;
 

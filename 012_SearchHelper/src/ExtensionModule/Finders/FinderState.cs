@@ -1,6 +1,4 @@
-using Extension;
 using Microsoft.Win32;
-using scmn;
 using SearchHelper.ExtensionModule.Extensions;
 using SearchHelper.PrivacyFinder;
 using System.Collections.Concurrent;
@@ -16,7 +14,7 @@ namespace SearchHelper.ExtensionModule.Finders
     /// </summary>
     public enum FinderState
     {
-        Idle,
+        NotStarted,
         WillBeStarted,
         Scanning,
         Paused,

@@ -1,4 +1,3 @@
-using scmn;
 using SearchHelper.CommonModule;
 using SearchHelper.ExtensionModule.Extensions;
 using SearchHelper.ExtensionModule.Finders;

@@ -1,6 +1,5 @@
 using Common.Helpers.UninstallList;
 
-using SafariLib;
 
 using SearchHelper.ExtensionModule.Finders;
 using SearchHelper.PrivacyFinder.PrivacyPath;

@@ -1,0 +1,88 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Microsoft.Win32;
+using SearchHelper.PrivacyModule;
+using Xunit;
+
+namespace Tests.SearchHelper
+{
+    public class PrivacyTrashTests
+    {
+        [Fact]
+        public async Task Scanner_ListsWhatThePatternNames_AndCleanerRemovesIt()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "privacy-" + Guid.NewGuid().ToString("N"));
+            string[] files =
+            {
+                Path.Combine(root, "Profile 1", "Cache", "a.tmp"),
+                Path.Combine(root, "Profile 2", "Cache", "b.tmp"),
+            };
+            string folder = Path.Combine(root, "Profile 2", "Cache", "index");
+            string other = Path.Combine(root, "Other", "Cache", "c.tmp");
+
+            try
+            {
+                foreach (string file in files.Concat(new[] { other, Path.Combine(folder, "d.tmp") }))
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(file));
+                    File.WriteAllText(file, "x");
+                }
+
+                var pattern = new PrivacySearchPattern(PrivacySearchPatternType.Path, Path.Combine(root, "Prof*", "Cache"));
+                var items = new PrivacyTrashScaner().GetPathPrivacyTrashItems(pattern, CancellationToken.None);
+
+                Assert.Equal(files.Concat(new[] { folder }).OrderBy(p => p), items.Select(item => item.TrashItem.Path).OrderBy(p => p));
+                Assert.IsType<FolderPrivacyTrashItem>(items.Single(item => item.TrashItem.Path == folder).TrashItem);
+
+                var cleaner = new PrivacyTrashCleaner();
+                foreach (PrivacyTrashItem item in items)
+                    Assert.True(await cleaner.Remove(item));
+
+                Assert.All(items, item => Assert.True(item.IsRemoved));
+                Assert.False(files.Any(File.Exists) || Directory.Exists(folder));
+                Assert.True(Directory.Exists(Path.Combine(root, "Profile 1", "Cache")) && File.Exists(other));
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
+
+        [Fact]
+        public void Scanner_PatternThatIsNoPath_GivesNothing()
+        {
+            var pattern = new PrivacySearchPattern(PrivacySearchPatternType.Path, "#=q0zm1ttLA7WBb21s#");
+
+            Assert.Empty(new PrivacyTrashScaner().GetPathPrivacyTrashItems(pattern, CancellationToken.None));
+        }
+
+        [Fact]
+        public async Task RegistryItem_IsFound_AndRemoved()
+        {
+            string parent = @"Software\Tests.SearchHelper." + Guid.NewGuid().ToString("N");
+
+            try
+            {
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(parent + @"\TypedPaths"))
+                    key.SetValue("url1", @"C:\Secret");
+
+                var pattern = new PrivacySearchPattern(PrivacySearchPatternType.Registry, @"HKEY_CURRENT_USER\" + parent + @"\TypedPaths");
+                var items = new PrivacyTrashScaner().GetRegistryPrivacyTrashItems(pattern);
+
+                Assert.IsType<RegistryPrivacyTrashItem>(Assert.Single(items).TrashItem);
+                Assert.True(await new PrivacyTrashCleaner().Remove(items[0]));
+
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(parent + @"\TypedPaths"))
+                    Assert.Null(key);
+                Assert.Empty(new PrivacyTrashScaner().GetRegistryPrivacyTrashItems(pattern));
+            }
+            finally
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(parent, false);
+            }
+        }
+    }
+}

@@ -12,6 +12,9 @@ namespace Alvario.Modules.Autorun.DeletedBackup
     /// </summary>
     public sealed class DeletedStartupElementsBackupFile
     {
+        /// <summary>
+        /// Uses the program's Autorun.xml, the path its settings hold as PathToXmlAutorun.
+        /// </summary>
         public DeletedStartupElementsBackupFile()
             : this(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\SelbeTo\CleanMyPC\Autorun.xml")
         {

@@ -9,7 +9,6 @@ namespace Alvario.Infrastructure.Collections
     /// A dictionary that XmlSerializer can write and read, as item elements holding a key and a
     /// value element each.
     /// </summary>
-    [XmlRoot("dictionary")]
     public class XmlSerializableDictionary<TKey, TValue> : Dictionary<TKey, TValue>, IXmlSerializable
     {
         private const string ItemElement = "item";

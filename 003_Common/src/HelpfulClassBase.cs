@@ -6,6 +6,7 @@ using System.Security;
 using System.Security.Permissions;
 using System.Text;
 using System.Runtime.InteropServices;
+using Common.Extensions;
 using Singletons;
 
 namespace Common
@@ -454,6 +455,35 @@ namespace Common
             // A null search path makes SearchPath use the system search order; the 260-character
             // buffer matches MAX_PATH.
             return SearchPath(String.IsNullOrEmpty(path) ? null : path, fileName, null, 260, fullPath, null) != 0;
+        }
+
+        /// <summary>
+        /// Expands environment variables such as %SystemRoot% in a path read from the registry.
+        /// </summary>
+        public static string ExpandFileString(string path)
+        {
+            return Environment.ExpandEnvironmentVariables(path);
+        }
+
+        /// <summary>
+        /// Only a key path under one of the registry's root keys is reported.
+        /// </summary>
+        public static bool IsLegitimatePath(string path)
+        {
+            var root = path.Split('\\')[0].ToUpper();
+            foreach (var hive in new[] { Registry.ClassesRoot, Registry.CurrentUser, Registry.LocalMachine, Registry.Users, Registry.CurrentConfig })
+            {
+                if (hive.Name == root) { return true; }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Null-safe form of the CleanText extension; a missing text gives an empty one.
+        /// </summary>
+        public static string CleanText(string text)
+        {
+            return String.IsNullOrEmpty(text) ? String.Empty : text.CleanText();
         }
 
         private static string RemoveQuote(String path)

@@ -1,8 +1,6 @@
+using System;
 using System.ServiceModel;
 using System.Windows;
-using Common.Bases;
-using Common.Interfaces;
-using Common.Exceptions;
 
 namespace Common
 {
@@ -13,6 +11,26 @@ namespace Common
         /// </summary>
         public LanguagesHelper()
         {
+        }
+
+        /// <summary>
+        /// Looks the language code up in PossibleLanguageNames, ignoring case, e.g. "zh-chs" gives
+        /// "Chinese (Simplified)". False, with a null name, for an unknown or missing code.
+        /// </summary>
+        public static bool CheckPossibleLanguageNames(string code, out string languageName)
+        {
+            languageName = null;
+            if (string.IsNullOrEmpty(code))
+                return false;
+            foreach (var pair in PossibleLanguageNames)
+            {
+                if (string.Equals(pair.Key, code, StringComparison.OrdinalIgnoreCase))
+                {
+                    languageName = pair.Value;
+                    return true;
+                }
+            }
+            return false;
         }
     }
 }

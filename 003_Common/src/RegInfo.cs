@@ -19,11 +19,11 @@ namespace Common
         public RegInfo(string name) //root
         {
             Count = 0;
-            IsDelete = true;
+            Delete = true;
             Parent = null;
             _toShow = true;
             Name = name;
-            Children.CollectionChanged += Child_CollectionChanged;
+            Child.CollectionChanged += Child_CollectionChanged;
             CountChanged += RegInfo_CountChanged;
         }
 
@@ -31,21 +31,21 @@ namespace Common
         {
             Count = 0;
             // A child of an indeterminate parent starts as checked.
-            IsDelete = parent.IsDelete ?? true;
+            Delete = parent.Delete ?? true;
             Parent = parent;
             _toShow = true;
             Name = name;
-            Children.CollectionChanged += Child_CollectionChanged;
+            Child.CollectionChanged += Child_CollectionChanged;
             CountChanged += RegInfo_CountChanged;
         }
 
         public RegInfo(string name, int count)
         {
             Count = count;
-            IsDelete = true;
+            Delete = true;
             Parent = null;
             Name = name;
-            Children.CollectionChanged += Child_CollectionChanged;
+            Child.CollectionChanged += Child_CollectionChanged;
             CountChanged += RegInfo_CountChanged;
         }
 
@@ -53,11 +53,11 @@ namespace Common
         public RegInfo(string name, int count, bool toShow)
         {
             Count = count;
-            IsDelete = true;
+            Delete = true;
             Parent = null;
             _toShow = toShow;
             Name = name;
-            Children.CollectionChanged += Child_CollectionChanged;
+            Child.CollectionChanged += Child_CollectionChanged;
             CountChanged += RegInfo_CountChanged;
         }
 
@@ -68,7 +68,7 @@ namespace Common
         public RegInfo(string name, int count, string key, string param, string paramValue, RegistryError error, bool toShow)
         {
             Count = count;
-            IsDelete = true;
+            Delete = true;
             Parent = null;
             _toShow = toShow;
             Key = key;
@@ -78,7 +78,7 @@ namespace Common
             error.AddResource(this);
             _error.Add(error);
             Name = name;
-            Children.CollectionChanged += Child_CollectionChanged;
+            Child.CollectionChanged += Child_CollectionChanged;
             CountChanged += RegInfo_CountChanged;
         }
         #endregion
@@ -100,7 +100,7 @@ namespace Common
         #endregion
 
         #region Property
-        public int Count
+        public override int Count
         {
             get
             {
@@ -189,7 +189,7 @@ namespace Common
         public void Add(RegInfo ri_child)
         {
             ri_child.Parent = this;
-            Children.Add(ri_child);
+            Child.Add(ri_child);
         }
 
         /// <summary>
@@ -210,7 +210,7 @@ namespace Common
                     // Names in PermanentItems become top-level nodes: the new node is attached to
                     // this node through Add and then again to the current node, so the path lookup
                     // continues from it.
-                    if (PermanentItems.NameList.Contains(name))
+                    if (PermanentItems.NameList.ContainsKey(name))
                     {
                         RegInfo permanentItemInfo = new RegInfo(name)
                         {
@@ -218,10 +218,9 @@ namespace Common
                         };
                         if (PermanentItems.NameList[name] != null)
                         {
-                            permanentItemInfo.IsDelete = PermanentItems.NameList[name].IsBrowserCleanup;
-                            permanentItemInfo.SetRanking(PermanentItems.NameList[name].Ranking);
+                            permanentItemInfo.Delete = PermanentItems.NameList[name].Delete;
                         }
-                        permanentItemInfo.showVisualChildren = true;
+                        permanentItemInfo.ShowVisualChildren = true;
                         Add(permanentItemInfo);
                         child = permanentItemInfo;
                     }
@@ -230,13 +229,13 @@ namespace Common
 
                         // Only nodes created here get EnableParent, so only they follow a parent's
                         // checkbox in RecalculateChildDelete; permanent items keep their own
-                        // IsDelete.
+                        // Delete.
                         child = new RegInfo(name, current)
                         {
                             EnableParent = true
                         };
                     }
-                    current.Children.Add(child);
+                    current.Child.Add(child);
                 }
                 current = child;
             }
@@ -271,7 +270,7 @@ namespace Common
         /// </summary>
         private RegInfo _findChildByName(string name)
         {
-            foreach (RegInfo child in Children)
+            foreach (RegInfo child in Child)
             {
                 if (child.Name == name)
                 {
@@ -289,7 +288,7 @@ namespace Common
             // once instead of re-entering from every node it touches.
             if (registryInfo._toChange)
             {
-                // Children and ancestors are flagged first so that the IsDelete writes below do
+                // Children and ancestors are flagged first so that the Delete writes below do
                 // not each start their own cascade.
                 registryInfo._setFlagToChild(false);
                 registryInfo.RecalculateChildDelete();
@@ -314,13 +313,13 @@ namespace Common
                 while (parent != null)
                 {
                     double cnt = 0.0;
-                    foreach (RegInfo child in parent.Children)
+                    foreach (RegInfo child in parent.Child)
                     {
-                        if (child.IsDelete == true)
+                        if (child.Delete == true)
                         {
                             cnt++;
                         }// if item is intermediate then it eq 0.5 so sum of 2 intemediates can eq 1
-                        else if (child.IsDelete is null)
+                        else if (child.Delete is null)
                         {
                             cnt = cnt + 0.5;
                         }
@@ -330,38 +329,38 @@ namespace Common
                     // indeterminate.
                     if (cnt == 0)
                     {
-                        parent.IsDelete = false;
+                        parent.Delete = false;
                     }
-                    else if (cnt == parent.Children.Count)
+                    else if (cnt == parent.Child.Count)
                     {
-                        parent.IsDelete = true;
+                        parent.Delete = true;
                     }
                     else
                     {
-                        parent.IsDelete = null;
+                        parent.Delete = null;
                     }
 
                     parent = parent.Parent;
                 }
             }
             // Size totals are refreshed after the checkbox walk so the checked sizes of each
-            // ancestor reflect the new IsDelete values.
+            // ancestor reflect the new Delete values.
             RecalculateParentSize();
         }
 
         /// <summary>
-        /// Pushes this node's IsDelete down to every descendant that follows its parent and
+        /// Pushes this node's Delete down to every descendant that follows its parent and
         /// refreshes the checked sizes along the way.
         /// </summary>
         private void RecalculateChildDelete()
         {
-            if (Children != null)
+            if (Child != null)
             {
-                foreach (RegInfo child in Children)
+                foreach (RegInfo child in Child)
                 {
                     if (child.EnableParent)
                     {
-                        child.IsDelete = IsDelete;
+                        child.Delete = Delete;
                         child.RecalculateChildDelete();
                         child.RecalculateParentCheckedSize();
                     }
@@ -399,7 +398,7 @@ namespace Common
             {
                 long size = 0;
 
-                foreach (RegInfo child in Parent.Children)
+                foreach (RegInfo child in Parent.Child)
                 {
                     size += child.Size;
                 }
@@ -417,11 +416,11 @@ namespace Common
             {
                 long size = 0;
 
-                foreach (RegInfo child in Parent.Children)
+                foreach (RegInfo child in Parent.Child)
                 {
                     // Checked and indeterminate children both count toward the parent's checked
                     // size; only explicitly unchecked children are left out.
-                    if (!(child.IsDelete == false))
+                    if (!(child.Delete == false))
                     {
                         size += child.CheckedSize;
                     }
@@ -438,7 +437,7 @@ namespace Common
                 // recount climbs to the root; Count is reset to zero first and then rebuilt from
                 // the children's Counts.
                 Parent.Count = 0;
-                foreach (RegInfo child in Parent.Children)
+                foreach (RegInfo child in Parent.Child)
                 {
                     Parent.Count = Parent.Count + child.Count;
                 }
@@ -455,12 +454,12 @@ namespace Common
 
         private void _setFlagToChild(bool flag)
         {
-            if (Children == null)
+            if (Child == null)
             {
                 return;
             }
 
-            foreach (RegInfo child in Children)
+            foreach (RegInfo child in Child)
             {
                 child._toChange = flag;
                 child._setFlagToChild(flag);

@@ -105,7 +105,7 @@ HKLM_CURRENT_USER\WPlayer";
 				// Values starts as an empty array, so a key that cannot be opened still exports
 				// BaseKey and SubKey.
 				var result = new XmlRegistryError(){BaseKey= BaseKey, SubKey = SubKey, Values = new XmlRegistryKeyValue[0]};
-				var key = RegistryClass.OpenRegKey(BaseKey, SubKey);
+				var key = HelpfulClassBase.OpenRegKey(BaseKey, SubKey);
 				if(key==null) return result;
 				object v;
 				RegistryValueKind rv;
@@ -133,6 +133,14 @@ HKLM_CURRENT_USER\WPlayer";
 				}
 				return result;
 			}
+		}
+
+		/// <summary>
+		/// Binds the error to the tree node that shows it.
+		/// </summary>
+		public void AddResource(RegInfo resource)
+		{
+			UIWrapper = resource;
 		}
 
 		public void CheckError()

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Threading;
+using Common.Extensions;
 
 namespace Common.FileRemover
 {

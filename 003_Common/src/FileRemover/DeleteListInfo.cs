@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Common.API;
 using Singletons;
+using Path = System.IO.Path;
 
 
 namespace Common.FileRemover {

@@ -1,6 +1,7 @@
 namespace Alvario.Common.GoogleAnalytics
 {
     using Alvario.Infrastructure;
+    using Alvario.Infrastructure.AnalyticsEvents;
     using Alvario.Infrastructure.Interfaces;
 
     /// <summary>
@@ -106,10 +107,10 @@ namespace Alvario.Common.GoogleAnalytics
             }
         }
 
-        private TrackedEvent NewEvent(HitType hit, ScreensAnalytics screen, CategoryAnalytics category, ActionAnalytics action,
+        private AnalyticsEvent NewEvent(HitType hit, ScreensAnalytics screen, CategoryAnalytics category, ActionAnalytics action,
             string label, long? value, StartAppType startAppType)
         {
-            return new TrackedEvent
+            return new AnalyticsEvent
             {
                 Hit = hit,
                 Screens = screen,
@@ -134,26 +135,6 @@ namespace Alvario.Common.GoogleAnalytics
             }
 
             operation.SendAnalytics(analyticsEvent);
-        }
-
-        private sealed class TrackedEvent : IAnalyticsEvent
-        {
-            public StartAppType StartApp { get; set; }
-            public HitType Hit { get; set; }
-            public ScreensAnalytics Screens { get; set; }
-            public CategoryAnalytics Category { get; set; }
-            public ActionAnalytics Action { get; set; }
-            public string Label { get; set; }
-            public long? Value { get; set; }
-            public string EventName { get; set; }
-            public bool IsMixPanelOnly { get; set; }
-            public MixpanelEventAnalytics MixpanelEvent { get; set; }
-            public MixpanelPropertyAnalytics MixpanelProperty { get; set; }
-            public object MixpanelValue { get; set; }
-            public MixpanelPropertyAnalytics MixpanelSecondProperty { get; set; }
-            public object MixpanelSecondValue { get; set; }
-            public MixpanelPropertyAnalytics MixpanelThirdProperty { get; set; }
-            public object MixpanelThirdValue { get; set; }
         }
     }
 }

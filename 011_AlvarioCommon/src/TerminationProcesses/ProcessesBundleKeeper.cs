@@ -15,8 +15,8 @@ namespace Alvario.Common.TerminationProcesses
 
     /// <summary>
     /// The bundles of processes that must be closed before one cleanup, shown as one entry of the
-    /// termination alert. A process item names an application's process (its name, or the path of
-    /// its program) or a Windows service.
+    /// termination alert. A process item's AppKey names a Windows service or, for the other types,
+    /// an application's process (its name, or the path of its program).
     /// </summary>
     public class ProcessesBundleKeeper : IProcessesBundleKeeper
     {
@@ -63,7 +63,7 @@ namespace Alvario.Common.TerminationProcesses
                     {
                         if (item.Type == ProcessType.WindowsService)
                         {
-                            using (var service = new ServiceController(item.Name))
+                            using (var service = new ServiceController(item.AppKey))
                             {
                                 if (service.Status != ServiceControllerStatus.Stopped)
                                 {
@@ -131,7 +131,7 @@ namespace Alvario.Common.TerminationProcesses
             {
                 if (item.Type == ProcessType.WindowsService)
                 {
-                    using (var service = new ServiceController(item.Name))
+                    using (var service = new ServiceController(item.AppKey))
                     {
                         return service.Status != ServiceControllerStatus.Stopped;
                     }
@@ -154,7 +154,7 @@ namespace Alvario.Common.TerminationProcesses
 
         private static Process[] FindProcesses(IProcessItem item)
         {
-            return Process.GetProcessesByName(Path.GetFileNameWithoutExtension(item.Name));
+            return Process.GetProcessesByName(Path.GetFileNameWithoutExtension(item.AppKey));
         }
     }
 }

@@ -4,7 +4,7 @@ namespace Alvario.Common.SpecialOffer.ViewModel
 
     using System.Windows.Input;
 
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     using Alvario.Common.GoogleAnalytics;
     using Alvario.Common.Link;

@@ -1,0 +1,61 @@
+namespace Alvario.Common
+{
+    using System;
+    using Alvario.Common.RegistryUtilities;
+    using Alvario.Infrastructure.Interfaces;
+
+    /// <summary>
+    /// The program's side of the vendor framework that checks for updates and takes feedback. The
+    /// framework itself is not part of this build: CheckDevMate and CheckUpdates are a plain
+    /// stand-in that let the program run, with nothing to start and no update server to ask. The
+    /// first-start flag is the program's own, kept in its registry key.
+    /// </summary>
+    public class DevMateCmpc
+    {
+        private const string WasStartedValue = "WasStarted";
+
+        private static readonly Lazy<DevMateCmpc> current = new Lazy<DevMateCmpc>(() => new DevMateCmpc());
+
+        private readonly Lazy<bool> isFirstStart = new Lazy<bool>(() =>
+        {
+            bool firstStart = IsFirstStartCheck();
+            RegistryHelper.SetDataValue(WasStartedValue, true);
+            return firstStart;
+        });
+
+        public static DevMateCmpc Current => current.Value;
+
+        public IDebugModeOperation DebugModeOperation { get; set; }
+
+        /// <summary>
+        /// Whether this run is the program's first; asking records the start, so later runs are not.
+        /// </summary>
+        public bool IsFirstStart => isFirstStart.Value;
+
+        /// <summary>
+        /// The interface language the framework's windows use.
+        /// </summary>
+        public string Localization { get; private set; }
+
+        /// <summary>
+        /// True while no run of the program has been recorded; records nothing itself.
+        /// </summary>
+        public static bool IsFirstStartCheck()
+        {
+            return !RegistryHelper.CheckBoolValue(WasStartedValue);
+        }
+
+        public void SetLocalization(string language)
+        {
+            Localization = language;
+        }
+
+        public void CheckDevMate()
+        {
+        }
+
+        public void CheckUpdates()
+        {
+        }
+    }
+}

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using Alvario.Infrastructure;
 using Alvario.Modules.Analytics.Events;
 
@@ -8,7 +7,7 @@ namespace Alvario.Modules.Analytics
 {
     /// <summary>
     /// Turns the program's events into the events the tracker sends, with the interface language
-    /// the program last set. Enum values go by their Description.
+    /// the program last set. Enum values go by their label (EnumUtils.StringValueOf).
     /// </summary>
     public class AnalyticsConverter
     {
@@ -27,19 +26,19 @@ namespace Alvario.Modules.Analytics
         public AnalyticsEvent Convert(IAnalyticsEvent analyticsEvent)
         {
             string name = !string.IsNullOrEmpty(analyticsEvent.EventName) ? analyticsEvent.EventName
-                : analyticsEvent.MixpanelEvent != MixpanelEventAnalytics.None ? Describe(analyticsEvent.MixpanelEvent)
-                : Describe(analyticsEvent.Action);
+                : analyticsEvent.MixpanelEvent != MixpanelEventAnalytics.None ? analyticsEvent.MixpanelEvent.StringValueOf()
+                : analyticsEvent.Action.StringValueOf();
 
             var properties = new Dictionary<string, object>
             {
-                ["Screen"] = Describe(analyticsEvent.Screens),
-                ["Category"] = Describe(analyticsEvent.Category),
-                ["Action"] = Describe(analyticsEvent.Action),
+                ["Screen"] = analyticsEvent.Screens.StringValueOf(),
+                ["Category"] = analyticsEvent.Category.StringValueOf(),
+                ["Action"] = analyticsEvent.Action.StringValueOf(),
                 ["Hit"] = analyticsEvent.Hit.ToString(),
                 ["StartApp"] = analyticsEvent.StartApp.ToString()
             };
 
-            if (analyticsEvent.Label != null) properties["Label"] = analyticsEvent.Label;
+            if (!string.IsNullOrEmpty(analyticsEvent.Label)) properties["Label"] = analyticsEvent.Label;
             if (analyticsEvent.Value.HasValue) properties["Value"] = analyticsEvent.Value.Value;
             if (this.language != null) properties["Language"] = this.language;
 
@@ -54,16 +53,8 @@ namespace Alvario.Modules.Analytics
         {
             if (property != MixpanelPropertyAnalytics.None)
             {
-                properties[Describe(property)] = value;
+                properties[property.StringValueOf()] = value is Enum label ? label.StringValueOf() : value;
             }
-        }
-
-        private static string Describe(Enum value)
-        {
-            var field = value.GetType().GetField(value.ToString());
-            var attribute = field == null ? null : (DescriptionAttribute)Attribute.GetCustomAttribute(field, typeof(DescriptionAttribute));
-
-            return attribute?.Description ?? value.ToString();
         }
     }
 }

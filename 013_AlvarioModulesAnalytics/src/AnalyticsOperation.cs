@@ -1,6 +1,7 @@
 using System;
 using System.Configuration;
 using System.Threading;
+using Alvario.Common.GoogleAnalytics;
 using Alvario.Infrastructure;
 using Alvario.Infrastructure.Interfaces;
 using Alvario.Modules.Analytics.Events;
@@ -31,8 +32,12 @@ namespace Alvario.Modules.Analytics
 
         private IEventTracker Tracker => this.tracker ?? (this.tracker = new EventTracker(new AnalyticsHttp(), this.Address));
 
+        /// <summary>
+        /// Hands this operation to AnalyticsTracker, the one the program's events go through.
+        /// </summary>
         public void Initialize()
         {
+            AnalyticsTracker.Current.AnalyticsOperation = this;
         }
 
         public void Run()

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using Alvario.Infrastructure.MyComputer.FlashScanner.MetaData;
 
 namespace Alvario.Modules.MyComputer.Core.ResultModels
 {

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Alvario.Data.FlashScannerData.DAL;
 using Alvario.Data.FlashScannerData.Entities;
 using Alvario.Infrastructure.MyComputer.FlashScanner.MetaData;
+using Alvario.Modules.MyComputer.Core;
 using Alvario.Infrastructure.Scanner.Services;
 using Alvario.Modules.MyComputer.Core.FlashScannerEvents;
 using Alvario.Modules.MyComputer.Core.IgnoreList;
@@ -252,7 +253,6 @@ namespace Alvario.Modules.MyComputer.FlashScanner.Services
                 var trashPath = new TrashPath
                 {
                     DirectoryPath = pathEntity.DirectoryPath,
-                    SearchPattern = pathEntity.SearchPattern,
                     ActionKey = pathEntity.ActionKey
                 };
                 var pathResult = new TrashPathScannerResult(new TrashPathScannerModel(trashPath));

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using Alvario.Infrastructure.MyComputer.FlashScanner.MetaData;
 
 namespace Alvario.Modules.MyComputer.Core.ResultModels
 {

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Alvario.Data.FlashScannerData.DAL;
 using Alvario.Data.FlashScannerData.Entities;
 using Alvario.Infrastructure.MyComputer.FlashScanner.MetaData;
-using Alvario.Modules.MyComputer.Core;
 using Alvario.Infrastructure.Scanner.Services;
 using Alvario.Modules.MyComputer.Core.FlashScannerEvents;
 using Alvario.Modules.MyComputer.Core.IgnoreList;

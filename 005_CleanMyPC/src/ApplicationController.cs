@@ -1,6 +1,5 @@
 using System.Threading;
 using Alvario.Infrastructure.Interfaces;
-using Alvario.Common.ApplicationConstants;
 using Unity;
 using System.Linq;
 using Alvario.Infrastructure;

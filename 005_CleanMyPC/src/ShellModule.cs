@@ -14,8 +14,6 @@ using CleanMyPC.ViewModel.MainControls;
 using CleanMyPC.ViewModel.Shell;
 using Alvario.Common.SpecialOffer.ViewModel;
 using Alvario.Common.SpecialOffer.Service;
-using Alvario.Common.AutoUpdate;
-using Alvario.Common.AutoUpdate.Services;
 using Alvario.Infrastructure;
 using Alvario.Infrastructure.Activation;
 using Alvario.Infrastructure.Activation.Services;

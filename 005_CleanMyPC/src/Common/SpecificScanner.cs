@@ -10,10 +10,8 @@ using System.Windows;
 using System.Windows.Threading;
 
 using Common;
-using Alvario.Common.Configurator;
 using Alvario.Common.Helper;
 using Alvario.Common.Helper.ShellLink;
-using Alvario.Common.Interface;
 using Alvario.Data.UserListsData;
 using Alvario.Modules.Logging.Loggers;
 using Logger = Common.Logger;

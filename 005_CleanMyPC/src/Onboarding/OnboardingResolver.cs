@@ -5,10 +5,7 @@ using CleanMyPC.Onboarding.Service.Models;
 using CleanMyPC.Onboarding.Views;
 using CleanMyPC.View;
 using Alvario.Common;
-using Alvario.Common.A;
 using Alvario.Common.DevMate;
-using Alvario.Common.IModel;
-using Alvario.Common.PackageResolve;
 using Alvario.Common.WebHelper;
 using System.Threading.Tasks;
 

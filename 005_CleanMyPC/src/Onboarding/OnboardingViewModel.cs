@@ -4,8 +4,6 @@ using CleanMyPC.Onboarding.Service;
 using CleanMyPC.Onboarding.Service.Models;
 using CleanMyPC.Onboarding.Views;
 using CleanMyPC.View;
-using Alvario.Common.Analytics;
-using Alvario.Common.IModel;
 
 namespace CleanMyPC.Onboarding
 {

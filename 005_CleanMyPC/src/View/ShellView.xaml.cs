@@ -11,7 +11,6 @@ using CleanMyPC.Common;
 using CleanMyPC.Controls.WindowControls;
 using CleanMyPC.Interfaces;
 
-using Alvario.Common.ApplicationConstants;
 using Alvario.Common.DispatherUtilities;
 using Alvario.Common.Helper;
 

@@ -7,7 +7,6 @@ using SearchHelper.ExtensionModule;
 using SearchHelper.PrivacyFinder;
 using SearchHelper.PrivacyModule;
 using Alvario.Common;
-using Alvario.Common.Activation;
 using Alvario.Common.DispatherUtilities;
 using Alvario.Common.GoogleAnalytics;
 using Alvario.Common.RegistryUtilities;

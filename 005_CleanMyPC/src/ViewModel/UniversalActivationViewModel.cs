@@ -19,7 +19,6 @@ using Alvario.Common.ActivationContent;
 using Alvario.Common.GoogleAnalytics;
 using Alvario.Common.Link;
 using Alvario.Infrastructure.InAppAbTests;
-using Alvario.Common.Activation;
 
 namespace CleanMyPC.ViewModel
 {

@@ -6,7 +6,6 @@ using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
-using Alvario.Common.Enums;
 
 namespace CleanMyPC.Converters.ActivationWindow
 {

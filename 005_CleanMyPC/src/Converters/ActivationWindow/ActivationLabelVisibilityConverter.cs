@@ -5,7 +5,6 @@ using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
-using Alvario.Common.Enums;
 
 namespace CleanMyPC.Converters.ActivationWindow
 {

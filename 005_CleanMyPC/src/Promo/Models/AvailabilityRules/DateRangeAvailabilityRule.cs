@@ -1,6 +1,4 @@
 using Alvario.Infrastructure.Interfaces;
-using Alvario.Common.Infra;
-using Alvario.Common.Infra.DateRange;
 using Alvario.CommonExperiments.Interfaces;
 using Alvario.Common.ApplicationConstants;
 using System;

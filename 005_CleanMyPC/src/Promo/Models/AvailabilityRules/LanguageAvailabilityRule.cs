@@ -1,4 +1,3 @@
-using Alvario.Common.Infra.LanguageSupport;
 using Alvario.Infrastructure.Interfaces;
 using CleanMyPC.Common;
 using System;

@@ -1,22 +1,11 @@
 using Alvario.Infrastructure.Interfaces;
 using CleanMyPC.Common;
 using Alvario.Common.ActivationContent;
-using Alvario.Common.A;
-using Alvario.Common.PackageResolve;
 using Alvario.Common.DevMate;
 using CleanMyPC.Resources.Services;
-using Alvario.Common.UserTracks.Planner;
 using Alvario.Data;
-using Alvario.Common.Infra;
-using Alvario.Common.ActivationContent.UserTrackAnalyse;
-using Alvario.Common.UserTracks.Analytics;
-using Alvario.Common.ExperimentsManager;
 using Alvario.Common;
-using Alvario.Common.FileCocoonService;
 using Alvario.CommonExperiments;
-using Alvario.Common.ConstructorInterception;
-using Alvario.Common.MemoryManaging;
-using Alvario.Common.Systems.Cmpc;
 using CleanMyPC.PurchaseManaging;
 
 namespace CleanMyPC.Promo.Models.AvailabilityRules

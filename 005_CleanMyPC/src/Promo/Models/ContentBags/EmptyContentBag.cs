@@ -2,15 +2,8 @@ using CleanMyPC.PurchaseManaging;
 using CleanMyPC.Resources.Services;
 using CleanMyPC.Resources.Services.ResourceLoader;
 using Alvario.Common;
-using Alvario.Common.A;
 using Alvario.Common.ActivationContent;
-using Alvario.Common.ConstructorInterception;
 using Alvario.Common.DevMate;
-using Alvario.Common.ExperimentsManager;
-using Alvario.Common.FileCocoonService;
-using Alvario.Common.Infra;
-using Alvario.Common.MemoryManaging;
-using Alvario.Common.PackageResolve;
 
 namespace CleanMyPC.Promo.Models.ContentBags
 {

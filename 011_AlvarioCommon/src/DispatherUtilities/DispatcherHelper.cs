@@ -11,13 +11,19 @@ namespace Alvario.Common.DispatherUtilities
     public static class DispatcherHelper
     {
         /// <summary>
-        /// Queues the action at the given priority. With sendSyncronized, a call made on the
-        /// dispatcher's own thread runs the action at once instead of queueing it.
+        /// Queues the action at the given priority. With waitFinish (or sendSyncronized) the call
+        /// returns only once the action has run, as Invoke does.
         /// </summary>
-        public static void BeginInvoke(DispatcherPriority priority, Action action, bool sendSyncronized = false)
+        public static void BeginInvoke(DispatcherPriority priority, Action action, bool waitFinish = false, bool sendSyncronized = false)
         {
+            if (waitFinish || sendSyncronized)
+            {
+                Invoke(priority, action);
+                return;
+            }
+
             Dispatcher dispatcher = GetDispatcher();
-            if (dispatcher == null || (sendSyncronized && dispatcher.CheckAccess()))
+            if (dispatcher == null)
             {
                 action();
                 return;
@@ -27,13 +33,13 @@ namespace Alvario.Common.DispatherUtilities
         }
 
         /// <summary>
-        /// Runs the action on the dispatcher and waits for it; on the dispatcher's own thread it
-        /// runs at once.
+        /// Runs the action on the dispatcher, after what is queued at a higher or the same
+        /// priority, and returns once it has run. Invoke always waits, so waitFinish changes nothing.
         /// </summary>
-        public static void Invoke(DispatcherPriority priority, Action action, bool sendSyncronized = false)
+        public static void Invoke(DispatcherPriority priority, Action action, bool waitFinish = true)
         {
             Dispatcher dispatcher = GetDispatcher();
-            if (dispatcher == null || dispatcher.CheckAccess())
+            if (dispatcher == null)
             {
                 action();
                 return;

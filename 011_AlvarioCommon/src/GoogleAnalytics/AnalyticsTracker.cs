@@ -61,6 +61,14 @@ namespace Alvario.Common.GoogleAnalytics
         }
 
         /// <summary>
+        /// The same event, for the callers that name its label title.
+        /// </summary>
+        public void SendEvent(ScreensAnalytics screen, CategoryAnalytics category, ActionAnalytics action, string title)
+        {
+            SendEvent(screen, category, action, title, null);
+        }
+
+        /// <summary>
         /// Sends an event the caller built, as it is.
         /// </summary>
         public void SendEvent(IAnalyticsEvent analyticsEvent)

@@ -162,7 +162,7 @@ namespace Common
             return;
          }
 
-         Log(entry.TimeStamp, entry.Message);
+         Log(entry.Time, entry.Message);
       }
 
       /// <summary>

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Threading;
+using Alvario.Common.Helper.RecycleBin;
 using Common.Extensions;
 
 namespace Common.FileRemover

@@ -12,6 +12,7 @@ namespace CleanMyPC.Controls
 	using System.Windows.Input;
 	using System.Windows.Media;
 	using System.Windows.Media.Imaging;
+	using Common = global::Common;
 
     /// <summary>
     /// A TreeView-like control that is based on the ListView's visualization

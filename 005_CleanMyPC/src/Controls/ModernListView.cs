@@ -14,7 +14,6 @@ using System.Windows.Media;
 using System.Windows.Media.Effects;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
-using CleanMyPC.Data;
 
 namespace CleanMyPC.Controls
 {

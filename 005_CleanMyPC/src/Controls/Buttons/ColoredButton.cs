@@ -1,4 +1,3 @@
-using CleanMyPC.Utility;
 using System;
 using System.Windows;
 using System.Windows.Controls;

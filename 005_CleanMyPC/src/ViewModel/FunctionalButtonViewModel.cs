@@ -108,9 +108,9 @@ public class FunctionalButtonViewModel : ViewModelBase
 		IsEnabled = true;
 	}
 
-	public void SetEnabled(bool value)
+	public void SetEnabled(bool IsEnabled)
 	{
-		IsEnabled = value;
+		this.IsEnabled = IsEnabled;
 	}
 
 	public void Hidden()

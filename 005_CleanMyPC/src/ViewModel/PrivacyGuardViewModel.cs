@@ -289,7 +289,7 @@ namespace CleanMyPC.ViewModel
                 ProcessContent.IsInitialize = true;
                 MainFunctionalButton = new FunctionalButtonViewModel();
                 MainFunctionalButton.CleanAction = StartUsingAction;
-                HelpContent.HelpView = new HelpControls.PrivacyGuardHelp();
+                HelpContent.HelpView = new CleanMyPC.HelpControls.PrivacyGuardHelp();
                 isWithTutorial = RegistryHelper.CheckTutorialBoolValue(RegistryHelper.PrivacyKeeperTutorial);
                 CleanButton = new FunctionalButtonViewModel();
                 CleanButton.SetDefaultClean();
@@ -562,10 +562,10 @@ namespace CleanMyPC.ViewModel
             ScanButton.Hidden();
             // The clean button becomes a stop button but stays disabled, and refresh is disabled
             // until SetStop re-enables both.
-            CleanButton.SetEnabled(enabled: false);
+            CleanButton.SetEnabled(IsEnabled: false);
             CleanButton.Visible();
             CleanButton.SetDefaultStop();
-            RefreshButton.SetEnabled(enabled: false);
+            RefreshButton.SetEnabled(IsEnabled: false);
             RefreshButton.SetDefaultRefresh();
         }
 
@@ -640,10 +640,10 @@ namespace CleanMyPC.ViewModel
         {
             CleanButton.Visible();
             CleanButton.SetDefaultClean();
-            CleanButton.SetEnabled(enabled: true);
+            CleanButton.SetEnabled(IsEnabled: true);
             RefreshButton.Visible();
             RefreshButton.SetDefaultRefresh();
-            RefreshButton.SetEnabled(enabled: true);
+            RefreshButton.SetEnabled(IsEnabled: true);
         }
 
         private void SetTutorialView()

@@ -13,7 +13,6 @@ using CleanMyPC.Common;
 using CleanMyPC.Controls;
 using CleanMyPC.Converters;
 using CleanMyPC.HelpControls;
-using CleanMyPC.Intrerfaces;
 using CleanMyPC.ViewModel.Shell;
 using Common;
 using Common.FileRemover;

@@ -6,7 +6,7 @@ namespace CleanMyPC.ViewModel.MainControls
     using Controls.ModernListView;
     using Converters;
     using DevMateKit.DMFeedback.API;
-    using HelpControls;
+    using CleanMyPC.HelpControls;
     using Alvario.Infrastructure.Base;
     using Alvario.Infrastructure.Enums.Modules;
     using Alvario.Infrastructure.Uninstall.Enums;

@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace CleanMyPC.HelpControls
+{
+    /// <summary>
+    /// The help panel of the Complete Uninstall screen, shown in the screen's help expander. Its look comes from
+    /// the theme; it holds no logic.
+    /// </summary>
+    public class UninstallHelp : UserControl
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace CleanMyPC.ViewModel
+{
+    /// <summary>
+    /// What a screen's result list is busy with; the converters keep its clean button and grids
+    /// off while it scans.
+    /// </summary>
+    public enum CleanMyPCItemsControlState
+    {
+        Normal,
+        Scanning,
+        Cleaning
+    }
+}

@@ -1575,10 +1575,10 @@ namespace CleanMyPC.Controls
         /// <summary>
         /// Gets the list view item containers.
         /// </summary>
-        /// <param name="onlySelected">if set to <c>true</c> [only selected].</param>
-        public List<CleanMyPCTreeListViewItem> GetListViewItemContaiers(bool onlySelected)
+        /// <param name="withIgnoringSelectedItems">if set to <c>true</c> (the default), only the selected containers.</param>
+        public List<CleanMyPCTreeListViewItem> GetListViewItemContaiers(bool withIgnoringSelectedItems = true)
         {
-            if (onlySelected)
+            if (withIgnoringSelectedItems)
             {
                 // The result follows display order, not the order of selection.
                 return this.itemContainersStorage.FindAll((tlvi) => tlvi.IsSelected);

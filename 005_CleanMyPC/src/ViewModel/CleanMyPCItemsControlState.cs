@@ -8,6 +8,10 @@ namespace CleanMyPC.ViewModel
     {
         Normal,
         Scanning,
-        Cleaning
+        ScanningComplete,
+        ScanningPaused,
+        Cleaning,
+        CleaningComplete,
+        CleaningPaused
     }
 }

@@ -9,7 +9,7 @@ using CleanMyPC.Analytics;
 using CleanMyPC.Common;
 using CleanMyPC.Converters;
 using CleanMyPC.Controls;
-using CleanMyPC.Controls.CleanMyPCListView;
+using static CleanMyPC.Controls.CleanMyPCListView;
 using CleanMyPC.HelpControls;
 using CleanMyPC.View.Activation;
 using Microsoft.Win32;

@@ -3,7 +3,7 @@ namespace CleanMyPC.ViewModel.MainControls
     using Analytics;
     using Common;
     using Common.Interfaces;
-    using Controls.ModernListView;
+    using static Controls.ModernListView;
     using Converters;
     using DevMateKit.DMFeedback.API;
     using CleanMyPC.HelpControls;

@@ -25,7 +25,7 @@ using Alvario.Infrastructure.Enums.Modules;
 using Alvario.Infrastructure.Interfaces;
 using Alvario.Infrastructure.Interfaces.Extension;
 using Alvario.Infrastructure.MessageManager;
-using Alvario.Infrastructure.ViewModel.UserControls;
+using CleanMyPC.ViewModel.Shell;
 using Alvario.Modules.Logging.Loggers;
 using SearchHelper;
 using SearchHelper.ExtensionModule;

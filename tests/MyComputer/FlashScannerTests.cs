@@ -7,11 +7,13 @@ using Alvario.Data.FlashScannerData.DAL;
 using Alvario.Data.FlashScannerData.Entities;
 using Alvario.Infrastructure.Activation.Enums;
 using Alvario.Infrastructure.Activation.Services;
+using Alvario.Infrastructure.TerminationProcesses.Enums;
 using Alvario.Modules.MyComputer.Core.IgnoreList;
 using Alvario.Modules.MyComputer.Core.ResultModels;
 using Alvario.Modules.MyComputer.FlashScanner.InfectedItems.ViewModel;
 using Alvario.Modules.MyComputer.FlashScanner.Model;
 using Alvario.Modules.MyComputer.FlashScanner.Services;
+using Alvario.Modules.MyComputer.FlashScanner.ViewModel;
 using Alvario.Modules.MyComputer.ViewModel.TrashItem;
 using Xunit;
 
@@ -82,18 +84,20 @@ namespace Tests.MyComputer
         [Fact]
         public async Task Clean_DeletesTheCheckedEntriesAndReportsTheSizeCleaned()
         {
-            var header = new TrashHeaderResultViewModel(await Scan());
-            var checkedSizes = new List<long>();
-            header.IsCheckedChanged += (sender, e) => checkedSizes.Add(header.SelectedSize);
-            Remains(header).Single(remain => remain.Name == "sub").IsChecked = false;
-            Assert.Equal(new[] { 15L }, checkedSizes);
-            Assert.Null(header.Children.Single().IsChecked);
+            var screen = new ScreenViewModel(model, service, inspector);
+            await screen.RunScan();
+            var changes = new List<string>();
+            screen.PropertyChanged += (sender, e) => changes.Add(e.PropertyName);
+            Remains(screen.TrashHeaderResultViewModel).Single(remain => remain.Name == "sub").IsChecked = false;
 
-            inspector.StartClean();
-            var cleanerResult = await service.Clean(header.GetSelectedScannerResult(), inspector, false);
+            Assert.Equal(new[] { nameof(screen.TrashHeaderResultViewModel) }, changes.ToArray());
+            Assert.Equal((2L, 15L), (screen.TrashHeaderResultViewModel.SelectedCount, screen.TrashHeaderResultViewModel.SelectedSize));
+            Assert.Null(screen.TrashHeaderResultViewModel.Children.Single().IsChecked);
 
-            Assert.Equal((2L, 15L), (cleanerResult.Count, cleanerResult.Size));
-            Assert.Empty(cleanerResult.FailedToDeleteFileModels);
+            await screen.RunClean();
+
+            Assert.Equal(15L, screen.CleanerResultViewModel.Size);
+            Assert.Empty(screen.CleanerResult.FailedToDeleteFileModels);
             Assert.False(File.Exists(Path.Combine(root, "cache", "a.tmp")) || File.Exists(Path.Combine(root, "logs", "x.log")));
             Assert.True(File.Exists(Path.Combine(root, "cache", "sub", "deep", "c.tmp")) && File.Exists(Path.Combine(root, "logs", "y.txt")));
         }
@@ -166,6 +170,25 @@ namespace Tests.MyComputer
             var path = Path.Combine(root, relativePath);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllBytes(path, new byte[size]);
+        }
+
+        /// <summary>
+        /// The screen's own steps, as the module's view model runs them.
+        /// </summary>
+        private sealed class ScreenViewModel : FlashScannerViewModel
+        {
+            public ScreenViewModel(FlashScannerModel model, FlashScannerService service, FlashScannerInspector inspector) : base(model, service, inspector)
+            {
+            }
+
+            public Task RunScan() => Scan(null);
+
+            public async Task RunClean()
+            {
+                var terminationCheckResult = await TerminationAlert(null, null);
+                Assert.Equal(TerminationAlertState.QuitAllBySelf, terminationCheckResult.TerminationAlertState);
+                await Clean(terminationCheckResult.ScannerResult);
+            }
         }
 
         /// <summary>

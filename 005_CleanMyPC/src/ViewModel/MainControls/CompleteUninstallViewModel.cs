@@ -67,6 +67,11 @@ namespace CleanMyPC.ViewModel.MainControls
         private readonly IUnityContainer container;
 
         /// <summary>
+        /// Registry value that keeps whether the screen's tutorial is still shown
+        /// </summary>
+        private const string UsingTutorialRegistryPath = "UninstallTutorial";
+
+        /// <summary>
         /// Converter for calculate leftmenu significant
         /// </summary>
         private readonly LeftMenuAppCountToStringConverter leftMenuAppCountToStringConverter;

@@ -39,7 +39,7 @@ namespace CleanMyPC.Controls
                 new FrameworkPropertyMetadata(typeof(CleanMyPCProgressBar)));
             // The OS check runs once per process, and all taskbar calls below are skipped on
             // systems older than Win7.
-            _isWin7 = SystemProfiler.OsVersion >= CmpOsVersion.Win7;
+            _isWin7 = SystemProfiler.OsVersion >= ReadableOSVersion.WindowsSeven;
         }
         #endregion
 

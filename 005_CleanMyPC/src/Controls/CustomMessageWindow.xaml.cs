@@ -38,7 +38,7 @@ namespace CleanMyPC.Controls
 
             // The icon is set only on Windows 8 and later. A load failure is swallowed so the
             // dialog still opens without it.
-            if (SystemProfiler.OsVersion >= CleanMyPC.Common.OsVersion.Win8)
+            if (SystemProfiler.OsVersion >= ReadableOSVersion.WindowsEight)
             {
                 try
                 {
@@ -157,7 +157,7 @@ namespace CleanMyPC.Controls
         {
             InitializeComponent();
 
-            if (SystemProfiler.OsVersion >= CleanMyPC.Common.OsVersion.Win8)
+            if (SystemProfiler.OsVersion >= ReadableOSVersion.WindowsEight)
             {
                 try
                 {
@@ -288,7 +288,7 @@ namespace CleanMyPC.Controls
         {
             InitializeComponent();
 
-            if (SystemProfiler.OsVersion >= CleanMyPC.Common.OsVersion.Win8)
+            if (SystemProfiler.OsVersion >= ReadableOSVersion.WindowsEight)
             {
                 try
                 {

@@ -158,7 +158,7 @@ namespace CleanMyPC.OperationWindows {
                 // value outside the long range throws OverflowException, out of the constructor.
                 this.trashSize = Convert.ToInt64(trashSize);
 
-/*79*/                if (SystemProfiler.OsVersion >= global::Common.Enums.OsVersion.Win7)
+/*79*/                if (SystemProfiler.OsVersion >= global::Common.ReadableOSVersion.WindowsSeven)
 /*80*/                {
 /*81*/                    try
 /*82*/                    {

@@ -330,7 +330,7 @@ public class HelpViewModel : ViewModelBase, IHelpViewModel, IDisposable
 		};
 		// The custom icon is applied only on Windows 8 and later; a failure to load it is ignored
 		// and leaves the default icon.
-		if (SystemProfiler.OsVersion >= OsVersions.Windows8)
+		if (SystemProfiler.OsVersion >= ReadableOSVersion.WindowsEight)
 		{
 			try
 			{

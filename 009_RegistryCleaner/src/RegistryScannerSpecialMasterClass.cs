@@ -1,4 +1,5 @@
 using System;
+using Common;
 using System.Linq;
 using System.Threading;
 using RegistryCleaner.Scanners;

@@ -4,15 +4,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using RegistryCleaner.Scaners;
-using RegistryCleaner.Cleaners;
-using RegistryCleaner.Properties;
+using RegistryCleaner.Scanners;
 namespace RegistryCleaner
 {
     /// <summary>
     /// Класс отвечающий за процесс сканирования, провидит инициализацию и запуск всех остальных классов в отдельных потоках
     /// </summary>
-    public class RegScannerMasterClass
+    public class RegistryScannerMasterClass : IRegistryScannerMasterClass
     {
         #region Делегаты и события
         /// <summary>
@@ -169,20 +167,20 @@ namespace RegistryCleaner
         #region Конструкторы
 
         /// <summary>
-        /// Создает новый экземпляр класса RegScannerMasterClass
+        /// Создает новый экземпляр класса RegistryScannerMasterClass
         /// </summary>
         /// <param name="deleter">Экземпляр класса Deleter, осуществляющий очистку</param>
         /// <param name="restorer">Экземпляр класса Restorer, осуществляющий восстановление</param>
-        public RegScannerMasterClass(Deleter deleter, Restorer restorer)
+        public RegistryScannerMasterClass(Deleter deleter, Restorer restorer)
         {
             Deleter = deleter;
             Restorer = restorer;
         }
 
         /// <summary>
-        /// Создает новый экземпляр класса RegScannerMasterClass
+        /// Создает новый экземпляр класса RegistryScannerMasterClass
         /// </summary>
-        public RegScannerMasterClass()
+        public RegistryScannerMasterClass()
         {
             // The parameterless constructor gives Deleter and Restorer a reference back to this
             // object, through which they reach its events and pause methods.
@@ -392,18 +390,20 @@ namespace RegistryCleaner
             bool res;
             // Every scanner runs in this fixed order whatever ScanersNeedToBeRun holds, and each
             // result is overwritten unchecked, so a scanner returning false does not stop the ones
-            // after it.
-            res = new ActivexComObjects(this).StartScaning();
-            res = new ApplicationInfo(this).StartScaning();
-            res = new ApplicationPaths(this).StartScaning();
-            res = new ApplicationSettings(this).StartScaning();
-            res = new SharedDLLs(this).StartScaning();
-            res = new StartupFiles(this).StartScaning();
-            res = new SystemDrivers(this).StartScaning();
-            res = new UserMRULists(this).StartScaning();
-            res = new WindowsFonts(this).StartScaning();
-            res = new WindowsHelpFiles(this).StartScaning();
-            res = new WindowsSounds(this).StartScaning();
+            // after it. They share one HelpfulClass, which puts what they find in
+            // HelpfulClass.RegistryCleaner, where Deleter and Backuper read it.
+            HelpfulClass helpfulClass = new HelpfulClass();
+            res = new ActivexComObjects(this, helpfulClass).StartScaning();
+            res = new ApplicationInfo(this, helpfulClass).StartScaning();
+            res = new ApplicationPaths(this, helpfulClass).StartScaning();
+            res = new ApplicationSettings(this, helpfulClass).StartScaning();
+            res = new SharedDlLs(this, helpfulClass).StartScaning();
+            res = new StartupFiles(this, helpfulClass).StartScaning();
+            res = new SystemDrivers(this, helpfulClass).StartScaning();
+            res = new UserMruLists(this, helpfulClass).StartScaning();
+            res = new WindowsFonts(this, helpfulClass).StartScaning();
+            res = new WindowsHelpFiles(this, helpfulClass).StartScaning();
+            res = new WindowsSounds(this, helpfulClass).StartScaning();
 
             // завершение, информирование о том, что сканирование закончено
             if (ScaningCompited != null)
@@ -465,7 +465,8 @@ namespace RegistryCleaner
         /// Главный метод исправления ошибок
         /// </summary>
         /// <param name="controllerObj">Контроллер-обработчик исправлений ошибок</param>
-        private void CleaningThreadMethod(object controllerObj)
+        /// <param name="isFake">Убирать ошибки из списка, не трогая реестр</param>
+        private void CleaningThreadMethod(object controllerObj, bool isFake)
         {
             // A controller of another type arrives here as null and is passed on as null.
             IRegFixController controller = controllerObj as IRegFixController;
@@ -473,7 +474,7 @@ namespace RegistryCleaner
             // Deleter is called only when the shared error list has entries. CleaningComplited is
             // raised in both cases, also when there was nothing to fix.
             if (HelpfulClass.RegistryCleaner.Error.Count > 0)
-                Deleter.DeleteErrors(controller);
+                Deleter.DeleteErrors(controller, isFake);
 
             if (CleaningComplited != null)
                 CleaningComplited();
@@ -482,12 +483,12 @@ namespace RegistryCleaner
         /// <summary>
         /// Начинает процесс вычистки найденных ошибок в отдельном потоке
         /// </summary>
-        public void BeginCleaning(IRegFixController controller)
+        public void BeginCleaning(IRegFixController controller, bool isFake = false)
         {
             StopCleaning();
             // No culture is copied to this thread, unlike the scanning and restoring threads, so
             // it runs under the default culture.
-            CleaningThread = new Thread(CleaningThreadMethod);
+            CleaningThread = new Thread(c => CleaningThreadMethod(c, isFake));
             CleaningThread.IsBackground = true;
             CleaningThread.Priority = ThreadPriority.Normal;
             // Set before Start for the same reason as in BeginScaning; this also clears the

@@ -252,7 +252,6 @@ namespace Alvario.Modules.MyComputer.FlashScanner.Services
                 var trashPath = new TrashPath
                 {
                     DirectoryPath = pathEntity.DirectoryPath,
-                    SearchPattern = pathEntity.SearchPattern,
                     ActionKey = pathEntity.ActionKey
                 };
                 var pathResult = new TrashPathScannerResult(new TrashPathScannerModel(trashPath));

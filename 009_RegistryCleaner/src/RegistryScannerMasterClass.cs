@@ -471,10 +471,14 @@ namespace RegistryCleaner
             // A controller of another type arrives here as null and is passed on as null.
             IRegFixController controller = controllerObj as IRegFixController;
 
-            // Deleter is called only when the shared error list has entries. CleaningComplited is
-            // raised in both cases, also when there was nothing to fix.
+            // Deleter is called only when the shared error list has entries, after they are written
+            // to a backup that Restorer can put back. CleaningComplited is raised in both cases,
+            // also when there was nothing to fix.
             if (HelpfulClass.RegistryCleaner.Error.Count > 0)
+            {
+                CreateBackup();
                 Deleter.DeleteErrors(controller, isFake);
+            }
 
             if (CleaningComplited != null)
                 CleaningComplited();

@@ -17,6 +17,11 @@ namespace Common.Wcf
     public class WCFClientHelper
     {
         /// <summary>
+        /// The Windows service that hosts the background services, and the name of its exe.
+        /// </summary>
+        public const string LoggingWindowsServiceName = "CleanMyPCService";
+
+        /// <summary>
         /// Serializes start and install attempts for the data-files client, so concurrent callers
         /// do not each try to start or install the service at the same time.
         /// </summary>
@@ -44,7 +49,7 @@ namespace Common.Wcf
 
                 try
                 {
-                    System.ServiceProcess.ServiceController sc = new System.ServiceProcess.ServiceController(Common.Wcf.WCFServiceName.LoggingWindowsServiceName);
+                    System.ServiceProcess.ServiceController sc = new System.ServiceProcess.ServiceController(LoggingWindowsServiceName);
                     // When the service already reports Running, this block is skipped and the
                     // method falls through to return null, since the quick attempt above has
                     // already failed.
@@ -77,17 +82,16 @@ namespace Common.Wcf
                     string processPath = Path.GetDirectoryName(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName);
                     // The service exe is expected in the same directory as the running process and
                     // named after the service.
-                    string wfcPath = processPath + Path.DirectorySeparatorChar + Common.Wcf.WCFServiceName.LoggingWindowsServiceName + ".exe";
+                    string wfcPath = processPath + Path.DirectorySeparatorChar + LoggingWindowsServiceName + ".exe";
                     if (System.IO.File.Exists(wfcPath))
                     {
-                        // Path.Combine places "/install" as a further path segment after the exe
-                        // path, so the whole combined string is what gets passed to Exec; the
-                        // 30000 ms limit bounds how long the install may take.
-                        if (Common.Shell.ProcessHelper.Exec(System.IO.Path.Combine(wfcPath, "/install"), 30000))
+                        // The exe is run with the /install switch; the 30000 ms limit bounds how
+                        // long the install may take.
+                        if (Common.Shell.ProcessHelper.Exec("\"" + wfcPath + "\" /install", 30000))
                         {
                             try
                             {
-                                System.ServiceProcess.ServiceController sc = new System.ServiceProcess.ServiceController(Common.Wcf.WCFServiceName.LoggingWindowsServiceName);
+                                System.ServiceProcess.ServiceController sc = new System.ServiceProcess.ServiceController(LoggingWindowsServiceName);
                                 if (sc.Status != System.ServiceProcess.ServiceControllerStatus.Running)
                                 {
                                     try
@@ -189,8 +193,8 @@ namespace Common.Wcf
         {
             try
             {
-                WCFClientParameters wcfClientParameters = GetWCFClientParameters(Common.Wcf.WCFServiceName.CmpDataFiles, null);
-                Common.CmpDataFilesServiceReference.CmpDataFilesServiceClient wcfDataFileService = new Common.CmpDataFilesServiceReference.CmpDataFilesServiceClient(wcfClientParameters.Binding, wcfClientParameters.RemoteAddress);
+                WCFClientParameters wcfClientParameters = WCFClientParameters.GetDefaultClientParameters(Common.Wcf.WCFServiceName.CmpDataFiles, null);
+                Common.CmpDataFilesServiceReference.CmpDataFilesServiceClient wcfDataFileService = new Common.CmpDataFilesServiceReference.CmpDataFilesServiceClient(wcfClientParameters.ClientBinding, wcfClientParameters.ServiceAddress);
                 wcfDataFileService.Open();
                 return wcfDataFileService;
             }
@@ -209,8 +213,8 @@ namespace Common.Wcf
         {
             try
             {
-                WCFClientParameters wcfClientParameters = GetWCFClientParameters(Common.Wcf.WCFServiceName.SingleInstance, pId.ToString());
-                Common.SingleInstanceServiceReference.SingleInstanceServiceClient wfcSingleInstanceService = new Common.SingleInstanceServiceReference.SingleInstanceServiceClient(wcfClientParameters.Binding, wcfClientParameters.RemoteAddress);
+                WCFClientParameters wcfClientParameters = WCFClientParameters.GetDefaultClientParameters(Common.Wcf.WCFServiceName.SingleInstance, pId.ToString());
+                Common.SingleInstanceServiceReference.SingleInstanceServiceClient wfcSingleInstanceService = new Common.SingleInstanceServiceReference.SingleInstanceServiceClient(wcfClientParameters.ClientBinding, wcfClientParameters.ServiceAddress);
                 wfcSingleInstanceService.Open();
                 return wfcSingleInstanceService;
 
@@ -224,8 +228,8 @@ namespace Common.Wcf
         {
             try
             {
-                WCFClientParameters wcfClientParameters = GetWCFClientParameters(Common.Wcf.WCFServiceName.SingleInstanceDA, pId.ToString());
-                Common.SingleInstanceDAServiceReference.SingleInstanceDAServiceClient wfcSingleInstanceService = new Common.SingleInstanceDAServiceReference.SingleInstanceDAServiceClient(wcfClientParameters.Binding, wcfClientParameters.RemoteAddress);
+                WCFClientParameters wcfClientParameters = WCFClientParameters.GetDefaultClientParameters(Common.Wcf.WCFServiceName.SingleInstanceDA, pId.ToString());
+                Common.SingleInstanceDAServiceReference.SingleInstanceDAServiceClient wfcSingleInstanceService = new Common.SingleInstanceDAServiceReference.SingleInstanceDAServiceClient(wcfClientParameters.ClientBinding, wcfClientParameters.ServiceAddress);
                 wfcSingleInstanceService.Open();
                 return wfcSingleInstanceService;
 
@@ -259,7 +263,7 @@ namespace Common.Wcf
 
                 try
                 {
-                    System.ServiceProcess.ServiceController sc = new System.ServiceProcess.ServiceController(Common.Wcf.WCFServiceName.LoggingWindowsServiceName);
+                    System.ServiceProcess.ServiceController sc = new System.ServiceProcess.ServiceController(LoggingWindowsServiceName);
                     if (sc.Status != System.ServiceProcess.ServiceControllerStatus.Running)
                     {
                         try
@@ -280,14 +284,14 @@ namespace Common.Wcf
                 {
                     //hataların çıkmaması için eğer servis bulunamazsa ilgili servisi install etmemiz lazım.
                     string processPath = Path.GetDirectoryName(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName);
-                    string wfcPath = processPath + Path.DirectorySeparatorChar + Common.Wcf.WCFServiceName.LoggingWindowsServiceName + ".exe";
+                    string wfcPath = processPath + Path.DirectorySeparatorChar + LoggingWindowsServiceName + ".exe";
                     if (System.IO.File.Exists(wfcPath))
                     {
-                        if (Common.Shell.ProcessHelper.Exec(System.IO.Path.Combine(wfcPath, "/install"), 30000))
+                        if (Common.Shell.ProcessHelper.Exec("\"" + wfcPath + "\" /install", 30000))
                         {
                             try
                             {
-                                System.ServiceProcess.ServiceController sc = new System.ServiceProcess.ServiceController(Common.Wcf.WCFServiceName.LoggingWindowsServiceName);
+                                System.ServiceProcess.ServiceController sc = new System.ServiceProcess.ServiceController(LoggingWindowsServiceName);
                                 if (sc.Status != System.ServiceProcess.ServiceControllerStatus.Running)
                                 {
                                     try
@@ -377,8 +381,8 @@ namespace Common.Wcf
             try
             {
 
-                Common.Wcf.WCFClientParameters wcfClientParameters = GetWCFClientParameters(Common.Wcf.WCFServiceName.Logging, null);
-                Common.LoggingServiceReference.LoggingServiceClient wcfDataFileService = new Common.LoggingServiceReference.LoggingServiceClient(wcfClientParameters.Binding, wcfClientParameters.RemoteAddress);
+                Common.Wcf.WCFClientParameters wcfClientParameters = WCFClientParameters.GetDefaultClientParameters(Common.Wcf.WCFServiceName.Logging, null);
+                Common.LoggingServiceReference.LoggingServiceClient wcfDataFileService = new Common.LoggingServiceReference.LoggingServiceClient(wcfClientParameters.ClientBinding, wcfClientParameters.ServiceAddress);
                 wcfDataFileService.Open();
                 return wcfDataFileService;
             }
@@ -409,7 +413,7 @@ namespace Common.Wcf
 
                 try
                 {
-                    System.ServiceProcess.ServiceController sc = new System.ServiceProcess.ServiceController(Common.Wcf.WCFServiceName.LoggingWindowsServiceName);
+                    System.ServiceProcess.ServiceController sc = new System.ServiceProcess.ServiceController(LoggingWindowsServiceName);
                     if (sc.Status != System.ServiceProcess.ServiceControllerStatus.Running)
                     {
                         try
@@ -430,14 +434,14 @@ namespace Common.Wcf
                 {
                     //hataların çıkmaması için eğer servis bulunamazsa ilgili servisi install etmemiz lazım.
                     string processPath = Path.GetDirectoryName(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName);
-                    string wfcPath = processPath + Path.DirectorySeparatorChar + Common.Wcf.WCFServiceName.LoggingWindowsServiceName + ".exe";
+                    string wfcPath = processPath + Path.DirectorySeparatorChar + LoggingWindowsServiceName + ".exe";
                     if (System.IO.File.Exists(wfcPath))
                     {
-                        if (Common.Shell.ProcessHelper.Exec(System.IO.Path.Combine(wfcPath, "/install"), 30000))
+                        if (Common.Shell.ProcessHelper.Exec("\"" + wfcPath + "\" /install", 30000))
                         {
                             try
                             {
-                                System.ServiceProcess.ServiceController sc = new System.ServiceProcess.ServiceController(Common.Wcf.WCFServiceName.LoggingWindowsServiceName);
+                                System.ServiceProcess.ServiceController sc = new System.ServiceProcess.ServiceController(LoggingWindowsServiceName);
                                 if (sc.Status != System.ServiceProcess.ServiceControllerStatus.Running)
                                 {
                                     try
@@ -526,8 +530,8 @@ namespace Common.Wcf
         {
             try
             {
-                Common.Wcf.WCFClientParameters wcfClientParameters = GetWCFClientParameters(Common.Wcf.WCFServiceName.TrashMonitorNT, null);
-                Common.TrashMonitorNTServiceReference.TrashMonitorNTServiceClient wfcTrashMonitorNTService = new Common.TrashMonitorNTServiceReference.TrashMonitorNTServiceClient(new System.ServiceModel.InstanceContext(callbackImplementation), wcfClientParameters.Binding, wcfClientParameters.RemoteAddress);
+                Common.Wcf.WCFClientParameters wcfClientParameters = WCFClientParameters.GetDefaultClientParameters(Common.Wcf.WCFServiceName.TrashMonitorNT, null);
+                Common.TrashMonitorNTServiceReference.TrashMonitorNTServiceClient wfcTrashMonitorNTService = new Common.TrashMonitorNTServiceReference.TrashMonitorNTServiceClient(new System.ServiceModel.InstanceContext(callbackImplementation), wcfClientParameters.ClientBinding, wcfClientParameters.ServiceAddress);
                 wfcTrashMonitorNTService.Open();
                 return wfcTrashMonitorNTService;
             }
@@ -541,8 +545,8 @@ namespace Common.Wcf
         {
             try
             {
-                Common.Wcf.WCFClientParameters wcfClientParameters = GetWCFClientParameters(Common.Wcf.WCFServiceName.TrashMonitorApp, null);
-                Common.TrashMonitorAppServiceReference.TrashMonitorAppServiceClient wfcTrashMonitorAppService = new Common.TrashMonitorAppServiceReference.TrashMonitorAppServiceClient(wcfClientParameters.Binding, wcfClientParameters.RemoteAddress);
+                Common.Wcf.WCFClientParameters wcfClientParameters = WCFClientParameters.GetDefaultClientParameters(Common.Wcf.WCFServiceName.TrashMonitorApp, null);
+                Common.TrashMonitorAppServiceReference.TrashMonitorAppServiceClient wfcTrashMonitorAppService = new Common.TrashMonitorAppServiceReference.TrashMonitorAppServiceClient(wcfClientParameters.ClientBinding, wcfClientParameters.ServiceAddress);
                 wfcTrashMonitorAppService.Open();
                 return wfcTrashMonitorAppService;
             }
@@ -575,8 +579,8 @@ namespace Common.Wcf
                 // placed in an endpoint address. A null pnpId makes EscapeDataString throw, which
                 // the catch turns into null.
                 string _pnpId = Uri.EscapeDataString(pnpId);
-                Common.Wcf.WCFClientParameters wcfClientParameters = GetWCFClientParameters(Common.Wcf.WCFServiceName.UsbMonitorNT, _pnpId);
-                Common.UsbMonitorNTServiceReference.UsbMonitorNTServiceClient wfcUsbMonitorNTService = new Common.UsbMonitorNTServiceReference.UsbMonitorNTServiceClient(new System.ServiceModel.InstanceContext(callbackImplementation), wcfClientParameters.Binding, wcfClientParameters.RemoteAddress);
+                Common.Wcf.WCFClientParameters wcfClientParameters = WCFClientParameters.GetDefaultClientParameters(Common.Wcf.WCFServiceName.UsbMonitorNT, _pnpId);
+                Common.UsbMonitorNTServiceReference.UsbMonitorNTServiceClient wfcUsbMonitorNTService = new Common.UsbMonitorNTServiceReference.UsbMonitorNTServiceClient(new System.ServiceModel.InstanceContext(callbackImplementation), wcfClientParameters.ClientBinding, wcfClientParameters.ServiceAddress);
                 wfcUsbMonitorNTService.Open();
                 return wfcUsbMonitorNTService;
             }
@@ -613,7 +617,7 @@ namespace Common.Wcf
 
                 try
                 {
-                    System.ServiceProcess.ServiceController sc = new System.ServiceProcess.ServiceController(Common.Wcf.WCFServiceName.LoggingWindowsServiceName);
+                    System.ServiceProcess.ServiceController sc = new System.ServiceProcess.ServiceController(LoggingWindowsServiceName);
                     if (sc.Status != System.ServiceProcess.ServiceControllerStatus.Running)
                     {
                         try
@@ -685,8 +689,8 @@ namespace Common.Wcf
         {
             try
             {
-                Common.Wcf.WCFClientParameters wcfClientParameters = GetWCFClientParameters(Common.Wcf.WCFServiceName.SecureEraseStarter, null);
-                Common.SecureEraseStarterServiceReference.SecureEraseStarterServiceClient wfcUsbMonitorNTService = new Common.SecureEraseStarterServiceReference.SecureEraseStarterServiceClient(wcfClientParameters.Binding, wcfClientParameters.RemoteAddress);
+                Common.Wcf.WCFClientParameters wcfClientParameters = WCFClientParameters.GetDefaultClientParameters(Common.Wcf.WCFServiceName.SecureEraseStarter, null);
+                Common.SecureEraseStarterServiceReference.SecureEraseStarterServiceClient wfcUsbMonitorNTService = new Common.SecureEraseStarterServiceReference.SecureEraseStarterServiceClient(wcfClientParameters.ClientBinding, wcfClientParameters.ServiceAddress);
                 wfcUsbMonitorNTService.Open();
                 return wfcUsbMonitorNTService;
             }
@@ -717,7 +721,7 @@ namespace Common.Wcf
 
                 try
                 {
-                    System.ServiceProcess.ServiceController sc = new System.ServiceProcess.ServiceController(Common.Wcf.WCFServiceName.LoggingWindowsServiceName);
+                    System.ServiceProcess.ServiceController sc = new System.ServiceProcess.ServiceController(LoggingWindowsServiceName);
                     if (sc.Status != System.ServiceProcess.ServiceControllerStatus.Running)
                     {
                         try
@@ -761,8 +765,8 @@ namespace Common.Wcf
         {
             try
             {
-                Common.Wcf.WCFClientParameters wcfClientParameters = GetWCFClientParameters(Common.Wcf.WCFServiceName.SecureEraseNT, clientId);
-                Common.SecureEraseNTServiceReference.SecureEraseNTServiceClient wfcUsbMonitorNTService = new Common.SecureEraseNTServiceReference.SecureEraseNTServiceClient(new System.ServiceModel.InstanceContext(callbackImplementation), wcfClientParameters.Binding, wcfClientParameters.RemoteAddress);
+                Common.Wcf.WCFClientParameters wcfClientParameters = WCFClientParameters.GetDefaultClientParameters(Common.Wcf.WCFServiceName.SecureEraseNT, clientId);
+                Common.SecureEraseNTServiceReference.SecureEraseNTServiceClient wfcUsbMonitorNTService = new Common.SecureEraseNTServiceReference.SecureEraseNTServiceClient(new System.ServiceModel.InstanceContext(callbackImplementation), wcfClientParameters.ClientBinding, wcfClientParameters.ServiceAddress);
                 wfcUsbMonitorNTService.Open();
                 return wfcUsbMonitorNTService;
             }
@@ -794,7 +798,7 @@ namespace Common.Wcf
 
                 try
                 {
-                    System.ServiceProcess.ServiceController sc = new System.ServiceProcess.ServiceController(Common.Wcf.WCFServiceName.LoggingWindowsServiceName);
+                    System.ServiceProcess.ServiceController sc = new System.ServiceProcess.ServiceController(LoggingWindowsServiceName);
                     if (sc.Status != System.ServiceProcess.ServiceControllerStatus.Running)
                     {
                         try
@@ -865,8 +869,8 @@ namespace Common.Wcf
         {
             try
             {
-                Common.Wcf.WCFClientParameters wcfClientParameters = GetWCFClientParameters(Common.Wcf.WCFServiceName.ActivationNT, null);
-                Common.ActivationNTServiceReference.ActivationNTServiceClient wfcUsbMonitorNTService = new Common.ActivationNTServiceReference.ActivationNTServiceClient(new System.ServiceModel.InstanceContext(callbackImplementation), wcfClientParameters.Binding, wcfClientParameters.RemoteAddress);
+                Common.Wcf.WCFClientParameters wcfClientParameters = WCFClientParameters.GetDefaultClientParameters(Common.Wcf.WCFServiceName.ActivationNT, null);
+                Common.ActivationNTServiceReference.ActivationNTServiceClient wfcUsbMonitorNTService = new Common.ActivationNTServiceReference.ActivationNTServiceClient(new System.ServiceModel.InstanceContext(callbackImplementation), wcfClientParameters.ClientBinding, wcfClientParameters.ServiceAddress);
                 wfcUsbMonitorNTService.Open();
                 return wfcUsbMonitorNTService;
             }
@@ -896,8 +900,8 @@ namespace Common.Wcf
         {
             try
             {
-                Common.Wcf.WCFClientParameters wcfClientParameters = GetWCFClientParameters(Common.Wcf.WCFServiceName.MouseHotZone, null);
-                Common.MouseHotZoneServiceReference.MouseHotZoneServiceClient wfcUsbMonitorNTService = new Common.MouseHotZoneServiceReference.MouseHotZoneServiceClient(new System.ServiceModel.InstanceContext(callbackImplementation), wcfClientParameters.Binding, wcfClientParameters.RemoteAddress);
+                Common.Wcf.WCFClientParameters wcfClientParameters = WCFClientParameters.GetDefaultClientParameters(Common.Wcf.WCFServiceName.MouseHotZone, null);
+                Common.MouseHotZoneServiceReference.MouseHotZoneServiceClient wfcUsbMonitorNTService = new Common.MouseHotZoneServiceReference.MouseHotZoneServiceClient(new System.ServiceModel.InstanceContext(callbackImplementation), wcfClientParameters.ClientBinding, wcfClientParameters.ServiceAddress);
                 wfcUsbMonitorNTService.Open();
                 return wfcUsbMonitorNTService;
             }
@@ -926,8 +930,8 @@ namespace Common.Wcf
         {
             try
             {
-                Common.Wcf.WCFClientParameters wcfClientParameters = GetWCFClientParameters(Common.Wcf.WCFServiceName.HotKey, null);
-                Common.HotKeyServiceReference.HotKeyServiceClient wfc = new Common.HotKeyServiceReference.HotKeyServiceClient(new System.ServiceModel.InstanceContext(callbackImplementation), wcfClientParameters.Binding, wcfClientParameters.RemoteAddress);
+                Common.Wcf.WCFClientParameters wcfClientParameters = WCFClientParameters.GetDefaultClientParameters(Common.Wcf.WCFServiceName.HotKey, null);
+                Common.HotKeyServiceReference.HotKeyServiceClient wfc = new Common.HotKeyServiceReference.HotKeyServiceClient(new System.ServiceModel.InstanceContext(callbackImplementation), wcfClientParameters.ClientBinding, wcfClientParameters.ServiceAddress);
                 wfc.Open();
                 return wfc;
             }

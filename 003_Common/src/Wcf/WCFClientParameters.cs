@@ -18,9 +18,9 @@ namespace Common.Wcf
 
         /// <summary>
         /// A new EndpointAddress is built on every read; AssociatedWCFUri must be set first, or
-        /// ToString throws NullReferenceException.
+        /// reading it throws NullReferenceException.
         /// </summary>
-        public EndpointAddress ServiceAddress { get => new EndpointAddress(this.AssociatedWCFUri.ToString()!); }
+        public EndpointAddress ServiceAddress { get => new EndpointAddress(this.AssociatedWCFUri.FullAddress); }
 
         public System.ServiceModel.Channels.Binding ClientBinding { get; set; }
 
@@ -34,7 +34,7 @@ namespace Common.Wcf
             result.ClientBinding = binding;
             // The address is resolved before the switch, so this lookup runs even for services
             // that end up returning null.
-            result.AssociatedWCFUri = WCFUriProvider.GetWCFUri(serviceName, suffix);
+            result.AssociatedWCFUri = WCFUri.GetDefaultWcfUri(serviceName, suffix);
 
             WCFClientParameters? parameters = result;
             switch (serviceName)

@@ -118,11 +118,11 @@ namespace Common.Wcf
                }
 
                if (this.ServiceSingletonInstance != null && this.ServiceSingletonInstance.GetType() != this.ServiceType)
-                  this.cmpServiceHost  = new ServiceHost(this.ServiceSingletonInstance, new Uri[] { new Uri(WCFUri.BaseServerUri(this.AssociatedWCFUri)) });
+                  this.cmpServiceHost  = new ServiceHost(this.ServiceSingletonInstance, new Uri[] { new Uri(this.AssociatedWCFUri.FullParrentAddress) });
                else
-                  this.cmpServiceHost = new ServiceHost(this.ServiceType, new Uri[] { new Uri(WCFUri.BaseServerUri(this.AssociatedWCFUri)) });
+                  this.cmpServiceHost = new ServiceHost(this.ServiceType, new Uri[] { new Uri(this.AssociatedWCFUri.FullParrentAddress) });
 
-               ServiceEndpoint addressablePoint = this.cmpServiceHost.AddServiceEndpoint(this.ContractType, this.HostBinding, "http://localhost:9899");
+               ServiceEndpoint addressablePoint = this.cmpServiceHost.AddServiceEndpoint(this.ContractType, this.HostBinding, WCFUri.EndpointAddr);
                this.cmpServiceHost.Faulted += new EventHandler(CleanMyPcServiceHost_Faulted);
                this.cmpServiceHost.Open();
 
@@ -174,7 +174,7 @@ namespace Common.Wcf
          cmpBind.MaxReceivedMessageSize = Int32.MaxValue;
          WCFHostParameters cmpHostParams = new WCFHostParameters();
          cmpHostParams.HostBinding = cmpBind;
-         cmpHostParams.AssociatedWCFUri = WCFUri.BaseWCFUri(serviceName, suffix);
+         cmpHostParams.AssociatedWCFUri = WCFUri.GetDefaultWcfUri(serviceName, suffix);
 
          WCFHostParameters retParams = cmpHostParams;
          switch (serviceName)

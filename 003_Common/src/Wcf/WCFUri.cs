@@ -1,5 +1,6 @@
 using System;
 using System.Security.Principal;
+using Common.Extensions;
 
 namespace Common.Wcf
 {
@@ -158,14 +159,14 @@ namespace Common.Wcf
                 case WCFServiceName.SecureEraseNT:
                     return new WCFUri()
                     {
-                        ServiceAddr = UsbMonitorNTServiceAddr,
+                        ServiceAddr = SecureEraseNTServiceAddr,
                         UserName = AppUserName,
                         Suffix = suffix
                     };
                 case WCFServiceName.SecureEraseApp:
                     return new WCFUri()
                     {
-                        ServiceAddr = UsbMonitorAppServiceAddr,
+                        ServiceAddr = SecureEraseAppServiceAddr,
                         UserName = AppUserName,
                         Suffix = suffix
                     };

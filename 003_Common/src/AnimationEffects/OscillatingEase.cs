@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Media.Animation;
-using WpfEasing;
 
 namespace Common.AnimationEffects
 {

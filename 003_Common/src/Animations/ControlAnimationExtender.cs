@@ -20,9 +20,9 @@ namespace Common.Animations
                 FrameworkTemplate frameworkTemplate = null)
         {
             PinnedToElementTimelineList animList = new PinnedToElementTimelineList(frameworkElement);
-            animList.ObjectWhichContainsStoryboard = containingObject;
-            animList.FrameworkTemplateForResources = frameworkTemplate;
-            animList.Controllable = isControlable;
+            animList.ContainingObject = containingObject;
+            animList.FrameworkTemplate = frameworkTemplate;
+            animList.IsControlable = isControlable;
             animList.HandoffBehavior = handoffBehavior;
 
             return animList;

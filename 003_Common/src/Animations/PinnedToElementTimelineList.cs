@@ -4,10 +4,6 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using Common.Helpers;
-using WpfEasing;
-using IEasingFunction = WpfEasing.IEasingFunction;
-using EasingDoubleKeyFrame = WpfEasing.EasingDoubleKeyFrame;
-using EasingThicknessKeyFrame = WpfEasing.EasingThicknessKeyFrame;
 
 namespace Common.Animations
 {

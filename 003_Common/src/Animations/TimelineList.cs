@@ -484,9 +484,9 @@ namespace Common.Animations
             var containingElement = this.ContainingObject as FrameworkElement;
             var containingContentElement = this.ContainingObject as FrameworkContentElement;
             if (containingElement != null)
-                sb.Begin(containingElement, this.HandoffBehavior, this.IsControlable, this.frameworkTemplate);
+                sb.Begin(containingElement, this.frameworkTemplate, this.HandoffBehavior, this.IsControlable);
             else if (containingContentElement != null)
-                sb.Begin(containingContentElement, this.IsControlable, this.frameworkTemplate);
+                sb.Begin(containingContentElement, this.HandoffBehavior, this.IsControlable);
 
             return sb;
         }
@@ -512,9 +512,9 @@ namespace Common.Animations
             var containingElement = this.ContainingObject as FrameworkElement;
             var containingContentElement = this.ContainingObject as FrameworkContentElement;
             if (containingElement != null)
-                sb.Begin(containingElement, this.HandoffBehavior, this.IsControlable, this.frameworkTemplate);
+                sb.Begin(containingElement, this.frameworkTemplate, this.HandoffBehavior, this.IsControlable);
             else if (containingContentElement != null)
-                sb.Begin(containingContentElement, this.IsControlable, this.frameworkTemplate);
+                sb.Begin(containingContentElement, this.HandoffBehavior, this.IsControlable);
             return sb;
         }
     }

@@ -39,42 +39,42 @@ namespace Common.Helpers.Browser
             info.Name = "Internet Explorer";
             // Looks in the machine-wide and all-users scopes only, so a per-user install is not
             // looked at here.
-            info.InstallLocation = new InstalledSoftwareList(BrowserName.InternetExplorer, UninstallListScopeType.LocalMachine | UninstallListScopeType.AllUsers).InstallLocation;
+            info.InstallLocation = SystemUninstallListHelper.GetBrowserInfo(BrowserName.InternetExplorer, UninstallListScopeType.LocalMachine | UninstallListScopeType.AllUsers).InstallLocation;
             break;
           }
         case KnownBrowsers.MozillaFirefox:
           {
             info.ProcessName = "firefox";
             info.Name = "Mozilla Firefox";
-            info.InstallLocation = new InstalledSoftwareList(BrowserName.Firefox, UninstallListScopeType.LocalMachine | UninstallListScopeType.AllUsers).InstallLocation;
+            info.InstallLocation = SystemUninstallListHelper.GetBrowserInfo(BrowserName.Firefox, UninstallListScopeType.LocalMachine | UninstallListScopeType.AllUsers).InstallLocation;
             break;
           }
         case KnownBrowsers.GoogleChrome:
           {
             info.ProcessName = "chrome";
             info.Name = "Google Chrome";
-            info.InstallLocation = new InstalledSoftwareList(BrowserName.Chrome, UninstallListScopeType.LocalMachine | UninstallListScopeType.AllUsers).InstallLocation;
+            info.InstallLocation = SystemUninstallListHelper.GetBrowserInfo(BrowserName.Chrome, UninstallListScopeType.LocalMachine | UninstallListScopeType.AllUsers).InstallLocation;
             break;
           }
         case KnownBrowsers.Opera:
           {
             info.ProcessName = "opera";
             info.Name = "Opera";
-            info.InstallLocation = new InstalledSoftwareList(BrowserName.Opera, UninstallListScopeType.LocalMachine | UninstallListScopeType.AllUsers).InstallLocation;
+            info.InstallLocation = SystemUninstallListHelper.GetBrowserInfo(BrowserName.Opera, UninstallListScopeType.LocalMachine | UninstallListScopeType.AllUsers).InstallLocation;
             break;
           }
         case KnownBrowsers.Safari:
           {
             info.ProcessName = "safari";
             info.Name = "Safari";
-            info.InstallLocation = new InstalledSoftwareList(BrowserName.Safari, UninstallListScopeType.LocalMachine | UninstallListScopeType.AllUsers).InstallLocation;
+            info.InstallLocation = SystemUninstallListHelper.GetBrowserInfo(BrowserName.Safari, UninstallListScopeType.LocalMachine | UninstallListScopeType.AllUsers).InstallLocation;
             break;
           }
         case KnownBrowsers.MicrosoftEdge:
           {
             info.ProcessName = "MicrosoftEdge";
             info.Name = "Microsoft Edge";
-            info.InstallLocation = new InstalledSoftwareList(BrowserName.MicrosoftEdge, UninstallListScopeType.LocalMachine | UninstallListScopeType.AllUsers).InstallLocation;
+            info.InstallLocation = SystemUninstallListHelper.GetBrowserInfo(BrowserName.MicrosoftEdge, UninstallListScopeType.LocalMachine | UninstallListScopeType.AllUsers).InstallLocation;
             break;
           }
         case KnownBrowsers.OperaDeveloper:
@@ -83,7 +83,7 @@ namespace Common.Helpers.Browser
             // two apart.
             info.ProcessName = "opera";
             info.Name = "Opera Developer";
-            info.InstallLocation = new InstalledSoftwareList(BrowserName.OperaDeveloper, UninstallListScopeType.LocalMachine | UninstallListScopeType.AllUsers).InstallLocation;
+            info.InstallLocation = SystemUninstallListHelper.GetBrowserInfo(BrowserName.OperaDeveloper, UninstallListScopeType.LocalMachine | UninstallListScopeType.AllUsers).InstallLocation;
             break;
           }
         default:

@@ -29,10 +29,19 @@ namespace Common.Helpers.UninstallList
         UsersExceptCurrent = 0x0004,
 
         /// <summary>
-        /// AllUsers and AllScopes skip 0x0008, so these bits are not a contiguous sequence.
+        /// The App Paths registration of the program's exe, for programs with no uninstall entry.
         /// </summary>
+        AppPaths = 0x0008,
+
         AllUsers = 0x0010,
 
-        AllScopes = 0x0020
+        AllScopes = 0x0020,
+
+        // The same scopes, or sets of them, under the names some callers use.
+        User = CurrentUser,
+        CU = CurrentUser,
+        Both = LocalMachine | CurrentUser,
+        MachineAndUsers = LocalMachine | AllUsers,
+        All = AllScopes
     }
 }

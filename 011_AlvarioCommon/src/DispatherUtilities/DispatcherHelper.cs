@@ -29,7 +29,7 @@ namespace Alvario.Common.DispatherUtilities
                 return;
             }
 
-            dispatcher.BeginInvoke(action, priority);
+            dispatcher.BeginInvoke(priority, action);
         }
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace Alvario.Common.DispatherUtilities
                 return;
             }
 
-            dispatcher.Invoke(action, priority);
+            dispatcher.Invoke(priority, action);
         }
 
         private static Dispatcher GetDispatcher()

@@ -5,6 +5,7 @@ namespace Alvario.Common.TerminationProcesses
     using System.Linq;
     using System.Threading;
     using System.Threading.Tasks;
+    using System.Windows.Threading;
     using Alvario.Infrastructure.Base;
     using Alvario.Infrastructure.Interfaces;
     using Alvario.Infrastructure.TerminationProcesses;
@@ -91,7 +92,7 @@ namespace Alvario.Common.TerminationProcesses
             }
             else
             {
-                alertView.Dispatcher.Invoke(action);
+                alertView.Dispatcher.Invoke(DispatcherPriority.Send, action);
             }
         }
     }

@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using Common;
+using Newtonsoft.Json;
+using SearchHelper.ExtensionModule;
+using SearchHelper.ExtensionModule.Extensions;
+using SearchHelper.ExtensionModule.Finders;
+using Xunit;
+
+namespace Tests.SearchHelper
+{
+    /// <summary>
+    /// The finders read the user's application data folders, as in the program; here those point
+    /// at folders the test makes (Mono takes them from XDG_DATA_HOME and XDG_CONFIG_HOME).
+    /// </summary>
+    public class ExtensionFinderTests : IDisposable
+    {
+        private readonly string root = Path.Combine(Path.GetTempPath(), "extensions-" + Guid.NewGuid().ToString("N"));
+        private readonly string local;
+        private readonly string roaming;
+        private readonly string oldLocal = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+        private readonly string oldRoaming = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+
+        public ExtensionFinderTests()
+        {
+            local = Path.Combine(root, "Local");
+            roaming = Path.Combine(root, "Roaming");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", local);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", roaming);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", oldLocal);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldRoaming);
+            Directory.Delete(root, true);
+        }
+
+        [Fact]
+        public void ChromeFinder_ListsPlantedExtensions_AndCleanRemovesTheSelectedOne()
+        {
+            string userData = Path.Combine(local, "Google", "Chrome", "User Data");
+            Write(Path.Combine(userData, "Local State"), "{\"profile\":{\"info_cache\":{\"Default\":{\"name\":\"Person 1\"},\"Profile 1\":{\"name\":\"Work\"}}}}");
+            Write(Path.Combine(userData, "Default", "Preferences"), "{\"account_info\":[{\"account_id\":\"1\",\"full_name\":\"Alice\"}]}");
+            string planted = Path.Combine(userData, "Default", "Extensions", "abcdef");
+            string version = Path.Combine(planted, "1.0_0");
+            Write(Path.Combine(version, "manifest.json"), "{\"name\":\"__MSG_appName__\",\"default_locale\":\"en\",\"icons\":{\"16\":\"i16.png\",\"128\":\"i128.png\"}}");
+            Write(Path.Combine(version, "_locales", "en", "messages.json"), "{\"AppName\":{\"message\":\"Planted\"}}");
+            string kept = Path.Combine(userData, "Profile 1", "Extensions", "ghijkl");
+            Write(Path.Combine(kept, "2.0_0", "manifest.json"), "{\"name\":\"Kept\"}");
+
+            var finder = new ChromeExtensionFinder();
+            List<Extension> found = FindAll(finder);
+
+            Assert.Equal(2, found.Count);
+            Extension extension = found.Find(item => item.Path == planted);
+            Assert.IsType<ChromeExtension>(extension);
+            Assert.Equal("Planted [Alice]", extension.Name);
+            Assert.Equal(Path.Combine(version, "i128.png"), extension.IconPath);
+            Assert.Equal("Kept [Work]", found.Find(item => item.Path == kept).Name);
+
+            var removed = new List<Extension>();
+            finder.ExtensionRemoved += removed.Add;
+            extension.Entry = new ResultInfo(extension.Name) { Delete = true };
+            found.Find(item => item.Path == kept).Entry = new ResultInfo("Kept") { Delete = false };
+            finder.Clean();
+
+            Assert.Same(extension, Assert.Single(removed));
+            Assert.False(Directory.Exists(planted));
+            Assert.True(Directory.Exists(kept));
+            Assert.Equal(FinderState.NotStarted, finder.State);
+        }
+
+        [Fact]
+        public void MozillaFinder_ListsThePluginInstalledIntoTheProfile()
+        {
+            string profile = Path.Combine(roaming, "Mozilla", "Firefox", "Profiles", "x1.default");
+            string planted = Path.Combine(profile, "extensions", "planted@test.xpi");
+            string builtIn = Path.Combine(profile, "features", "builtin@mozilla.xpi");
+            Write(planted, "zip");
+            Write(builtIn, "zip");
+            Write(Path.Combine(profile, "extensions.json"), "{\"addons\":["
+                + "{\"id\":\"planted@test\",\"location\":\"app-profile\",\"path\":" + JsonConvert.ToString(planted) + ",\"defaultLocale\":{\"name\":\"Planted\"}},"
+                + "{\"id\":\"builtin@mozilla\",\"location\":\"app-system-defaults\",\"path\":" + JsonConvert.ToString(builtIn) + ",\"defaultLocale\":{\"name\":\"Built in\"}}]}");
+
+            Extension plugin = Assert.Single(FindAll(new MozillaPluginFinder()));
+
+            Assert.IsType<MozillaPlugin>(plugin);
+            Assert.Equal("Planted", plugin.Name);
+            Assert.Equal(planted, plugin.Path);
+        }
+
+        private static List<Extension> FindAll(ExtensionFinder finder)
+        {
+            var found = new List<Extension>();
+            var done = new ManualResetEventSlim();
+            finder.ExtensionFound += found.Add;
+            finder.SearchComplete += done.Set;
+
+            finder.Find();
+
+            Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
+            return found;
+        }
+
+        private static void Write(string path, string text)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, text);
+        }
+    }
+}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using Common;
@@ -35,7 +36,8 @@ namespace Tests.SearchHelper
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", oldLocal);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldRoaming);
-            Directory.Delete(root, true);
+            if (Directory.Exists(root))
+                Directory.Delete(root, true);
         }
 
         [Fact]
@@ -90,6 +92,29 @@ namespace Tests.SearchHelper
             Assert.IsType<MozillaPlugin>(plugin);
             Assert.Equal("Planted", plugin.Name);
             Assert.Equal(planted, plugin.Path);
+        }
+
+        [Fact]
+        public void HolderMonitor_EndsOnceWhenNoHolderRuns_OrOnStop()
+        {
+            var monitor = new HolderProgramMonitor();
+            monitor.Holders.Add(new ExtensionHolder { Name = "Running", ProcessName = Process.GetCurrentProcess().ProcessName });
+            int first = 0, second = 0;
+            monitor.MonitoringEnded += () => first++;
+
+            monitor.Start(60000);
+            Assert.Equal("Running", Assert.Single(monitor.RunningHolders).Name);
+            Assert.Equal(0, first);
+            monitor.Stop();
+            Assert.Equal(1, first);
+
+            monitor.Holders.Clear();
+            monitor.MonitoringEnded += () => second++;
+            monitor.Start(60000);
+            monitor.Stop();
+
+            Assert.Equal(1, first);
+            Assert.Equal(1, second);
         }
 
         private static List<Extension> FindAll(ExtensionFinder finder)

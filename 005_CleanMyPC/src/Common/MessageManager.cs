@@ -23,7 +23,7 @@ namespace CleanMyPC.Common
         /// yields null, which counts as false. When the app is not available, it returns false
         /// without showing or logging anything.
         /// </summary>
-        public static bool ShowMessage(MessageTypes messageType, Window ownerWindow, params string[] args)
+        public static bool ShowMessage(MessageTypes messageType, Window ownerWindow = null, params string[] args)
         {
             // The cases below read App.CurrentApp and Application.Current, so there is nothing to
             // build a dialog from without an app.

@@ -26,12 +26,13 @@ namespace CleanMyPC.Common
     using System.Threading.Tasks;
     using System.Windows.Forms;
     using System.Xml.Serialization;
+    using MessageTypes = Alvario.Infrastructure.MessageManager.MessageTypes;
 
     /// <summary>
     /// Main settings wich also include settings for DevMate
     /// </summary>
     [XmlRoot("Preferences")]
-    public sealed class UserSettings : XmlParser<UserSettings>, INotifyPropertyChanged, global::Common.ISettingsController, IXmlParser, IUserSettings
+    public sealed class UserSettings : global::Common.XmlParser<UserSettings>, INotifyPropertyChanged, global::Common.ISettingsController, IXmlParser, IUserSettings
     {
         #region Constants and statics
 
@@ -1114,7 +1115,7 @@ namespace CleanMyPC.Common
                     if (settingsVersion > ourVersion)
                     {
                         global::Common.Logger.DontDoLogging = true;
-                        MessageManager.ShowMessage(MessageManager.MessageTypes.DowngradeRefused);
+                        MessageManager.ShowMessage(MessageTypes.DowngradeRefused);
                         _current.HasFailture = true;
                         return;
                     }
@@ -1306,15 +1307,29 @@ namespace CleanMyPC.Common
         {
             get
             {
-                return base.LoadSettings;
+                return (Alvario.Data.Utilities.LoadSettings)base.LoadSettings;
             }
 
             set
             {
-                base.LoadSettings = value;
+                base.LoadSettings = (global::Common.LoadSettings)value;
             }
         }
         #endregion Alvario.Data.Utilities.IXmlParser
+
+        #region global::Common.ISettingsController
+        /// <summary>
+        /// The identity kept when no drive serial can be read: the saved probe id.
+        /// </summary>
+        [XmlIgnore]
+        [NotClonning]
+        [NotSent]
+        public string VolumeSerialNumber => this.ProbeId;
+
+        public string ProbeId { get; set; }
+
+        public bool InvalidNBR { get; set; }
+        #endregion global::Common.ISettingsController
 
         #region enormous list of properies
 

@@ -12,6 +12,7 @@ namespace CleanMyPC.Controls
 	using System.Windows.Input;
 	using System.Windows.Media;
 	using System.Windows.Media.Imaging;
+	using Common = global::Common;
 
     /// <summary>
     /// A TreeView-like control that is based on the ListView's visualization
@@ -1574,10 +1575,10 @@ namespace CleanMyPC.Controls
         /// <summary>
         /// Gets the list view item containers.
         /// </summary>
-        /// <param name="onlySelected">if set to <c>true</c> [only selected].</param>
-        public List<CleanMyPCTreeListViewItem> GetListViewItemContaiers(bool onlySelected)
+        /// <param name="withIgnoringSelectedItems">if set to <c>true</c> (the default), only the selected containers.</param>
+        public List<CleanMyPCTreeListViewItem> GetListViewItemContaiers(bool withIgnoringSelectedItems = true)
         {
-            if (onlySelected)
+            if (withIgnoringSelectedItems)
             {
                 // The result follows display order, not the order of selection.
                 return this.itemContainersStorage.FindAll((tlvi) => tlvi.IsSelected);

@@ -3,10 +3,10 @@ namespace CleanMyPC.ViewModel.MainControls
     using Analytics;
     using Common;
     using Common.Interfaces;
-    using Controls.ModernListView;
+    using static Controls.ModernListView;
     using Converters;
     using DevMateKit.DMFeedback.API;
-    using HelpControls;
+    using CleanMyPC.HelpControls;
     using Alvario.Infrastructure.Base;
     using Alvario.Infrastructure.Enums.Modules;
     using Alvario.Infrastructure.Uninstall.Enums;

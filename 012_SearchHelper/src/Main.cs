@@ -1,4 +1,4 @@
-using Alvario.Data.Utilities;
+using Common;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 namespace SearchHelper

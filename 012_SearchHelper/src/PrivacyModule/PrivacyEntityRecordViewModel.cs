@@ -1,5 +1,5 @@
 using Alvario.Data.UserListsData;
-using Alvario.Data.Utilities;
+using Common;
 using Alvario.Infrastructure.ManualRemoval;
 using SearchHelper.PrivacyFinder;
 using System.Collections.Generic;

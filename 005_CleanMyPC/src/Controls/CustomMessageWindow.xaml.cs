@@ -14,6 +14,7 @@ using CleanMyPC.Controls.Buttons;
 using Common;
 using CleanMyPC;
 using Alvario.Infrastructure.MessageManager;
+using MessageManager = Alvario.Infrastructure.MessageManager;
 
 namespace CleanMyPC.Controls
 {

@@ -19,6 +19,7 @@ using Alvario.Common.ActivationContent;
 using Alvario.Common.GoogleAnalytics;
 using Alvario.Common.Link;
 using Alvario.Infrastructure.InAppAbTests;
+using MessageTypes = Alvario.Infrastructure.MessageManager.MessageTypes;
 
 namespace CleanMyPC.ViewModel
 {
@@ -1092,7 +1093,7 @@ namespace CleanMyPC.ViewModel
                 extraLabelNormaliz);
 
             if (!HelpfulClass.SafeStartBrowserLink(GetTdsLink(extraLabel)))
-                MessageManager.ShowMessage(MessageManager.MessageTypes.SiteUnreachable, Application.Current.MainWindow);
+                MessageManager.ShowMessage(MessageTypes.SiteUnreachable, Application.Current.MainWindow);
         }
 
         private void CheckOdrActiavtionCode()
@@ -1190,13 +1191,13 @@ namespace CleanMyPC.ViewModel
                 extraLabelNormaliz);
 
             if (!HelpfulClass.SafeStartBrowserLink(TdsLinks.GetLink("OnlineStoreRC")))
-                MessageManager.ShowMessage(MessageManager.MessageTypes.SiteUnreachable, Application.Current.MainWindow);
+                MessageManager.ShowMessage(MessageTypes.SiteUnreachable, Application.Current.MainWindow);
         }
 
         private void GoToSupportClickCommand(object obj)
         {
             if (!HelpfulClass.SafeStartBrowserLink(TdsLinks.GetLink("Support")))
-                MessageManager.ShowMessage(MessageManager.MessageTypes.SiteUnreachable, Application.Current.MainWindow);
+                MessageManager.ShowMessage(MessageTypes.SiteUnreachable, Application.Current.MainWindow);
             AnalyticsTracker.Current.SendEvent(CurrentScreensAnalytics, CategoryAnalytics.Popup,
                 ActionAnalytics.GoToSuppor, eventLabel);
         }
@@ -1316,7 +1317,7 @@ namespace CleanMyPC.ViewModel
         private void LearnMoreClickCommand(object obj)
         {
             if (!HelpfulClass.SafeStartBrowserLink(TdsLinks.GetLink("Pricing")))
-                MessageManager.ShowMessage(MessageManager.MessageTypes.SiteUnreachable, Application.Current.MainWindow);
+                MessageManager.ShowMessage(MessageTypes.SiteUnreachable, Application.Current.MainWindow);
         }
 
         /// <summary>

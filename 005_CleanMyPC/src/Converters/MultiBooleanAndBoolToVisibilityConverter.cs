@@ -1,4 +1,4 @@
-using Alvario.Common.ApplicationConstants;
+using static Alvario.Common.ApplicationConstants;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -14,6 +14,7 @@ using DevMateKit.DMActivation.API;
 using global::Common;
 using Unity;
 using Alvario.Infrastructure;
+using Alvario.Infrastructure.Base;
 using Alvario.Infrastructure.Interfaces;
 using Alvario.Common.ActivationContent;
 using Alvario.Common.GoogleAnalytics;
@@ -129,6 +130,25 @@ namespace CleanMyPC.ViewModel
                 // earlier activation attempt.
                 SetInfoTex(App.CurrentApp.Locale.IfYouHave);
             }
+        }
+
+        /// <summary>
+        /// Each activation window builds its own view model with the program's container; the
+        /// window's buttons run the click handlers below.
+        /// </summary>
+        public UniversalActivationViewModel(IUnityContainer container)
+        {
+            this.container = container;
+            ActivateCommand = new CommandModel(ActivateClickCommand, CanActivateCommand);
+            CloseCommand = new CommandModel(CloseClickCommand);
+            EnterKeyCommand = new CommandModel(EnterKeyClickCommand);
+            RenewSubscriptionCommand = new CommandModel(RenewSubscriptionClickCommand);
+            GoToSupportCommand = new CommandModel(GoToSupportClickCommand);
+            FacebookCommand = new CommandModel(Facebook_onClick);
+            GoToManualCleanupForFreeAndCloseCommand = new CommandModel(GoToManualCleanupForFreeAndClose);
+            GoToStoreCommand = new CommandModel(GoToStoreClickCommand);
+            LearnMoreCommand = new CommandModel(LearnMoreClickCommand);
+            TweeterCommand = new CommandModel(Tweeter_onClick);
         }
 
         public bool IsManualCleanupForFree { get; set; }
@@ -706,8 +726,8 @@ namespace CleanMyPC.ViewModel
         public void SetNewWindows(
                 ScreensAnalytics screensAnalytics,
                 string eventGaLabel,
-                UniversalActivationStep activationStep, 
-                UniversalActivationType activationType,
+                UniversalActivationStep activationStep = UniversalActivationStep.Activation,
+                UniversalActivationType activationType = UniversalActivationType.NotActivated,
                 UniversalActivationTime activationTime = UniversalActivationTime.None,
                 double sizeToBeCleaned = 0, 
                 long countToBeCleaned = 0, 

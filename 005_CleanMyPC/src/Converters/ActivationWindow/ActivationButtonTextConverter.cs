@@ -1,5 +1,5 @@
 using CleanMyPC.Converters.ActivationWindows;
-using Alvario.Common.ApplicationConstants;
+using static Alvario.Common.ApplicationConstants;
 using System;
 using System.Globalization;
 using System.Windows.Data;

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Windows.Data;
 using CleanMyPC.Converters.ActivationWindows;
-using Alvario.Common.ApplicationConstants;
+using static Alvario.Common.ApplicationConstants;
 
 namespace CleanMyPC.Converters.ActivationWindow
 {

@@ -5,8 +5,6 @@ namespace CleanMyPC.View.Activation
     using CleanMyPC.View.HelpControls;
     using CleanMyPC.ViewModel;
     using Alvario.Infrastructure.Interfaces;
-    using Alvario.SetupInfrastructure.Events;
-    using Alvario.SetupInfrastructure.Services;
     using Unity;
 
     /// <summary>

@@ -1,6 +1,6 @@
 using Alvario.Infrastructure.Interfaces;
 using Alvario.CommonExperiments.Interfaces;
-using Alvario.Common.ApplicationConstants;
+using static Alvario.Common.ApplicationConstants;
 using System;
 
 namespace CleanMyPC.Promo.Models.AvailabilityRules

@@ -1,4 +1,4 @@
-using Alvario.Common.ApplicationConstants;
+using static Alvario.Common.ApplicationConstants;
 using Alvario.Infrastructure.Interfaces;
 using CleanMyPC.Common;
 

@@ -16,6 +16,10 @@ namespace Common
         /// Set after a restore from a backup file.
         /// </summary>
         BackUp,
-        Default
+        Default,
+        /// <summary>
+        /// Set on default settings written because the file vanished on an existing install.
+        /// </summary>
+        Special
     }
 }

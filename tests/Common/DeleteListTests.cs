@@ -32,6 +32,20 @@ namespace Tests.Common
         }
 
         [Fact]
+        public void Shredder_ErasesTheWholeFolder_AndCountsItsBytes()
+        {
+            var remover = new FullFileRemover { FilePath = Path.Combine(root, "a") };
+            double lastProgress = 0;
+            remover.ProgressTick += progress => lastProgress = progress;
+
+            Assert.True(remover.StartShredder(FullFileRemover.Method.ThreeTimes));
+            Assert.False(Directory.Exists(Path.Combine(root, "a")));
+            Assert.Equal(30, remover.CleanSize);
+            Assert.Equal(100, lastProgress);
+            Assert.True(File.Exists(Path.Combine(root, "top.bin")));
+        }
+
+        [Fact]
         public void Analyze_DropsSystemFilesAndWildcardsWithoutReportingThem()
         {
             var list = new DeleteList { Path.Combine(root, "driver.SYS"), Path.Combine(root, "*.bin") };

@@ -14,6 +14,7 @@ using CleanMyPC.Controls.Buttons;
 using Common;
 using CleanMyPC;
 using Alvario.Infrastructure.MessageManager;
+using MessageManager = Alvario.Infrastructure.MessageManager;
 
 namespace CleanMyPC.Controls
 {
@@ -38,7 +39,7 @@ namespace CleanMyPC.Controls
 
             // The icon is set only on Windows 8 and later. A load failure is swallowed so the
             // dialog still opens without it.
-            if (SystemProfiler.OsVersion >= CleanMyPC.Common.OsVersion.Win8)
+            if (SystemProfiler.OsVersion >= ReadableOSVersion.WindowsEight)
             {
                 try
                 {
@@ -157,7 +158,7 @@ namespace CleanMyPC.Controls
         {
             InitializeComponent();
 
-            if (SystemProfiler.OsVersion >= CleanMyPC.Common.OsVersion.Win8)
+            if (SystemProfiler.OsVersion >= ReadableOSVersion.WindowsEight)
             {
                 try
                 {
@@ -288,7 +289,7 @@ namespace CleanMyPC.Controls
         {
             InitializeComponent();
 
-            if (SystemProfiler.OsVersion >= CleanMyPC.Common.OsVersion.Win8)
+            if (SystemProfiler.OsVersion >= ReadableOSVersion.WindowsEight)
             {
                 try
                 {

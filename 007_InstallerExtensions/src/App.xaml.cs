@@ -8,6 +8,7 @@ using System.IO;
 using System.Threading.Tasks;
 using System.Windows;
 using Analytics;
+using CleanMyPC.CommonHelpers;
 using Helper;
 using Microsoft.Win32;
 using View;
@@ -107,7 +108,7 @@ public partial class App {
 
 		if (value) {
 			AnalyticsDynamicTracker analytics = new();
-			AnalyticsTracker analyticsTracker = new();
+			AnalyticsDynamicTracker analyticsTracker = new();
 			analyticsTracker.LaunchEvent();
 
 			if (!IsDeactivated()) {
@@ -168,7 +169,7 @@ public partial class App {
 			int height = 164;
 			int width = 330;
 
-			ScreenParametersHelper.Dpi dpi = ScreenParametersHelper.GetCurrentDpi();
+			ScreenParametersHelper.DPI dpi = ScreenParametersHelper.GetCurrentDpi();
 			int systemDpiMonitor = dpi.Vertical;
 			int systemDpiInstaller = dpi.Horizontal;
 

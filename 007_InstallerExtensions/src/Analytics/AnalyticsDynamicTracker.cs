@@ -1,4 +1,3 @@
-using smln;
 using System;
 using System.IO;
 using System.Management;

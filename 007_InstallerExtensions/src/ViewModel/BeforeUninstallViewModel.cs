@@ -7,9 +7,11 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
+using Alvario.Common.Link;
+using Alvario.Infrastructure;
+using Alvario.Infrastructure.Base;
 using Analytics;
 using Enums;
-using Helper;
 using ValidationRules;
 
 /// <summary>
@@ -144,7 +146,7 @@ public class BeforeUninstallViewModel : ViewModelBase, IDataErrorInfo {
 
 	private void BuyWithOfAction(object obj) {
 		this.IsFocusCancel = true;
-		_ = TdsHelper.SafeStartBrowserLink(TdsLinks.GetBuyUninstallOfferLink());
+		_ = HelpfulLinkClass.SafeStartBrowserLink(TdsLinks.GetLink("BuyUninstallOffer"));
 		// The engaged event is sent once per dialog, however often the offer link is clicked.
 		if (this.isSendBuyWithOfAction == false) {
 			this.isSendBuyWithOfAction = true;
@@ -154,7 +156,7 @@ public class BeforeUninstallViewModel : ViewModelBase, IDataErrorInfo {
 	}
 
 	private void CancelAction(object obj) {
-		AnalyticsTracker analytics = new();
+		AnalyticsDynamicTracker analytics = new();
 		analytics.CanceledEvent();
 
 		if (Application.Current == null) return;
@@ -167,7 +169,7 @@ public class BeforeUninstallViewModel : ViewModelBase, IDataErrorInfo {
 	private bool CanContinue(object obj) => (int)SurveyEnum != 0;
 
 	private void ContinueAction(object obj) {
-		AnalyticsTracker analytics = new();
+		AnalyticsDynamicTracker analytics = new();
 		analytics.StartedEvent((int)SurveyEnum);
 
 		Application? current = Application.Current;

@@ -18,7 +18,7 @@ namespace CleanMyPC.Windows
         {
             this.InitializeComponent();
 
-            if ((int)global::Common.SystemProfiler.OsVersion >= (int)OSVersion.Windows8)
+            if ((int)global::Common.SystemProfiler.OsVersion >= (int)ReadableOSVersion.WindowsEight)
             {
                 try
                 {

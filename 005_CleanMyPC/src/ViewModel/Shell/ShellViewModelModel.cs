@@ -258,7 +258,7 @@ internal sealed class ShellViewModelModel : ViewModelBase, IShellViewModel
 		completeUninstallViewModel?.HideSuggest();
 	}
 
-	public void LeftMenuSelectedAutorunView(SelectedType selectedType)
+	public void LeftMenuSelectedAutorunView(SelectedType selectedType = SelectedType.None)
 	{
 		if (IsBusyForSelected())
 		{
@@ -271,7 +271,7 @@ internal sealed class ShellViewModelModel : ViewModelBase, IShellViewModel
 		}
 	}
 
-	public void LeftMenuSelectedCompleteUninstallView(SelectedType selectedType)
+	public void LeftMenuSelectedCompleteUninstallView(SelectedType selectedType = SelectedType.None)
 	{
 		if (IsBusyForSelected())
 		{
@@ -284,7 +284,7 @@ internal sealed class ShellViewModelModel : ViewModelBase, IShellViewModel
 		}
 	}
 
-	public void LeftMenuSelectedMyComputerView(SelectedType selectedType)
+	public void LeftMenuSelectedMyComputerView(SelectedType selectedType = SelectedType.None)
 	{
 		if (IsBusyForSelected())
 		{
@@ -297,7 +297,7 @@ internal sealed class ShellViewModelModel : ViewModelBase, IShellViewModel
 		}
 	}
 
-	public void LeftMenuSelectedExtensionView(SelectedType selectedType)
+	public void LeftMenuSelectedExtensionView(SelectedType selectedType = SelectedType.None)
 	{
 		if (IsBusyForSelected())
 		{
@@ -638,7 +638,7 @@ internal sealed class ShellViewModelModel : ViewModelBase, IShellViewModel
 		// The badge is cleared and saved immediately so it stays hidden even if the app exits
 		// before a deferred save.
 		ShouldShowBadgeForHelp = false;
-		UserSettings.Current.Save(isImmediately: true);
+		UserSettings.Current.Save(true);
 		_helpViewModel.Show();
 	}
 

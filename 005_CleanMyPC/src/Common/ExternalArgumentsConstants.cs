@@ -1,0 +1,23 @@
+namespace CleanMyPC.Common
+{
+    /// <summary>
+    /// Arguments the program is started with by others.
+    /// </summary>
+    public static class ExternalArgumentsConstants
+    {
+        /// <summary>
+        /// Followed by the path of the program to uninstall.
+        /// </summary>
+        public const string COMPLETE_UNINSTALL_ARGUMENT = "-CompleteUninstall";
+
+        /// <summary>
+        /// The restart after a crash.
+        /// </summary>
+        public const string CRASH_ARGUMENT = "-crash";
+
+        /// <summary>
+        /// The activation service asks for the activation window.
+        /// </summary>
+        public const string ACTIVATION_ARGUMENT = "/act";
+    }
+}

@@ -1,7 +1,5 @@
 using System.Windows;
 using Alvario.Infrastructure.Base;
-using Common.Helper;
-using CleanMyPC.Languages.Localization;
 
 namespace CleanMyPC.View
 {

@@ -3,7 +3,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Input;
 using CleanMyPC.Common;
-using CleanMyPC.Common.ActivationApp;
 using CleanMyPC.Converters;
 using Alvario.Infrastructure;
 
@@ -111,7 +110,7 @@ namespace CleanMyPC.ViewModel.SplashScreen
 				// thread and is empty until that work item finishes.
 				ThreadPool.QueueUserWorkItem(delegate(object callBack)
 				{
-					this.Activation = (IsActivatedContainer.IsActivated ? currentLocale.RegisteredVersion : currentLocale.UnregisteredVersion);
+					this.Activation = (ActivationApp.IsActivated ? currentLocale.RegisteredVersion : currentLocale.UnregisteredVersion);
 				});
 			}
 			catch

@@ -5,17 +5,14 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using CleanMyPC.Common;
-using CleanMyPC.ComponentUtilities.Views;
 using CleanMyPC.Controls.WindowControls;
-using CleanMyPC.Controls.WindowControls.Events;
 using CleanMyPC.Onboarding.Enums;
 using CleanMyPC.Onboarding.Interfaces;
 using CleanMyPC.Onboarding.PageViewModels;
-using CleanMyPC.Onboarding.ViewModels;
 using CleanMyPC.Onboarding.Views.Storyboards;
 using CleanMyPC.ViewModel.Shell;
 using Alvario.Infrastructure.Interfaces;
-using Alvario.PageIdentifiers;
+using static Alvario.PageIdentifiers;
 
 namespace CleanMyPC.Onboarding.Views
 {
@@ -211,7 +208,7 @@ namespace CleanMyPC.Onboarding.Views
             {
                 // Resets the welcome and description flags on every page change, so going back to
                 // one of them plays the full-length animation again.
-                SetShownStatus(nameof(WelcomeViewModel), false);
+                SetShownStatus(nameof(WelcomePageViewModel), false);
                 SetShownStatus(nameof(ModuleDescriptionPageViewModule), false);
 
                 // Measuring with infinite space gives the page's natural size, and the panel is
@@ -454,7 +451,7 @@ namespace CleanMyPC.Onboarding.Views
             {
                 case OverlayDialogAnimation.Welcome:
 
-                    if (GetShownStatus(nameof(WelcomeViewModel)))
+                    if (GetShownStatus(nameof(WelcomePageViewModel)))
                     {
                         animationsTime = 50;
                     }
@@ -471,10 +468,10 @@ namespace CleanMyPC.Onboarding.Views
                         y,
                         width,
                         height,
-                        !GetShownStatus(nameof(WelcomeViewModel)),
+                        !GetShownStatus(nameof(WelcomePageViewModel)),
                         animationsTime);
 
-                    SetShownStatus(nameof(WelcomeViewModel), true);
+                    SetShownStatus(nameof(WelcomePageViewModel), true);
                     OverlayHoleRect = default;
 
                     break;

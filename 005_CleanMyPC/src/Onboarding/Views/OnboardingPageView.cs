@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using CleanMyPC.Onboarding.ViewModels;
 
 namespace CleanMyPC.Onboarding.Views
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using Common;
+using Action = System.Action;
 using System.Security.Permissions;
 using System.Runtime.InteropServices;
 using System.Reflection;

@@ -1,0 +1,7 @@
+namespace Common
+{
+    /// <summary>
+    /// A handler that takes nothing and returns nothing.
+    /// </summary>
+    public delegate void Action();
+}

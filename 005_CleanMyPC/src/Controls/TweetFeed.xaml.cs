@@ -7,6 +7,7 @@ using System.Windows.Threading;
 using System.Windows.Media.Animation;
 using CleanMyPC.Common;
 using Common;
+using Action = System.Action;
 
 namespace CleanMyPC.Controls
 {

@@ -1363,7 +1363,7 @@ namespace CleanMyPC.ViewModel
 
             if (Application.Current != null)
             {
-                Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Send, (Action)(() =>
+                Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Send, (System.Action)(() =>
                 {
                     try
                     {

@@ -4,6 +4,7 @@ using CleanMyPC.Analytics;
 using CleanMyPC.Onboarding.Enums;
 using CleanMyPC.Onboarding.Service.Models;
 using Common;
+using Action = System.Action;
 using Alvario.Infrastructure.Base;
 using static CleanMyPC.Onboarding.Service.Models.OnboardingPageType;
 

@@ -7,6 +7,7 @@ using CleanMyPC.Onboarding.Service.Models;
 using CleanMyPC.Onboarding.Views;
 using CleanMyPC.Onboarding.Views.Icons;
 using Common;
+using Action = System.Action;
 
 namespace CleanMyPC.Onboarding.Service
 {

@@ -8,6 +8,7 @@ using CleanMyPC.Interfaces;
 using CleanMyPC.View.Activation;
 using CleanMyPC.ViewModel.Shell;
 using Common;
+using Action = System.Action;
 using RegistryCleaner;
 using Alvario;
 using Alvario.Common.DispatherUtilities;

@@ -543,7 +543,7 @@ namespace CleanMyPC.ViewModel.MainControls
 				// remaining size from it after entries start disappearing.
 				selectedSizeForLimit = HelpfulClass.RegistryCleaner.SelectedSize;
 				UserSettings.Current.RegistryCleanedCount += 1L;
-				UserSettings.Current.Save(saveToCloud: true);
+				UserSettings.Current.Save(true);
 				// ResumeCleaning comes before BeginCleaning so a pause left over from an earlier
 				// run hitting the limit does not hold up the new run.
 				cleaner.ResumeCleaning();
@@ -865,7 +865,7 @@ namespace CleanMyPC.ViewModel.MainControls
 			cleanedCountHelper = new Common.RegistryCleanedCountHelper();
 			SetScaning();
 			UserSettings.Current.RegistryLastScanDate = DateTime.Now;
-			UserSettings.Current.Save(saveToCloud: true);
+			UserSettings.Current.Save(true);
 			SetState(RegistryManagerState.StartRemove);
 			CommonContent.ProgressValue = 0.0;
 			CommonContent.IsIndeterminate = true;

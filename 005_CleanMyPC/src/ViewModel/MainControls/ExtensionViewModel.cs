@@ -552,7 +552,7 @@ namespace CleanMyPC.ViewModel.MainControls
           firefoxGroup.Delete = false;
           firefoxGroup.ShowVisualChildren = true;
 
-          var browserInfo = SystemUninstallListHelper.GetBrowserInfo(BrowserName.FF, UninstallListScopeType.User);
+          var browserInfo = SystemUninstallListHelper.GetBrowserInfo(BrowserName.Firefox, UninstallListScopeType.User);
 
           firefoxGroup.PathToFolder = browserInfo.Version;
         }
@@ -574,7 +574,7 @@ namespace CleanMyPC.ViewModel.MainControls
           ieGroup.Delete = false;
           ieGroup.ShowVisualChildren = true;
 
-          var browserInfo = SystemUninstallListHelper.GetBrowserInfo(BrowserName.IE, UninstallListScopeType.User);
+          var browserInfo = SystemUninstallListHelper.GetBrowserInfo(BrowserName.InternetExplorer, UninstallListScopeType.User);
 
           ieGroup.PathToFolder = browserInfo.Version;
         }
@@ -634,7 +634,7 @@ namespace CleanMyPC.ViewModel.MainControls
           chromeGroup.Delete = false;
           chromeGroup.ShowVisualChildren = true;
 
-          var browserInfo = SystemUninstallListHelper.GetBrowserInfo(BrowserName.GoogleChrome, UninstallListScopeType.User);
+          var browserInfo = SystemUninstallListHelper.GetBrowserInfo(BrowserName.Chrome, UninstallListScopeType.User);
 
           chromeGroup.PathToFolder = browserInfo.Version;
         }

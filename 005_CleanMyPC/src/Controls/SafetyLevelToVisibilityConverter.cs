@@ -8,6 +8,11 @@ namespace CleanMyPC.Controls
     public partial class SafetyLevelToVisibilityConverter : IValueConverter
     {
         /// <summary>
+        /// The parameter that hides the element at level 4, the opposite of "0".
+        /// </summary>
+        private const string HiddenWhenSafeParameter = "1";
+
+        /// <summary>
         /// A missing or unrecognized parameter always leaves the element visible.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)

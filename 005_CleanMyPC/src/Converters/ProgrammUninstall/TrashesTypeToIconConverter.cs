@@ -15,7 +15,7 @@ namespace CleanMyPC.Converters.ProgrammUninstall
         {
             try
             {
-                if (values[0] is ProgramLeftoversHierarchicalModel hierarchicalModel)
+                if (values[0] is LeftoverItemHierarchicalModel hierarchicalModel)
                 {
                     switch (hierarchicalModel.TrashType)
                     {

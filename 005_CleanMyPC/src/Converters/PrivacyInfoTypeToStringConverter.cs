@@ -40,7 +40,7 @@ namespace CleanMyPC.Converters
                     result = locale.PrivacyAuthorization;
                     break;
 
-                case PrivacyInfoType.Html5storage:
+                case PrivacyInfoType.Html5Storage:
                     result = locale.Html5Storage;
                     break;
 

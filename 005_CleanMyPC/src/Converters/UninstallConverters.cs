@@ -1,4 +1,5 @@
 using Alvario.Infrastructure.Uninstall;
+using Common.Converters;
 using System;
 using System.Drawing;
 using System.Globalization;

@@ -1,7 +1,5 @@
-using SearchHelper.CommonModule;
 using SearchHelper.ExtensionModule.Extensions;
 using SearchHelper.ExtensionModule.Finders;
-using SearchHelper.PrivacyFinder.Profiles;
 using System;
 using System.Runtime.InteropServices;
 

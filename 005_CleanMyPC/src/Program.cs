@@ -11,8 +11,6 @@ using System.Xml;
 using CleanMyPC.Common;
 using CleanMyPC.Util;
 using Common;
-using Common.WCFServices.MainApplicationServiceContract;
-using Common.WCFServices.SingleInstanceServiceContract;
 using CleanMyPC.View;
 using Common.WCFServices;
 using CleanMyPC.WCFServices.SingleInstance;
@@ -22,7 +20,6 @@ using System.Threading;
 using System.Security.Principal;
 using System.Globalization;
 using System.Text;
-using Alvario.UILib.Ribbon.WindowsUtil;
 using System.Security.AccessControl;
 using System.Security.Cryptography;
 using Alvario.Infrastructure.Base;
@@ -30,8 +27,6 @@ using System.Security.Cryptography.X509Certificates;
 using Alvario.Modules.Language.Managers;
 using Alvario.Common.SentryRaven;
 using System.Threading.Tasks;
-using Common.MessageHandling;
-using Alvario.Infrastructure.CustomerService;
 using CleanMyPC.Windows;
 using System.ServiceModel.Description;
 using Microsoft.Win32;
@@ -741,12 +736,12 @@ namespace CleanMyPC
 
                             // The logging loop runs at most once, because logOnce is cleared on
                             // its first pass.
-                            if (SystemProfiler.SUN)
+                            if (SystemProfiler.IsSunSystem)
                             {
                                 var t = new Thread((ThreadStart)(() =>
                                 {
                                     var logOnce = true;
-                                    while (SystemProfiler.SUN && logOnce)
+                                    while (SystemProfiler.IsSunSystem && logOnce)
                                     {
                                         InternalLog("Stop Angel File is present");
                                         logOnce = false;

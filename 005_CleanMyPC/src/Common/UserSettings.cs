@@ -1115,7 +1115,7 @@ namespace CleanMyPC.Common
                     if (settingsVersion > ourVersion)
                     {
                         global::Common.Logger.DontDoLogging = true;
-                        MessageManager.ShowMessage(MessageTypes.DowngradeRefused);
+                        MessageManager.ShowMessage(MessageTypes.CantDowngrade);
                         _current.HasFailture = true;
                         return;
                     }

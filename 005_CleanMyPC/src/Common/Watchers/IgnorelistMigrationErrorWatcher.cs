@@ -1,11 +1,10 @@
 using System;
 using System.Windows;
 using System.Windows.Threading;
-using CleanMyPC.Helpers;
 using Alvario.Common.DispatherUtilities;
 using Alvario.Infrastructure;
 using Alvario.Modules.MyComputer.Core.IgnoreList;
-using Alvario.Modules.MyComputer.Utils;
+using MessageTypes = Alvario.Infrastructure.MessageManager.MessageTypes;
 
 namespace CleanMyPC.Common.Watchers
 {
@@ -55,7 +54,7 @@ namespace CleanMyPC.Common.Watchers
                     DispatcherPriority.Normal,
                     () =>
                     {
-                        MessageManager.ShowMessage(MessageManager.MessageTypes.IgnoreErrorMigrationMessage, MainWindowHelper.Current.MainShellView);
+                        MessageManager.ShowMessage(MessageTypes.IgnoreListMigrationError, MainWindowHelper.Current.MainShellView);
                     },
                     true);
         }

@@ -484,7 +484,7 @@ internal sealed class ShellViewModelModel : ViewModelBase, IShellViewModel
 		{
 			// The close is cancelled only when a task is running and the user declines the prompt.
 			// If the prompt itself throws, the window closes.
-			if (IsInProgress && !MessageManager.ShowMessage(MessageTypes.Error2Cancel, MainWindowHelper.Current.MainShellView))
+			if (IsInProgress && !MessageManager.ShowMessage(MessageTypes.AskCanceling, MainWindowHelper.Current.MainShellView))
 			{
 				e.Cancel = true;
 			}

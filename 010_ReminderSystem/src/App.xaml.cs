@@ -3,7 +3,6 @@ using ReminderSystem.Reminders;
 using ReminderSystem.Reminders.ReminderParamaters;
 using Alvario.Common.GoogleAnalytics;
 using Alvario.Infrastructure;
-using Alvario.Logging;
 using Alvario.Modules.Analytics;
 using Alvario.Modules.DebugMode;
 using Alvario.Modules.Logging;

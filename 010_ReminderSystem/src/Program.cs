@@ -11,7 +11,6 @@ using ReminderSystem.WCFHelpers;
 using Alvario.Common.GoogleAnalytics;
 using Alvario.Modules.Language.Managers;
 using Alvario.Modules.Logging.Loggers;
-using Alvario.Logging;
 using CleanMyPC;
 using CleanMyPC.Common;
 using Alvario.Modules.Language.Providers;

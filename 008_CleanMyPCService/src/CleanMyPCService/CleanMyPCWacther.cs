@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using SearchHelper;
-using WinDefill;
 using CleanMyPC.Common;
 
 namespace CleanMyPCService
@@ -508,10 +507,10 @@ namespace CleanMyPCService
                 else
                     drive = "x";
 
-                isValidFsEntry = (SystemProfiler.OsVersion >= OS.Win10 && fileNameWithoutExtension.StartsWith(@"$R", StringComparison.OrdinalIgnoreCase) && fileNameWithoutExtension.Length == 8 &&
+                isValidFsEntry = (SystemProfiler.OsVersion >= ReadableOSVersion.Windows10 && fileNameWithoutExtension.StartsWith(@"$R", StringComparison.OrdinalIgnoreCase) && fileNameWithoutExtension.Length == 8 &&
                     File.Exists(Path.Combine(dirPath, @"$I" + fileName.Substring(2, fileName.Length - 2))))
                     ||
-                    (SystemProfiler.OsVersion < OS.Win10 && fileNameWithoutExtension.StartsWith(@"$R" + drive, StringComparison.OrdinalIgnoreCase) && long.TryParse(fileNameWithoutExtension.Substring(2, fileNameWithoutExtension.Length - 2), out long i));
+                    (SystemProfiler.OsVersion < ReadableOSVersion.Windows10 && fileNameWithoutExtension.StartsWith(@"$R" + drive, StringComparison.OrdinalIgnoreCase) && long.TryParse(fileNameWithoutExtension.Substring(2, fileNameWithoutExtension.Length - 2), out long i));
             }
 
             return isValidFsEntry;
@@ -592,6 +591,20 @@ namespace CleanMyPCService
                     RaiseTrashSizeChanged(trashSize);
                 }
             }
+        }
+
+        /// <summary>
+        /// How the recycle bin is checked, as the automatic-cleanup window chooses it (the
+        /// service's custom command less 130): at the next logon, in ten minutes, in one hour, in
+        /// four hours, or by restarting the alert backoff.
+        /// </summary>
+        public enum RecycleBinState
+        {
+            RunOnNextLogon,
+            CheckToday,
+            CheckOnceInEveryHour,
+            CheckOnceInFourHours,
+            RestartWatcher
         }
 
         public static bool RecycleBinTimerElapsed { get; set; } = false;

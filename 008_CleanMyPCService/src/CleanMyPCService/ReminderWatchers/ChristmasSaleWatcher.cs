@@ -4,7 +4,7 @@ using CleanMyPC.Common;
 using CleanMyPC.Promo.Models.AvailabilityRules;
 using CleanMyPCService.Helpers;
 using CleanMyPCService.ReminderWatchers.Utilities;
-using Alvario.Common.ApplicationConstants;
+using static Alvario.Common.ApplicationConstants;
 using Alvario.Infrastructure.Enums.Christmas;
 using Alvario.Modules.Logging.Loggers;
 

@@ -4,7 +4,7 @@ using System.Threading;
 using CleanMyPC.Common;
 using CleanMyPCService.Helpers;
 using CleanMyPCService.WCFServices.TrashMonitor;
-using Alvario.Master.Specific.CleanerModules;
+using Alvario.Common.Helper.RecycleBin;
 
 namespace CleanMyPCService.ReminderWatchers
 {

@@ -8,6 +8,7 @@ using CleanMyPCService.Helpers;
 
 
 using CleanMyPC.Common;
+using Common.WCFServices.ActivationAppServiceContract;
 
 namespace CleanMyPCService.WCFServices.Activation
 {

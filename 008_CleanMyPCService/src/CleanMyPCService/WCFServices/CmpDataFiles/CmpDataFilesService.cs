@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.ServiceModel;
+using Common.CmpDataFilesServiceReference;
 
 namespace CleanMyPCService.WCFServices.CmpDataFiles
 {

@@ -1,0 +1,108 @@
+using System;
+using System.ServiceProcess;
+using Alvario.Modules.Logging.Loggers;
+using CleanMyPCService.ReminderWatchers;
+using CleanMyPCService.WCFServices.Activation;
+using CleanMyPCService.WCFServices.CmpDataFiles;
+using CleanMyPCService.WCFServices.TrashMonitor;
+using Common.CmpDataFilesServiceReference;
+using Common.TrashMonitorNTServiceReference;
+using Common.Wcf;
+using Common.WCFServices.ActivationAppServiceContract;
+
+namespace CleanMyPCService
+{
+    /// <summary>
+    /// The Windows service: it hosts the data-files, trash-monitor and activation WCF services,
+    /// watches the recycle bins and runs the reminder watchers. The main program's custom commands
+    /// 130 to 134 set the recycle bin check (see CleanMyPCWacther.RecycleBinState); 140 and 142 ask
+    /// it to start the hosts its clients could not reach. Each logon is checked once for the
+    /// after-scan pop-up.
+    /// </summary>
+    public class CleanMyPCService : ServiceBase
+    {
+        public static readonly object SettingsChangingLockObj = new object();
+
+        public static bool EnableAutorunReminder = true;
+        public static bool EnableBrowserReminder = true;
+
+        private readonly RecycleDetector recycleDetector = new RecycleDetector();
+        private readonly PopupFiring popupFiring = new PopupFiring();
+        private readonly IWatcher[] watchers = { new AutorunWatcher(), new BrowsersWatcher(), new ChristmasSaleWatcher(), new RecycledFilesWatcher() };
+        private readonly WCFHostParameters cmpDataFilesHost = Host(WCFServiceName.CmpDataFiles, typeof(ICmpDataFilesService), typeof(CmpDataFilesService));
+        private readonly WCFHostParameters trashMonitorHost = Host(WCFServiceName.TrashMonitorNT, typeof(ITrashMonitorNTService), typeof(TrashMonitorNTService));
+        private readonly WCFHostParameters activationHost = Host(WCFServiceName.ActivationNT, typeof(IActivationNTService), typeof(ActivationNTService));
+
+        public CleanMyPCService()
+        {
+            ServiceName = WCFClientHelper.LoggingWindowsServiceName;
+            CanHandleSessionChangeEvent = true;
+        }
+
+        public static void Main()
+        {
+            Run(new CleanMyPCService());
+        }
+
+        public static void Log(string message)
+        {
+            LoggerBase<LoggersWs>.Current.LogInfo(message);
+        }
+
+        protected override void OnStart(string[] args)
+        {
+            cmpDataFilesHost.Start();
+            trashMonitorHost.Start();
+            activationHost.Start();
+            CleanMyPCWacther.StartWatcher();
+            recycleDetector.StartTimer();
+            foreach (IWatcher watcher in watchers)
+                watcher.Start();
+            popupFiring.Start();
+        }
+
+        protected override void OnStop()
+        {
+            popupFiring.Stop();
+            foreach (IWatcher watcher in watchers)
+                watcher.Stop();
+            recycleDetector.StopTimer();
+            CleanMyPCWacther.StopWatcher();
+            activationHost.Close();
+            trashMonitorHost.Close();
+            cmpDataFilesHost.Close();
+        }
+
+        protected override void OnCustomCommand(int command)
+        {
+            Log("Custom command " + command);
+            if (command >= 130 && command <= 134)
+            {
+                recycleDetector.SetInterval(command - 130);
+            }
+            else if (command == 140)
+            {
+                cmpDataFilesHost.Start();
+            }
+            else if (command == 142)
+            {
+                trashMonitorHost.Start();
+                activationHost.Start();
+            }
+        }
+
+        protected override void OnSessionChange(SessionChangeDescription changeDescription)
+        {
+            if (changeDescription.Reason == SessionChangeReason.SessionLogon)
+                popupFiring.Start();
+        }
+
+        private static WCFHostParameters Host(WCFServiceName serviceName, Type contractType, Type serviceType)
+        {
+            WCFHostParameters host = WCFHostParameters.GetDefaultHostParameters(serviceName);
+            host.ContractType = contractType;
+            host.ServiceType = serviceType;
+            return host;
+        }
+    }
+}

@@ -1,9 +1,7 @@
 #pragma warning disable OBSOLETE 0618
 using CleanMyPC.Common;
-using CleanMyPCSystemInterop;
 using Common;
 using Common.Extensions;
-using Common.Native;
 using Common.WCFServices;
 using Common.Win32;
 using Microsoft.Win32;
@@ -13,8 +11,6 @@ using Alvario.Infrastructure;
 using Alvario.Modules.Analytics;
 using Alvario.Modules.DebugMode;
 using Alvario.Modules.Logging;
-using Alvario.Presentation;
-using SecureEraseDropAgent.Windows;
 using System;
 using System.Collections.Generic;
 using System.IO;

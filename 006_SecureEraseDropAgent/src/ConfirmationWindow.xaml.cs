@@ -33,7 +33,7 @@ namespace SecureEraseDropAgent
 
             // The packed icon is applied only on Windows 8 and later. If loading fails, the window
             // keeps its default icon.
-            if (SystemProfiler.OsVersion >= OsVersion.WIN8)
+            if (SystemProfiler.OsVersion >= ReadableOSVersion.WindowsEight)
             {
                 try
                 {

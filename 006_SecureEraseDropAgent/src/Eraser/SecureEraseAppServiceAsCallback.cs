@@ -7,7 +7,6 @@ using Common;
 using Common.SecureEraseNTServiceReference;
 using Common.SecureEraseStarterServiceReference;
 using Common.Wcf;
-using SecureEraseDropAgent.Properties;
 
 namespace SecureEraseDropAgent.Eraser
 {

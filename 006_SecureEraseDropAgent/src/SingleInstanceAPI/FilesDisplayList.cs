@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics;
+using Common.SingleInstanceDAServiceReference;
 
 namespace SecureEraseDropAgent.SingleInstanceAPI {
     /// <summary>
@@ -18,7 +19,7 @@ namespace SecureEraseDropAgent.SingleInstanceAPI {
         {
             // Each process hosts the service under its own process ID, which is how other
             // instances find it by Id.
-            singleInstanceServiceParams = Common.Wcf.WCFHostParameters.GetDefaultHostParameters(Common.Wcf.WCFServiceName.SingleInstanceService, Process.GetCurrentProcess().Id.ToString());
+            singleInstanceServiceParams = Common.Wcf.WCFHostParameters.GetDefaultHostParameters(Common.Wcf.WCFServiceName.SingleInstanceDA, Process.GetCurrentProcess().Id.ToString());
             singleInstanceServiceParams.ContractType = typeof(ISingleInstanceDAService);
             singleInstanceServiceParams.ServiceType = typeof(SingleInstanceDAService);
             singleInstanceServiceParams.Start();

@@ -18,6 +18,7 @@ using Alvario.Modules.Analytics;
 using Alvario.Modules.DebugMode;
 using Alvario.Modules.Language.Managers;
 using Alvario.Modules.Logging;
+using Alvario.Modules.MyComputer.FlashScanner;
 using Alvario.Modules.Uninstall;
 using Unity;
 using Action = System.Action;
@@ -107,6 +108,7 @@ namespace CleanMyPC
                 .RegisterModule(typeof(LoggingModule))
                 .RegisterModule(typeof(LanguageModule))
                 .RegisterModule(typeof(UninstallModule))
+                .RegisterModule(typeof(MyComputerModule))
                 .RegisterModule(typeof(ShellModule));
             this.applicationController = this.container.Resolve<ApplicationController>();
 

@@ -7,7 +7,6 @@ using CleanMyPC.Service;
 using CleanMyPC.TerminationProcesses.View;
 using CleanMyPC.View;
 using CleanMyPC.View.HelpControls;
-using CleanMyPC.View.Shell;
 using CleanMyPC.ViewModel;
 using CleanMyPC.ViewModel.HelpControls;
 using CleanMyPC.ViewModel.MainControls;
@@ -18,20 +17,13 @@ using Alvario.Infrastructure;
 using Alvario.Infrastructure.Activation;
 using Alvario.Infrastructure.Activation.Services;
 using Alvario.Infrastructure.Interfaces;
-using Alvario.Infrastructure.Model;
 using Alvario.Infrastructure.MyComputer.FlashScanner.Services;
 using Alvario.Infrastructure.SpecialOffer;
 using Alvario.Infrastructure.TerminationProcesses.View;
 using Alvario.Infrastructure.Uninstall;
 using Alvario.Infrastructure.Uninstall.Interfaces;
-using Alvario.Infrastructure.Uninstall.Model;
-using Alvario.Infrastructure.Uninstall.Models;
-using Alvario.Infrastructure.WebRequest;
-using Alvario.Modules.Common;
 using Alvario.Modules.MyComputer.FlashScanner.Interfaces;
 using Alvario.Modules.MyComputer.FlashScanner.Services;
-using Alvario.UI.WPF;
-using Alvario.UI.WPF.MessageBox;
 using Unity;
 using Unity.Injection;
 using Unity.Lifetime;
@@ -116,6 +108,9 @@ namespace CleanMyPC
             container.RegisterType<ISettingsService, SettingsService>(new ContainerControlledLifetimeManager());
 
             container.RegisterType<IIgnoreListMigrationErrorWatcher, IgnoreListMigrationErrorWatcher>(new ContainerControlledLifetimeManager());
+
+            // The registry screen resolves its view model by the interface.
+            container.RegisterType<IRegistryViewModel, RegistryViewModel>(new ContainerControlledLifetimeManager());
         }
 
         #endregion

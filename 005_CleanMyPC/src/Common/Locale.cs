@@ -233,6 +233,7 @@ namespace CleanMyPC.Common
         public string ShredderDescriptionLimit { get; set; }
         public string SomeExtensionsNeedRebooting { get; set; }
         public string SomeItemsWasNotDeleted { get; set; }
+        public string SpecialOfferForJackDescription { get; set; }
         public string StartClean { get; set; }
         public string SupportRequest_FeedbackTypes { get; set; }
         public string TerminatedAbnormalReportIssue { get; set; }
@@ -266,6 +267,7 @@ namespace CleanMyPC.Common
         public string WindowTitle { get; set; }
         public string WindowTitleStringValue_CrashReport { get; set; }
         public string WindowTitleStringValue_Feedback { get; set; }
+        public string Wise { get; set; }
         public string Yes { get; set; }
         public string Yesterday { get; set; }
         public string YouAreUsingThelastVersion { get; set; }

@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using CleanMyPC.Common;
+using Common;
+using Xunit;
+
+namespace Tests.CleanMyPC
+{
+    public class LocaleTests
+    {
+        /// <summary>
+        /// The language file shipped with the program, read as App reads it.
+        /// </summary>
+        private static Locale Read()
+        {
+            string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Languages", "en-US.xml");
+            using (FileStream stream = File.OpenRead(path))
+            {
+                return (Locale)new CleanMyPCXmlSerializer(typeof(Locale)).Deserialize(stream);
+            }
+        }
+
+        [Fact]
+        public void LanguageFile_GivesEveryTextThePrograms()
+        {
+            Locale locale = Read();
+
+            string[] missing = typeof(Locale).GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(property => property.PropertyType == typeof(string) && string.IsNullOrEmpty((string)property.GetValue(locale)))
+                .Select(property => property.Name)
+                .ToArray();
+            Assert.Empty(missing);
+
+            // The lists are read by index: months 2 to 12, weeks 2 to 4, days 3 to 6, three plural
+            // forms, and error numbers from 1.
+            Assert.Equal(11, locale.MoreThenNumberMonthsAgo.Count);
+            Assert.Equal(3, locale.NumberWeeksAgo.Count);
+            Assert.Equal(4, locale.NumberDaysAgo.Count);
+            Assert.Equal(3, locale.ItemsRemoved.Count);
+            Assert.NotEmpty(locale.ActivationErrors);
+            Assert.Equal("2 weeks ago", locale.NumberWeeksAgo[0]);
+        }
+    }
+}

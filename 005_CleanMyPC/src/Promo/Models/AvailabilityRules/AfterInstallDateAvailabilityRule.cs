@@ -3,11 +3,8 @@ using CleanMyPC.Common;
 using Alvario.Common.ActivationContent;
 using System;
 using Alvario.Common.DevMate;
-using CleanMyPC.Resources.Services;
 using Alvario.Data;
 using Alvario.Common;
-using Alvario.CommonExperiments;
-using CleanMyPC.PurchaseManaging;
 
 namespace CleanMyPC.Promo.Models.AvailabilityRules
 {

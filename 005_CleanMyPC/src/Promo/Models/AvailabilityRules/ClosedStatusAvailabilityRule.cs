@@ -2,11 +2,8 @@ using Alvario.Infrastructure.Interfaces;
 using CleanMyPC.Common;
 using Alvario.Common.ActivationContent;
 using Alvario.Common.DevMate;
-using CleanMyPC.Resources.Services;
 using Alvario.Data;
 using Alvario.Common;
-using Alvario.CommonExperiments;
-using CleanMyPC.PurchaseManaging;
 
 namespace CleanMyPC.Promo.Models.AvailabilityRules
 {

@@ -1,5 +1,4 @@
 using Alvario.Infrastructure.Interfaces;
-using Alvario.CommonExperiments.Interfaces;
 using static Alvario.Common.ApplicationConstants;
 using System;
 

@@ -1,6 +1,3 @@
-using CleanMyPC.PurchaseManaging;
-using CleanMyPC.Resources.Services;
-using CleanMyPC.Resources.Services.ResourceLoader;
 using Alvario.Common;
 using Alvario.Common.ActivationContent;
 using Alvario.Common.DevMate;

@@ -74,5 +74,13 @@ namespace CleanMyPC.Promo.Models.CustomPromo
     {
       IsShowPromoContent = !GetClosedStatus();
     }
+
+    /// <summary>
+    /// The campaign the settings name for the offer; its events are labelled with it.
+    /// </summary>
+    private string GetCampaignName()
+    {
+      return UserSettings.SpecialOfferForJackCampaignName;
+    }
   }
 }

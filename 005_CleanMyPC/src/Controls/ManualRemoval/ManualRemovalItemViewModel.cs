@@ -7,7 +7,6 @@ using Unity;
 using CleanMyPC.Common;
 using Alvario.Infrastructure.Interfaces;
 using Alvario.Infrastructure.MessageManager;
-using CleanMyPC.Helpers;
 
 namespace CleanMyPC.Controls.ManualRemoval
 {

@@ -7,8 +7,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using CleanMyPC.Common;
-using CleanMyPC.Controls.Message;
-using CleanMyPC.Helpers;
 using Unity;
 
 namespace CleanMyPC.Controls.ManualRemoval

@@ -12,10 +12,9 @@ using CleanMyPC.Common;
 using CleanMyPC.Converters;
 using CleanMyPC.Promo;
 using CleanMyPC.View.Activation;
-using CleanMyPC.ViewModel.Activation;
 using CleanMyPC.ViewModel.MainControls.MyComputerHelpers;
 using CleanMyPC.ViewModel.Shell;
-using Alvario.Common.ApplicationConstants;
+using static Alvario.Common.ApplicationConstants;
 using Alvario.Common.Controls.SmoothProgress.Control;
 using Alvario.Common.DispatherUtilities;
 using Alvario.Common.GoogleAnalytics;
@@ -44,6 +43,7 @@ using Alvario.Modules.MyComputer.ViewModel.TrashItem;
 using Alvario.Modules.MyComputer.Core.IgnoreList;
 using Unity;
 using Alvario.Infrastructure.MyComputer.FlashScanner.Services;
+using MessageTypes = Alvario.Infrastructure.MessageManager.MessageTypes;
 
 namespace CleanMyPC.ViewModel.MainControls
 {
@@ -188,7 +188,7 @@ namespace CleanMyPC.ViewModel.MainControls
                 addToBlackList.Click += (s2, e2) =>
                 {
                     // Nothing is ignored unless the user confirms the message.
-                    if (!MessageManager.ShowMessage(MessageManager.MessageTypes.AddToBlackList, Application.Current.MainWindow))
+                    if (!MessageManager.ShowMessage(MessageTypes.AddToBlackList, Application.Current.MainWindow))
                         return;
 
                     foreach (var treeNode in treeNodes)
@@ -305,7 +305,7 @@ namespace CleanMyPC.ViewModel.MainControls
                 {
                      DispatcherHelper.BeginInvoke(DispatcherPriority.Send, new Action(() =>
                          {
-                             _ = MessageManager.ShowMessage(MessageManager.MessageTypes.Message,
+                             _ = MessageManager.ShowMessage(MessageTypes.Message,
                                  Application.Current.MainWindow, (Application.Current as App).Locale.Clean);
                          }), true);
                 }
@@ -498,7 +498,7 @@ namespace CleanMyPC.ViewModel.MainControls
             if (DateConstants.IsInChristmas2017Campaign())
             {
                 if (!global::Common.HelpfulClass.SafeStartBrowserLink(TdsLinks.GetBuySaleLink()))
-                    _ = MessageManager.ShowMessage(MessageManager.MessageTypes.ErrorHit, Application.Current.MainWindow);
+                    _ = MessageManager.ShowMessage(MessageTypes.ErrorHit, Application.Current.MainWindow);
                 else
                     AnalyticsTracker.Current.SendEvent(ScreensAnalytics.DashBoard, CategoryAnalytics.ClickButtonOfferUniversalActivation, ActionAnalytics.TrialMyComputerOfferClick);
 
@@ -507,7 +507,7 @@ namespace CleanMyPC.ViewModel.MainControls
             else
             {
                 if (!global::Common.HelpfulClass.SafeStartBrowserLink(TdsLinks.GetBuySpecialOfferLink()))
-                    _ = MessageManager.ShowMessage(MessageManager.MessageTypes.ErrorHit, Application.Current.MainWindow);
+                    _ = MessageManager.ShowMessage(MessageTypes.ErrorHit, Application.Current.MainWindow);
                 else
                     AnalyticsTracker.Current.SendEvent(ScreensAnalytics.MyComputerOfferWindow_5020sec,
                         CategoryAnalytics.ClickButtonOfferUniversalActivation, ActionAnalytics.TrialMyComputerOfferClick);
@@ -780,7 +780,7 @@ namespace CleanMyPC.ViewModel.MainControls
 
             DispatcherHelper.BeginInvoke(DispatcherPriority.Normal, (Action)(() =>
             {
-                _ = MessageManager.ShowMessage(MessageManager.MessageTypes.FilesIsNotBeDeleted, MainWindowHelper.Current.MainShellView);
+                _ = MessageManager.ShowMessage(MessageTypes.FilesIsNotBeDeleted, MainWindowHelper.Current.MainShellView);
             }), true);
         }
         #endregion
@@ -790,7 +790,7 @@ namespace CleanMyPC.ViewModel.MainControls
             // A scan runs for any parameter except the string "TryScanAgain" (case ignored); that
             // string is honoured only while the view is in ScanIcoming.
             return !(parameter is string par 
-                && par.Equals(nameof(NavigateContent.TryScanAgain), StringComparison.OrdinalIgnoreCase))
+                && par.Equals("TryScanAgain", StringComparison.OrdinalIgnoreCase))
                 || StateHelper.CurrentStateMyComputer == MyComputerModuleView.ScanIcoming;
         }
 

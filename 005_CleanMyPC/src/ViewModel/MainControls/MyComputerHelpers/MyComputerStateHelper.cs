@@ -5,7 +5,6 @@ using CleanMyPC.Converters;
 using CleanMyPC.ViewModel.HelpControls;
 using DevMateKit;
 using Alvario;
-using Alvario.Extensions.Other;
 using Alvario.Infrastructure;
 using Alvario.Infrastructure.Interfaces;
 using Alvario.Infrastructure.MainModules.Enums;

@@ -26,6 +26,7 @@ namespace CleanMyPC.Common
     using System.Threading.Tasks;
     using System.Windows.Forms;
     using System.Xml.Serialization;
+    using LoadSettings = global::Common.LoadSettings;
     using MessageTypes = Alvario.Infrastructure.MessageManager.MessageTypes;
 
     /// <summary>

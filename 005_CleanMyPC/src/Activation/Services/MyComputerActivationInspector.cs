@@ -4,7 +4,6 @@ using System.Windows;
 using CleanMyPC.Common;
 using CleanMyPC.View.Activation;
 using CleanMyPC.ViewModel;
-using DevMateKit.DMActivation.API;
 using Alvario.Common.DevMate;
 using Alvario.Infrastructure;
 using Alvario.Infrastructure.Activation.Enums;
@@ -22,12 +21,6 @@ namespace CleanMyPC.Activation.Services
 	/// </summary>
 	public class MyComputerActivationInspector : ActivationInspector, IMyComputerActivationInspector
 	{
-		/// <summary>
-		/// The framework's storage counter, looked up by its number: called with a key and an
-		/// amount to add (0 only reads), it returns the key and the new total, -1 when it fails.
-		/// </summary>
-		private const int StorageDelegateId = 7790994;
-
 		private readonly IUnityContainer container;
 
 		public MyComputerActivationInspector(IUnityContainer container)
@@ -63,7 +56,7 @@ namespace CleanMyPC.Activation.Services
 
 		protected override StorageResult LoadStorageValue()
 		{
-			Tuple<string, int> result = CallStorage(0);
+			Tuple<string, int> result = TrialStorage.Add(TrialConstants.KeyCleanMyComputer, 0);
 			return new StorageResult
 			{
 				IsSuccessful = result != null && result.Item2 != -1,
@@ -73,13 +66,7 @@ namespace CleanMyPC.Activation.Services
 
 		protected override void SaveStorageValue(int value)
 		{
-			CallStorage(value);
-		}
-
-		private static Tuple<string, int> CallStorage(int value)
-		{
-			var storage = ActivationFramework.Current.FindDelegate(StorageDelegateId) as Func<string, int, Tuple<string, int>>;
-			return storage?.Invoke(TrialConstants.KeyCleanMyComputer, value);
+			TrialStorage.Add(TrialConstants.KeyCleanMyComputer, value);
 		}
 
 		/// <summary>

@@ -8,6 +8,7 @@ using System.Windows.Media.Animation;
 using CleanMyPC.Common;
 using Common;
 using Action = System.Action;
+using WpfEasing = System.Windows.Media.Animation;
 
 namespace CleanMyPC.Controls
 {
@@ -16,6 +17,11 @@ namespace CleanMyPC.Controls
      /// </summary>
      public partial class TweetFeed : UserControl
      {
+         private const string FirstTweetBindingPath = nameof(TweetListClass.FirstTweet);
+         private const string SecondTweetBindingPath = nameof(TweetListClass.SecondTweet);
+         private const string TweetNamePrefix = "@";
+         private const string TweetListMarginPath = "Margin";
+
          TweetListClass tweetListClass;
 
          /// <summary>

@@ -24,7 +24,7 @@ using Alvario.Common.GoogleAnalytics;
 using Alvario.Infrastructure;
 using Alvario.Infrastructure.Interfaces;
 using CleanMyPC.Common;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace CleanMyPC.OperationWindows {
     /// <summary>
@@ -436,7 +436,7 @@ namespace CleanMyPC.OperationWindows {
 /*620*/                        try {
 /*621*/                            _isShowTrialAction = true;
 
-/*622*/                            _actWin = new UniversalActivationView();
+/*622*/                            _actWin = new UniversalActivationView(_container);
 
 /*623*/                            IUniversalActivationViewModel vm = _actWin.DataContext as UniversalActivationViewModel;
 
@@ -501,7 +501,7 @@ namespace CleanMyPC.OperationWindows {
 /*696*/                        try {
 /*697*/                            _isShowTrialAction = true;
 
-/*698*/                            _actWin = new UniversalActivationView();
+/*698*/                            _actWin = new UniversalActivationView(_container);
 
 /*699*/                            IUniversalActivationViewModel vm = _actWin.DataContext as UniversalActivationViewModel;
 

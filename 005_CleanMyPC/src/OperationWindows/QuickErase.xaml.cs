@@ -60,7 +60,7 @@ namespace CleanMyPC.OperationWindows
             qeType = type;
             Title = App.CurrentApp.Locale.WindowTitle + " - " + App.CurrentApp.Locale.QuickErase;
             
-            if ((int)SystemProfiler.OsVersion >= (int)OSVersion.Windows8)
+            if ((int)SystemProfiler.OsVersion >= (int)ReadableOSVersion.WindowsEight)
             {
                 try
                 {

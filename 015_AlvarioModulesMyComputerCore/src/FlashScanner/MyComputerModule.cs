@@ -3,6 +3,7 @@ using Alvario.Modules.MyComputer.Core.IgnoreList;
 using Alvario.Modules.MyComputer.FlashScanner.Interfaces;
 using Alvario.Modules.MyComputer.FlashScanner.Model;
 using Alvario.Modules.MyComputer.FlashScanner.Services;
+using Alvario.Modules.MyComputer.ViewModel.IgnoreList;
 using Unity;
 using Unity.Lifetime;
 
@@ -10,7 +11,8 @@ namespace Alvario.Modules.MyComputer.FlashScanner
 {
     /// <summary>
     /// Registers the junk scan engine that the My Computer view model and the shell's
-    /// FlashScannerInspector are handed: one model, service and ignore list per container.
+    /// FlashScannerInspector are handed: one model, service and ignore list per container, and the
+    /// preferences' view of the ignore list.
     /// </summary>
     public class MyComputerModule : IModule
     {
@@ -19,6 +21,7 @@ namespace Alvario.Modules.MyComputer.FlashScanner
             container.RegisterType<IFlashScannerModel, FlashScannerModel>(new ContainerControlledLifetimeManager());
             container.RegisterType<IScannerIgnoreListController, ScannerIgnoreListController>(new ContainerControlledLifetimeManager());
             container.RegisterType<IFlashScannerService, FlashScannerService>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IIgnoreListViewModel, IgnoreListViewModel>(new ContainerControlledLifetimeManager());
         }
     }
 }

@@ -15,6 +15,8 @@ namespace Alvario.Modules.MyComputer.Core.IgnoreList
 
         void Add(string item);
 
+        void Remove(string item);
+
         bool IsIgnored(string item);
     }
 }

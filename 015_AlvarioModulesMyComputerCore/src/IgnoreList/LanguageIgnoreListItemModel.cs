@@ -7,9 +7,39 @@ namespace Alvario.Modules.MyComputer.Core.IgnoreList
     /// </summary>
     public class LanguageIgnoreListItemModel
     {
+        private bool savedIsChecked;
+
         public LanguageIgnoreListItemModel()
         {
         }
+
+        public LanguageIgnoreListItemModel(string name, bool isChecked)
+        {
+            Name = name;
+            IsChecked = isChecked;
+            savedIsChecked = isChecked;
+        }
+
         public LanguageIgnoreListItem LanguageIgnoreListItem { get; set; }
+
+        /// <summary>
+        /// The language's two-letter ISO code.
+        /// </summary>
+        public string Name { get; set; }
+
+        public bool IsChecked { get; set; }
+
+        /// <summary>
+        /// True while the check differs from the one last stored.
+        /// </summary>
+        public bool WasChanged()
+        {
+            return IsChecked != savedIsChecked;
+        }
+
+        public void AcceptChanges()
+        {
+            savedIsChecked = IsChecked;
+        }
     }
 }

@@ -40,6 +40,18 @@ namespace Alvario.Modules.MyComputer.Core.IgnoreList
             }
         }
 
+        public void Remove(string item)
+        {
+            lock (itemsLock)
+            {
+                if (GetItems().Remove(item))
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(filePath));
+                    File.WriteAllLines(filePath, items);
+                }
+            }
+        }
+
         public bool IsIgnored(string item)
         {
             lock (itemsLock)

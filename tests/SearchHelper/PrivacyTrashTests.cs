@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Win32;
+using SearchHelper.PrivacyFinder;
 using SearchHelper.PrivacyModule;
 using Xunit;
 
@@ -44,6 +46,52 @@ namespace Tests.SearchHelper
                 Assert.All(items, item => Assert.True(item.IsRemoved));
                 Assert.False(files.Any(File.Exists) || Directory.Exists(folder));
                 Assert.True(Directory.Exists(Path.Combine(root, "Profile 1", "Cache")) && File.Exists(other));
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
+
+        [Fact]
+        public async Task Controller_ScansEachKindOfTraceOfAProgram_AndCleansWhatItFound()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "privacy-" + Guid.NewGuid().ToString("N"));
+            string history = Path.Combine(root, "History", "h.dat");
+            string cache = Path.Combine(root, "Cache", "c.tmp");
+
+            try
+            {
+                foreach (string file in new[] { history, cache })
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(file));
+                    File.WriteAllText(file, "x");
+                }
+
+                var entity = new PrivacyEntity("Planted", "", root, "1.0", true, null, new Dictionary<PrivacyInfoType, List<PrivacySearchPattern>>
+                {
+                    { PrivacyInfoType.History, new List<PrivacySearchPattern> { new PrivacySearchPattern(PrivacySearchPatternType.Path, Path.GetDirectoryName(history)) } },
+                    { PrivacyInfoType.Cache, new List<PrivacySearchPattern> { new PrivacySearchPattern(PrivacySearchPatternType.Path, Path.GetDirectoryName(cache)) } },
+                    { PrivacyInfoType.Cookies, new List<PrivacySearchPattern> { new PrivacySearchPattern(PrivacySearchPatternType.Path, Path.Combine(root, "Cookies")) } },
+                });
+                var tree = new PrivacyViewModel();
+                var program = new PrivacyEntityViewModel(tree, entity);
+                tree.AddChildren(new[] { program });
+                var controller = new PrivacyController(null) { PrivacyViewModel = tree };
+
+                await controller.Scan(CancellationToken.None);
+
+                var records = program.Children.Cast<PrivacyEntityRecordViewModel>().ToDictionary(record => record.InfoType);
+                Assert.Equal(history, Assert.Single(records[PrivacyInfoType.History].PrivacyTrashItems).TrashItem.Path);
+                Assert.Equal(cache, Assert.Single(records[PrivacyInfoType.Cache].PrivacyTrashItems).TrashItem.Path);
+                Assert.False(records[PrivacyInfoType.Cookies].IsEnabled);
+                Assert.True(program.IsEnabled && program.IsChecked == true);
+
+                Assert.True(await controller.Clean(null, null, CancellationToken.None));
+
+                Assert.False(File.Exists(history) || File.Exists(cache));
+                Assert.All(records.Values, record => Assert.Empty(record.PrivacyTrashItems));
+                Assert.False(program.IsEnabled);
             }
             finally
             {

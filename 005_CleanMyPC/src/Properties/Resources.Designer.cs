@@ -74,5 +74,101 @@ namespace CleanMyPC.Properties {
                 return ((global::System.Drawing.Bitmap)(obj));
             }
         }
+
+        public static string DisplayLocale {
+            get {
+                return ResourceManager.GetString("DisplayLocale", resourceCulture);
+            }
+        }
+
+        public static string DisplayLocale_de_de {
+            get {
+                return ResourceManager.GetString("DisplayLocale_de_de", resourceCulture);
+            }
+        }
+
+        public static string DisplayLocale_es_es {
+            get {
+                return ResourceManager.GetString("DisplayLocale_es_es", resourceCulture);
+            }
+        }
+
+        public static string DisplayLocale_fr_fr {
+            get {
+                return ResourceManager.GetString("DisplayLocale_fr_fr", resourceCulture);
+            }
+        }
+
+        public static string DisplayLocale_it_it {
+            get {
+                return ResourceManager.GetString("DisplayLocale_it_it", resourceCulture);
+            }
+        }
+
+        public static string DisplayLocale_nl_nl {
+            get {
+                return ResourceManager.GetString("DisplayLocale_nl_nl", resourceCulture);
+            }
+        }
+
+        public static string DisplayLocale_pl_pl {
+            get {
+                return ResourceManager.GetString("DisplayLocale_pl_pl", resourceCulture);
+            }
+        }
+
+        public static string DisplayLocale_pt_pt {
+            get {
+                return ResourceManager.GetString("DisplayLocale_pt_pt", resourceCulture);
+            }
+        }
+
+        public static string DisplayLocale_ru_ru {
+            get {
+                return ResourceManager.GetString("DisplayLocale_ru_ru", resourceCulture);
+            }
+        }
+
+        public static string DisplayLocale_uk_ua {
+            get {
+                return ResourceManager.GetString("DisplayLocale_uk_ua", resourceCulture);
+            }
+        }
+
+        public static string DisplayLocale_zh_cn {
+            get {
+                return ResourceManager.GetString("DisplayLocale_zh_cn", resourceCulture);
+            }
+        }
+
+        public static string DisplayLocale_zh_tw {
+            get {
+                return ResourceManager.GetString("DisplayLocale_zh_tw", resourceCulture);
+            }
+        }
+
+        public static string ReminderSettingsFileName {
+            get {
+                return ResourceManager.GetString("ReminderSettingsFileName", resourceCulture);
+            }
+        }
+
+        public static string subKey {
+            get {
+                return ResourceManager.GetString("subKey", resourceCulture);
+            }
+        }
+
+        public static string subKeyValue {
+            get {
+                return ResourceManager.GetString("subKeyValue", resourceCulture);
+            }
+        }
+
+        public static string updateArgs {
+            get {
+                return ResourceManager.GetString("updateArgs", resourceCulture);
+            }
+        }
     }
 }

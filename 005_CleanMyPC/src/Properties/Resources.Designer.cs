@@ -75,6 +75,12 @@ namespace CleanMyPC.Properties {
             }
         }
 
+        public static string DM_Label {
+            get {
+                return ResourceManager.GetString("DM_Label", resourceCulture);
+            }
+        }
+
         public static string DisplayLocale {
             get {
                 return ResourceManager.GetString("DisplayLocale", resourceCulture);

@@ -20,8 +20,8 @@ namespace DevMateKit.DMFramework
 namespace DevMateKit.DMFramework.UI.Common
 {
     /// <summary>
-    /// A message box whose Yes and No buttons may carry their own labels. Here it shows the
-    /// system's message box, which keeps its standard labels.
+    /// A message box whose Yes, No and Cancel buttons may carry their own labels. Here it shows
+    /// the system's message box, which keeps its standard labels.
     /// </summary>
     public class DMMessageBox
     {
@@ -41,6 +41,8 @@ namespace DevMateKit.DMFramework.UI.Common
         public string YesButtonText { get; set; }
 
         public string NoButtonText { get; set; }
+
+        public string CancelButtonText { get; set; }
 
         public MessageBoxResult Result { get; private set; }
 

@@ -18,6 +18,14 @@ namespace Alvario.Infrastructure.Base
         public WindowIndexType ApplicationWindowIndex { get; set; }
 
         /// <summary>
+        /// Whether the window is busy with an operation; a window that runs one says so.
+        /// </summary>
+        public virtual bool IsInProgress
+        {
+            get { return false; }
+        }
+
+        /// <summary>
         /// Adds the text to the block as runs, each web address in it as a link that opens in the
         /// default browser.
         /// </summary>

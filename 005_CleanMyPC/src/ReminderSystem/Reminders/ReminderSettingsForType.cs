@@ -12,5 +12,15 @@ namespace ReminderSystem.Reminders
 
         [XmlAttribute]
         public bool IsShow { get; set; } = true;
+
+        /// <summary>
+        /// The same setting as the preferences name it: the user turned this type off.
+        /// </summary>
+        [XmlIgnore]
+        public bool IsDisabledByUser
+        {
+            get { return !IsShow; }
+            set { IsShow = !value; }
+        }
     }
 }

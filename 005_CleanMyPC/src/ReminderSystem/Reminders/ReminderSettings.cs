@@ -52,14 +52,23 @@ namespace ReminderSystem.Reminders
             }
         }
 
-        public void Save()
+        /// <summary>
+        /// Reads the types' settings again from the file.
+        /// </summary>
+        public void Invalidate()
+        {
+            TypedSettings = Load().TypedSettings;
+        }
+
+        public bool Save()
         {
             Directory.CreateDirectory(PathToSaveDir);
             using (FileStream stream = File.Create(Path.Combine(PathToSaveDir, FileName)))
                 new XmlSerializer(typeof(ReminderSettings)).Serialize(stream, this);
+            return true;
         }
 
-        private static ReminderSettings Load()
+        internal static ReminderSettings Load()
         {
             try
             {

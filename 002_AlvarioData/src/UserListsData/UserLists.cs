@@ -29,5 +29,10 @@ namespace Alvario.Data.UserListsData
         /// The privacy records the user unchecked, so they stay unchecked in later runs.
         /// </summary>
         public CheckedRecordsList CheckedRecordsList { get; set; } = new CheckedRecordsList();
+
+        /// <summary>
+        /// What the user excluded from the junk scan.
+        /// </summary>
+        public BlackList BlackList { get; set; } = new BlackList();
     }
 }

@@ -1,9 +1,13 @@
 namespace CleanMyPC.Common
 {
+    using System.Collections.Generic;
     using System.Globalization;
+    using System.IO;
+    using System.Xml.Serialization;
     using Alvario.Common.GoogleAnalytics;
     using Alvario.Common.Link;
     using Alvario.Infrastructure;
+    using CleanMyPC.Controls;
     using HelpfulClass = global::Common.HelpfulClass;
 
     /// <summary>
@@ -31,6 +35,24 @@ namespace CleanMyPC.Common
         public static void TweetResultForLastTimeCleaned(ScreensAnalytics screen)
         {
             Open(screen, ActionAnalytics.Twitter, TdsLinks.GetLink("TwitterShare") + "?cleaned=" + LastTimeCleaned());
+        }
+
+        /// <summary>
+        /// The tweets the feed shows, read from the program's resource Tweets.xml (a serialized
+        /// list of Tweet); none when the program carries no such resource.
+        /// </summary>
+        public static TweetListClass GetTweetsFromResource()
+        {
+            TweetListClass tweets = new TweetListClass();
+            using (Stream stream = typeof(SocialHelper).Assembly.GetManifestResourceStream("CleanMyPC.Tweets.xml"))
+            {
+                if (stream != null)
+                {
+                    tweets.Tweets = (List<Tweet>)new XmlSerializer(typeof(List<Tweet>)).Deserialize(stream);
+                }
+            }
+
+            return tweets;
         }
 
         private static string LastTimeCleaned()

@@ -1,5 +1,4 @@
 using CleanMyPC.Common;
-using CleanMyPC.Common.UsefulHelpers;
 using Alvario.Infrastructure;
 using Alvario.Infrastructure.Interfaces;
 using System;

@@ -29,6 +29,28 @@ namespace CleanMyPC.ViewModel.HelpControls
 
     internal sealed class PreferencesViewModel : ViewModelBase, IPreferencesViewModel
     {
+        #region Private Constants
+
+        // Interface languages by culture name; each but the default is offered only when its
+        // file LanguagesPath + name + FileFormat is there.
+        private const string DefaultCultureInfoName = "en-US";
+        private const string DefaultCultureDisplayName = "English";
+        private const string Russian = "ru-RU";
+        private const string Ukrainian = "uk-UA";
+        private const string Germany = Language.GermanCode;
+        private const string Italian = "it-IT";
+        private const string French = "fr-FR";
+        private const string Spanish = Language.SpanishCode;
+        private const string Portuguese = "pt-PT";
+        private const string ChineseSim = "zh-CN";
+        private const string ChineseTrad = "zh-TW";
+        private const string Dutch = "nl-NL";
+        private const string Polish = Language.PolishCode;
+        private const string LanguagesPath = CleanMyPCPaths.sandrafolder;
+        private const string FileFormat = ".xml";
+
+        #endregion Private Constants
+
         #region Private Fields
 
         private readonly Dictionary<string, string> allPossibleInterfaceLanguages;

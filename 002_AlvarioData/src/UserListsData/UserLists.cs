@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Common;
 
 namespace Alvario.Data.UserListsData
@@ -29,5 +30,15 @@ namespace Alvario.Data.UserListsData
         /// The privacy records the user unchecked, so they stay unchecked in later runs.
         /// </summary>
         public CheckedRecordsList CheckedRecordsList { get; set; } = new CheckedRecordsList();
+
+        /// <summary>
+        /// The scan entries the user excluded.
+        /// </summary>
+        public BlackList BlackList { get; set; } = new BlackList();
+
+        /// <summary>
+        /// The removable drives the user excluded from the automatic clean-up.
+        /// </summary>
+        public List<ListEntry> FlashList { get; set; } = new List<ListEntry>();
     }
 }

@@ -15,17 +15,14 @@ namespace Alvario.Modules.MyComputer.Core.IgnoreList
 
         public LanguageIgnoreListItemModel(string name, bool isChecked)
         {
-            Name = name;
+            LanguageIgnoreListItem = new LanguageIgnoreListItem { Name = name };
             IsChecked = isChecked;
             savedIsChecked = isChecked;
         }
 
         public LanguageIgnoreListItem LanguageIgnoreListItem { get; set; }
 
-        /// <summary>
-        /// The language's two-letter ISO code.
-        /// </summary>
-        public string Name { get; set; }
+        public string Name => LanguageIgnoreListItem?.Name;
 
         public bool IsChecked { get; set; }
 

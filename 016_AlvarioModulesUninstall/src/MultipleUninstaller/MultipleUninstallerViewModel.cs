@@ -151,7 +151,7 @@ namespace Alvario.Modules.Uninstall.MultipleUninstaller
                 return;
             }
 
-            if (IsNeedToShowTrialWindow?.Invoke(this, false) == true)
+            if (IsNeedToShowTrialWindow == null || IsNeedToShowTrialWindow(this, false))
             {
                 ShowTrialWindow?.Invoke(this);
                 return;
@@ -257,7 +257,7 @@ namespace Alvario.Modules.Uninstall.MultipleUninstaller
         private void Cancel()
         {
             cancellation.Cancel();
-            if (IsNeedToShowTrialWindow?.Invoke(this, true) == true)
+            if (IsNeedToShowTrialWindow == null || IsNeedToShowTrialWindow(this, true))
             {
                 ShowTrialWindow?.Invoke(this);
             }

@@ -5,5 +5,9 @@ namespace Alvario.Infrastructure.MyComputer.FlashScanner.IgnoreList
     /// </summary>
     public class LanguageIgnoreListItem
     {
+        /// <summary>
+        /// The language's two-letter ISO code.
+        /// </summary>
+        public string Name { get; set; }
     }
 }

@@ -5,15 +5,14 @@ using System.Linq;
 namespace Alvario.Data.UserListsData
 {
     /// <summary>
-    /// What the user excluded from the junk scan, one key a record ("computer:section:…:path").
+    /// The entries the user excluded from the scans, each a "computer:group:path" string.
     /// </summary>
-    public class BlackList
+    public class BlackList : List<string>
     {
-        public List<string> Records { get; set; } = new List<string>();
-
-        public bool Contains(string record, bool ignoreCase)
+        public bool Contains(string entry, bool ignoreCase)
         {
-            return Records.Contains(record, ignoreCase ? StringComparer.OrdinalIgnoreCase : StringComparer.Ordinal);
+            StringComparison comparison = ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal;
+            return this.Any(item => string.Equals(item, entry, comparison));
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Common;
 
 namespace Alvario.Data.UserListsData
@@ -31,8 +32,13 @@ namespace Alvario.Data.UserListsData
         public CheckedRecordsList CheckedRecordsList { get; set; } = new CheckedRecordsList();
 
         /// <summary>
-        /// What the user excluded from the junk scan.
+        /// The scan entries the user excluded.
         /// </summary>
         public BlackList BlackList { get; set; } = new BlackList();
+
+        /// <summary>
+        /// The removable drives the user excluded from the automatic clean-up.
+        /// </summary>
+        public List<ListEntry> FlashList { get; set; } = new List<ListEntry>();
     }
 }

@@ -192,14 +192,14 @@ namespace Tests.MyComputer
         }
 
         /// <summary>
-        /// An unactivated copy with a trial allowance in bytes; its activation window is never
-        /// answered with an activation.
+        /// An unactivated copy with a trial allowance in bytes, by default the program's own My
+        /// Computer allowance (kept in KB); its activation window is never answered with an activation.
         /// </summary>
         private sealed class TrialActivationInspector : IMyComputerActivationInspector
         {
             private long used;
 
-            public long Allowance { get; set; } = long.MaxValue;
+            public long Allowance { get; set; } = Alvario.Common.ApplicationConstants.TrialConstants.CleanMyComputer * 1024;
             public Action<ActivationInspectorCallBack> InspectorCallBack { get; set; }
             public bool IsActivated => false;
             public bool LimitIsOver => used >= Allowance;

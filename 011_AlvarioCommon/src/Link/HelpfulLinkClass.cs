@@ -1,7 +1,6 @@
 namespace Alvario.Common.Link
 {
-    using System;
-    using System.Diagnostics;
+    using global::Common;
 
     /// <summary>
     /// Opens links in the user's default browser.
@@ -14,20 +13,7 @@ namespace Alvario.Common.Link
         /// </summary>
         public static bool SafeStartBrowserLink(string url)
         {
-            if (string.IsNullOrEmpty(url))
-            {
-                return false;
-            }
-
-            try
-            {
-                Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
+            return !string.IsNullOrEmpty(url) && HelpfulClass.SafeStartBrowserLink(url);
         }
     }
 }

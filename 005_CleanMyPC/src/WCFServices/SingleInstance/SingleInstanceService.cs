@@ -4,6 +4,7 @@ using System.ServiceModel;
 using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
+using Alvario.Common.Helper;
 using Common.SingleInstanceServiceReference;
 
 namespace CleanMyPC.WCFServices.SingleInstance

@@ -86,7 +86,7 @@ namespace CleanMyPCService
 								CleanMyPCService.Log("NewDeviceInserted: " + driveLetter);
 								// Devices whose Dependent string is in the flash list are skipped
 								// and get no cleaning service.
-								var contains = Common.UserLists.Current.FlashList.Contains(new Common.ListEntry { DisplayPath = driveLetter });
+								var contains = Alvario.Data.UserListsData.UserLists.Current.FlashList.Contains(new Common.ListEntry { DisplayPath = driveLetter });
 								if(!contains)
 								{
 									var ntService = new UsbMonitorNTService(driveLetter);

@@ -61,12 +61,7 @@ namespace ReminderSystem.SingleInstance
                 {
                     isFirst = forced || !SendToRunningInstance(argsList.ToArray());
                     if (isFirst)
-                    {
-                        host = new ServiceHost(new SingleInstanceService(this));
-                        host.AddServiceEndpoint(typeof(ISingleInstanceService), new NetNamedPipeBinding(NetNamedPipeSecurityMode.None),
-                            GetSingleInstanceWcfUri(Process.GetCurrentProcess().Id).FullAddress);
-                        host.Open();
-                    }
+                        host = OpenHost();
                 }
                 finally
                 {
@@ -86,10 +81,31 @@ namespace ReminderSystem.SingleInstance
             }
             finally
             {
-                host.Abort();
+                host?.Abort();
             }
 
             return 0;
+        }
+
+        /// <summary>
+        /// Null when the endpoint cannot be opened; the process then runs as the first one all the
+        /// same, unreachable by later ones.
+        /// </summary>
+        private ServiceHost OpenHost()
+        {
+            ServiceHost host = new ServiceHost(new SingleInstanceService(this));
+            try
+            {
+                host.AddServiceEndpoint(typeof(ISingleInstanceService), new NetNamedPipeBinding(NetNamedPipeSecurityMode.None),
+                    GetSingleInstanceWcfUri(Process.GetCurrentProcess().Id).FullAddress);
+                host.Open();
+                return host;
+            }
+            catch (Exception)
+            {
+                host.Abort();
+                return null;
+            }
         }
 
         /// <summary>

@@ -8,14 +8,14 @@ using Xunit;
 namespace Tests.Programs
 {
     /// <summary>
-    /// The service's recycle bin clean (what the trash monitor's CleanTrashes starts) over a bin
-    /// planted under a temporary root.
+    /// The service's recycle bin watch over a bin planted under a temporary root: the full-bin
+    /// alert and the clean the trash monitor's CleanTrashes starts.
     /// </summary>
-    public sealed class RecycleBinCleanTests : IDisposable
+    public sealed class RecycleBinTests : IDisposable
     {
         private readonly string root = Path.Combine(Path.GetTempPath(), "recycle-" + Guid.NewGuid().ToString("N"));
 
-        public RecycleBinCleanTests()
+        public RecycleBinTests()
         {
             Directory.CreateDirectory(Path.Combine(root, "sub"));
             File.WriteAllBytes(Path.Combine(root, "$r1.txt"), new byte[100]);
@@ -26,8 +26,42 @@ namespace Tests.Programs
         public void Dispose()
         {
             CleanMyPCWacther.CleanFinished = null;
+            CleanMyPCWacther.TrashSizeChanged = null;
+            CleanMyPCWacther.DoRecycleMonitoring = false;
+            CleanMyPCWacther.RecycleBinChanged = false;
+            CleanMyPCWacther.RecycleBinTimerElapsed = false;
             if (Directory.Exists(root))
                 Directory.Delete(root, true);
+        }
+
+        [Fact]
+        public void TheFullBinAlert_WaitsAfterASkip_AndForTheChosenCheckTime_ButNotWhenTheTimerForcesIt()
+        {
+            CleanMyPCWacther.RefreshTrashSize();
+            int alerts = 0;
+            CleanMyPCWacther.TrashSizeChanged = size => alerts++;
+            CleanMyPCWacther.DoRecycleMonitoring = true;
+            CleanMyPCWacther.RecycleBinChanged = true;
+            CleanMyPCWacther.RecycleBinTimerElapsed = true;
+            RecycleDetector detector = new RecycleDetector();
+
+            CleanMyPCWacther.RaiseTrashSizeChanged(CleanMyPCWacther.TrashSize);
+            Assert.Equal(1, alerts);
+
+            // The clean-up window's Skip: custom command 134.
+            detector.SetInterval((int)CleanMyPCWacther.RecycleBinState.RestartWatcher);
+            CleanMyPCWacther.RaiseTrashSizeChanged(CleanMyPCWacther.TrashSize);
+            Assert.Equal(1, alerts);
+            CleanMyPCWacther.RaiseTrashSizeChanged(CleanMyPCWacther.TrashSize, true);
+            Assert.Equal(2, alerts);
+            CleanMyPCWacther.RaiseTrashSizeChanged(CleanMyPCWacther.TrashSize);
+            Assert.Equal(3, alerts);
+
+            // "Check today": nothing until the check's timer runs out.
+            detector.SetInterval((int)CleanMyPCWacther.RecycleBinState.CheckToday);
+            detector.StopTimer();
+            CleanMyPCWacther.RaiseTrashSizeChanged(CleanMyPCWacther.TrashSize, true);
+            Assert.Equal(3, alerts);
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Windows.Data;
+using CleanMyPC.Common;
 
 namespace CleanMyPC.Converters
 {
@@ -12,12 +13,17 @@ namespace CleanMyPC.Converters
     /// </summary>
     public class SizeToStringConverter : IValueConverter
     {
+        /// <summary>
+        /// The language whose units are shown; the program's own when not set.
+        /// </summary>
+        public Locale CurrentLocale { get; set; }
+
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             try
             {
                 string number, unit;
-                Split(System.Convert.ToInt64(value), parameter != null && parameter.ToString() == "full", out number, out unit);
+                Split(System.Convert.ToInt64(value), parameter != null && parameter.ToString() == "full", out number, out unit, CurrentLocale);
                 return number + " " + unit;
             }
             catch (Exception)
@@ -34,9 +40,9 @@ namespace CleanMyPC.Converters
         /// <summary>
         /// The number and the unit of a size, apart, for the converters that show only one of them.
         /// </summary>
-        internal static void Split(long size, bool fullUnit, out string number, out string unit)
+        internal static void Split(long size, bool fullUnit, out string number, out string unit, Locale locale = null)
         {
-            var locale = App.CurrentApp.Locale;
+            locale = locale ?? App.CurrentApp.Locale;
             if (size >= 1000000000L)
             {
                 number = string.Format("{0:0.##}", size / 1073741824.0);

@@ -146,7 +146,7 @@ public class BeforeUninstallViewModel : ViewModelBase, IDataErrorInfo {
 
 	private void BuyWithOfAction(object obj) {
 		this.IsFocusCancel = true;
-		_ = HelpfulLinkClass.SafeStartBrowserLink(TdsLinks.GetLink("BuyUninstallOffer"));
+		_ = HelpfulLinkClass.SafeStartBrowserLink(TdsLinks.GetBuyUninstallOfferLink());
 		// The engaged event is sent once per dialog, however often the offer link is clicked.
 		if (this.isSendBuyWithOfAction == false) {
 			this.isSendBuyWithOfAction = true;

@@ -27,6 +27,8 @@ namespace Alvario.Common.Link
 
         public static string GetBuySaleLink() => GetLink("BuySale");
 
+        public static string GetBuyUninstallOfferLink() => GetLink("BuyUninstallOffer");
+
         public static string GetBuySpecialOfferLink() => GetLink("BuySpecialOffer");
 
         public static string GetBuySpecialOfferForJackLink(string campaignName) => GetLink("BuySpecialOfferForJack") + "?campaign=" + Uri.EscapeDataString(campaignName ?? string.Empty);

@@ -4,8 +4,10 @@ using Alvario.Modules.Logging.Loggers;
 using CleanMyPCService.ReminderWatchers;
 using CleanMyPCService.WCFServices.Activation;
 using CleanMyPCService.WCFServices.CmpDataFiles;
+using CleanMyPCService.WCFServices.SecureErase;
 using CleanMyPCService.WCFServices.TrashMonitor;
 using Common.CmpDataFilesServiceReference;
+using Common.SecureEraseStarterServiceReference;
 using Common.TrashMonitorNTServiceReference;
 using Common.Wcf;
 using Common.WCFServices.ActivationAppServiceContract;
@@ -13,11 +15,11 @@ using Common.WCFServices.ActivationAppServiceContract;
 namespace CleanMyPCService
 {
     /// <summary>
-    /// The Windows service: it hosts the data-files, trash-monitor and activation WCF services,
-    /// watches the recycle bins and runs the reminder watchers. The main program's custom commands
-    /// 130 to 134 set the recycle bin check (see CleanMyPCWacther.RecycleBinState); 140 and 142 ask
-    /// it to start the hosts its clients could not reach. Each logon is checked once for the
-    /// after-scan pop-up.
+    /// The Windows service: it hosts the data-files, trash-monitor, activation and secure-erase
+    /// starter WCF services, watches the recycle bins and the USB devices and runs the reminder
+    /// watchers. The main program's custom commands 130 to 134 set the recycle bin check (see
+    /// CleanMyPCWacther.RecycleBinState); 140, 142 and 143 ask it to start the hosts its clients
+    /// could not reach. Each logon is checked once for the after-scan pop-up.
     /// </summary>
     public class CleanMyPCService : ServiceBase
     {
@@ -32,6 +34,7 @@ namespace CleanMyPCService
         private readonly WCFHostParameters cmpDataFilesHost = Host(WCFServiceName.CmpDataFiles, typeof(ICmpDataFilesService), typeof(CmpDataFilesService));
         private readonly WCFHostParameters trashMonitorHost = Host(WCFServiceName.TrashMonitorNT, typeof(ITrashMonitorNTService), typeof(TrashMonitorNTService));
         private readonly WCFHostParameters activationHost = Host(WCFServiceName.ActivationNT, typeof(IActivationNTService), typeof(ActivationNTService));
+        private readonly WCFHostParameters secureEraseStarterHost = Host(WCFServiceName.SecureEraseStarter, typeof(ISecureEraseStarterService), typeof(SecureEraseStarterService));
 
         public CleanMyPCService()
         {
@@ -54,7 +57,9 @@ namespace CleanMyPCService
             cmpDataFilesHost.Start();
             trashMonitorHost.Start();
             activationHost.Start();
+            secureEraseStarterHost.Start();
             CleanMyPCWacther.StartWatcher();
+            DriveDetector.StartUsbDetection();
             recycleDetector.StartTimer();
             foreach (IWatcher watcher in watchers)
                 watcher.Start();
@@ -68,6 +73,7 @@ namespace CleanMyPCService
                 watcher.Stop();
             recycleDetector.StopTimer();
             CleanMyPCWacther.StopWatcher();
+            secureEraseStarterHost.Close();
             activationHost.Close();
             trashMonitorHost.Close();
             cmpDataFilesHost.Close();
@@ -88,6 +94,10 @@ namespace CleanMyPCService
             {
                 trashMonitorHost.Start();
                 activationHost.Start();
+            }
+            else if (command == 143)
+            {
+                secureEraseStarterHost.Start();
             }
         }
 

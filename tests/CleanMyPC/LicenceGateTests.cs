@@ -26,7 +26,7 @@ namespace Tests.CleanMyPC
             ActivationApp.ActivationStatusChanged += onStatusChanged;
             try
             {
-                ActivationApp.ActivateCore(ScreensAnalytics.OutSide, "test", "CMC1234-5678-9012-3456-7890", "John", "Smith", "john@example.com", true);
+                ActivationApp.ActivateCore(ScreensAnalytics.OutSide, "test", "x", "John", "Smith", "john@example.com", true);
             }
             finally
             {

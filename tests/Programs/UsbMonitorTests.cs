@@ -43,7 +43,7 @@ namespace Tests.Programs
 
             // DriveDetector's own check on the next insertion; the list is saved for later runs.
             Assert.Contains(new ListEntry { DisplayPath = Device }, UserLists.Current.FlashList);
-            Assert.True(File.Exists(UserLists.PathToSave));
+            Assert.Contains(new ListEntry { DisplayPath = Device }, UserLists.GetObject(UserLists.PathToSave).FlashList);
         }
     }
 }

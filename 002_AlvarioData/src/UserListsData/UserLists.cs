@@ -7,7 +7,7 @@ namespace Alvario.Data.UserListsData
     /// <summary>
     /// Lists the user keeps between runs, saved as XML at PathToSave and read in on first use.
     /// </summary>
-    public class UserLists
+    public class UserLists : XmlParser<UserLists>
     {
         private static readonly object CurrentLock = new object();
         private static UserLists current;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Threading;
 using Alvario.Common.TerminationProcesses;
@@ -43,7 +44,7 @@ namespace Tests.AlvarioCommon
         public async Task SkipAll_LeavesTheRunningBundlesOutOfTheCleanup()
         {
             string name = Program();
-            using (Process sleep = Process.Start(Path.Combine(Path.GetTempPath(), name), "30"))
+            using (Process sleep = Start(name, "30"))
             {
                 try
                 {
@@ -74,7 +75,7 @@ namespace Tests.AlvarioCommon
         public async Task ProgramClosedByTheUser_CleanupGoesOn()
         {
             string name = Program();
-            using (Process.Start(Path.Combine(Path.GetTempPath(), name), "1"))
+            using (Start(name, "1"))
             {
                 var view = new AlertView(null);
 
@@ -94,6 +95,14 @@ namespace Tests.AlvarioCommon
             string name = "cmpc" + Guid.NewGuid().ToString("N").Substring(0, 8);
             File.Copy("/bin/sleep", Path.Combine(Path.GetTempPath(), name));
             return name;
+        }
+
+        // The copy carries its name only once it has replaced the forked runtime.
+        private static Process Start(string name, string seconds)
+        {
+            Process process = Process.Start(Path.Combine(Path.GetTempPath(), name), seconds);
+            SpinWait.SpinUntil(() => Process.GetProcessesByName(name).Length > 0, 5000);
+            return process;
         }
 
         private static ProcessesBundleInfo Bundle(string processName, IProcessesBundleHolder holder)

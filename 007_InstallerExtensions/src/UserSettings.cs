@@ -1,20 +1,26 @@
 namespace InstallerExtensions;
 using System;
 using System.IO;
+using System.Xml;
 using System.Xml.Linq;
+using Alvario.Common.Helper;
 using Helper;
 using Microsoft.Win32;
 
 /// <summary>
 /// The installed product's settings as the installer sees them: the interface language and the
 /// consent to share system information from its settings file, the consent overridden by the
-/// registry flag (1 or 0) as the product itself reads it. Read once; anything missing keeps the
-/// product's defaults, "en-US" and no consent.
+/// registry flag (1 or 0) as the product itself reads it. The file is read, as the product writes
+/// it through XmlParser (encrypted binary XML), at each use; anything missing keeps the product's
+/// defaults, "en-US" and no consent.
 /// </summary>
 public static class UserSettings {
-	private static readonly Lazy<XElement?> preferences = new(Load);
+	/// <summary>
+	/// Where the product saves its settings (its own UserSettings.PathToSave).
+	/// </summary>
+	public static string PathToSave { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"SelbeTo\CleanMyPC\settings.xml");
 
-	public static string Language => (string?)preferences.Value?.Element("InterfaceLanguage") ?? "en-US";
+	public static string Language => (string?)Load()?.Element("InterfaceLanguage") ?? "en-US";
 
 	public static bool PrivacyShareSystemInfo {
 		get {
@@ -25,14 +31,15 @@ public static class UserSettings {
 			}
 			catch {
 			}
-			return (bool?)preferences.Value?.Element("PrivacyShareSystemInfo") ?? false;
+			return (bool?)Load()?.Element("PrivacyShareSystemInfo") ?? false;
 		}
 	}
 
 	private static XElement? Load() {
 		try {
-			string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"SelbeTo\CleanMyPC\settings.xml");
-			return File.Exists(path) ? XDocument.Load(path).Root : null;
+			if (!File.Exists(PathToSave)) return null;
+			using FileStream file = File.OpenRead(PathToSave);
+			return XElement.Load(XmlDictionaryReader.CreateBinaryReader(XmlDecoder.DecryptStream(file), XmlDictionaryReaderQuotas.Max));
 		}
 		catch {
 			return null;

@@ -1,6 +1,7 @@
 namespace InstallerExtensions.ViewModel;
 using System;
 using System.ComponentModel;
+using System.Configuration;
 using System.IO;
 using System.Net;
 using System.Threading;
@@ -89,6 +90,12 @@ public class BeforeUninstallViewModel : ViewModelBase, IDataErrorInfo {
 	}
 
 	public ICommand SignMeUpCommand { get; set; }
+
+	/// <summary>
+	/// Where the address the user typed is sent: the "SurveyEmailUrl" app setting, else this machine.
+	/// </summary>
+	public static string SurveyEmailUrl { get; set; } = ConfigurationManager.AppSettings["SurveyEmailUrl"] ?? "http://localhost/survey/email";
+
 	private UninstallSurveyEnum surveyEnum = UninstallSurveyEnum.NoneOfTheAbove;
 
 	public UninstallSurveyEnum SurveyEnum {
@@ -183,7 +190,7 @@ public class BeforeUninstallViewModel : ViewModelBase, IDataErrorInfo {
 			// dialog.
 			Thread thread = new(() => {
 				try {
-					_ = this.Get("https://social.elnodex.com/en/index.php/apps/ransomware/change", "email=" + Uri.EscapeDataString(this.YourEmail ?? string.Empty));
+					_ = this.Get(SurveyEmailUrl, "email=" + Uri.EscapeDataString(this.YourEmail ?? string.Empty));
 				}
 				catch {
 				}

@@ -44,8 +44,8 @@ namespace CleanMyPC.ViewModel
         /// universal-key form, which also asks for a name and an e-mail.
         /// </summary>
         private static readonly Regex CodeUksRegex = new Regex(@"(?i)(^UKSRET|uksret)[0-9]{4}[-][0-9]{4}[-][0-9]{4}[-][0-9]{4}[-][0-9]{4}", RegexOptions.IgnoreCase);
-        private static readonly Regex MailRegex = new Regex(@"\A(?~(.)\1)[A-Z0-9._%+-]+@[A-Z0-9.-]+\.[A-Z]{2,4}\z", RegexOptions.IgnoreCase);
-        private static readonly Regex NameRegex = new Regex(@"^([a-zA-Z ,.'-\s]+){2,}$", RegexOptions.IgnoreCase);
+        private static readonly Regex MailRegex = new Regex(@"\A[A-Z0-9._%+-]+@[A-Z0-9.-]+\.[A-Z]{2,4}\z", RegexOptions.IgnoreCase);
+        private static readonly Regex NameRegex = new Regex(@"^[a-zA-Z ,.'\s-]{2,}$", RegexOptions.IgnoreCase);
         private readonly IUnityContainer container;
         private readonly object lockActiavtion = new object();
         /// <summary>
@@ -711,8 +711,8 @@ namespace CleanMyPC.ViewModel
 
                     break;
                 default:
-                    // Refresh and the switches below throw on any step value they don't list, so a
-                    // new UniversalActivationStep must be added to each of them.
+                    // SetNewWindows brings every step onto the three listed here, so no other value
+                    // reaches Refresh or the switches below.
                     throw new ArgumentOutOfRangeException();
             }
         }
@@ -733,6 +733,14 @@ namespace CleanMyPC.ViewModel
                 long countToBeCleaned = 0, 
                 string autorunName = "")
         {
+            // Callers name the steps of the one flow several ways: entering a key, done, or else
+            // the first step.
+            activationStep = activationStep switch
+            {
+                UniversalActivationStep.EnterKey or UniversalActivationStep.SubmitCode or UniversalActivationStep.Ready => UniversalActivationStep.Ready,
+                UniversalActivationStep.Done or UniversalActivationStep.ActivationComplete => UniversalActivationStep.ActivationComplete,
+                _ => UniversalActivationStep.Activation,
+            };
             IsManualCleanupForFree = false;
 
             // A not-activated user with a subscription always gets the NoLicense type, whatever

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Alvario.Infrastructure;
 using Alvario.Infrastructure.Uninstall;
 using Alvario.Infrastructure.Uninstall.Interfaces;
@@ -137,6 +138,33 @@ namespace Tests.Uninstall
             Assert.Empty(uninstaller.ProgramLeftovers);
         }
 
+        [Fact]
+        public void Refresh_FromAPoolThread_ChangesTheListOnTheContextTheViewModelWasBuiltOn()
+        {
+            Plant("a", Name, 1);
+            var screen = new RecordingContext();
+            var previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(screen);
+            var programs = container.Resolve<IAvailableProgramsViewModel>();
+            SynchronizationContext.SetSynchronizationContext(previous);
+            var changesOnScreen = new List<bool>();
+            programs.View.CollectionChanged += (sender, e) => changesOnScreen.Add(screen.Running);
+            var shown = new ManualResetEventSlim();
+            programs.ScanCompleted += (sender, e) =>
+            {
+                if (e.ShowAllItems)
+                {
+                    shown.Set();
+                }
+            };
+
+            Task.Run(() => programs.Refresh()).Wait();
+
+            Assert.True(shown.Wait(30000));
+            Assert.Contains(programs.View, program => program.Name == Name);
+            Assert.All(changesOnScreen, Assert.True);
+        }
+
         private static void WaitFor(Func<bool> condition)
         {
             Assert.True(SpinWait.SpinUntil(condition, 30000));
@@ -199,6 +227,22 @@ namespace Tests.Uninstall
         {
             uninstaller.UninstallCommand.Execute(null);
             WaitFor(() => uninstaller.State == ProgramUninstallerState.WaitToSearch);
+        }
+
+        /// <summary>
+        /// The screen's context: runs what is posted to it at once and tells whether a post is
+        /// running.
+        /// </summary>
+        private sealed class RecordingContext : SynchronizationContext
+        {
+            public bool Running { get; private set; }
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                Running = true;
+                d(state);
+                Running = false;
+            }
         }
     }
 }

@@ -14,11 +14,13 @@ namespace Alvario.Modules.Uninstall.AvailablePrograms
     /// <summary>
     /// Scans in two steps: the registry is read in the background (ScanCompleted with
     /// ShowAllItems false), then each program gets its icon and joins View with a progress report
-    /// (ScanCompleted with ShowAllItems true). View changes on the thread that called Refresh.
+    /// (ScanCompleted with ShowAllItems true). View changes on the context of the thread that called
+    /// Refresh, or on the one the view model was built on when that thread has none.
     /// </summary>
     public class AvailableProgramsViewModel : ViewModelBase, IAvailableProgramsViewModel
     {
         private CancellationTokenSource scanCancellation = new CancellationTokenSource();
+        private readonly SynchronizationContext builtContext = SynchronizationContext.Current;
         private SynchronizationContext context;
 
         public event EventHandler<ProgressEventArgs> ScanProgress;
@@ -42,7 +44,7 @@ namespace Alvario.Modules.Uninstall.AvailablePrograms
         {
             Stop();
             var cancellation = scanCancellation = new CancellationTokenSource();
-            context = SynchronizationContext.Current;
+            context = SynchronizationContext.Current ?? builtContext;
             IsBackgraundScanCompleted = false;
             Task.Run(() => Scan(cancellation.Token), cancellation.Token);
         }
@@ -100,7 +102,7 @@ namespace Alvario.Modules.Uninstall.AvailablePrograms
         }
 
         /// <summary>
-        /// Runs the action on the caller's context of Refresh (at once when it had none), unless
+        /// Runs the action on the context Refresh chose (at once when there was none), unless
         /// that scan was stopped meanwhile.
         /// </summary>
         private void OnUi(CancellationToken token, Action action)

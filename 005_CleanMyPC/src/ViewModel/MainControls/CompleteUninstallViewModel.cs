@@ -449,9 +449,9 @@ namespace CleanMyPC.ViewModel.MainControls
         public Func<object> ShowUnistallerFromContextMenu { get; internal set; }
 
         /// <summary>
-        /// Gets or sets uninstall manager state
+        /// Gets or sets uninstall manager state; the manager starts waiting
         /// </summary>
-        public UninstallManagerState State { get; set; }
+        public UninstallManagerState State { get; set; } = UninstallManagerState.Wait;
 
         /// <summary>
         /// Gets suggest content view

@@ -1,13 +1,14 @@
 namespace Alvario.Infrastructure.Interfaces
 {
     /// <summary>
-    /// Normal is 0 and is therefore the default key type.
+    /// Normal is 0 and is therefore the default key type; the view model names Normal and Uks
+    /// OrdinartKeys and UniversalKey.
     /// </summary>
     public enum ActivationKeyType
     {
         Normal,
         Uks,
-        UniversalKey,
-        OrdinartKeys,
+        UniversalKey = Uks,
+        OrdinartKeys = Normal,
     }
 }

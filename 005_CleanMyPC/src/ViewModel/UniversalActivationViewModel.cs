@@ -793,6 +793,7 @@ namespace CleanMyPC.ViewModel
             switch (UniversalActivationContent)
             {
                 case UniversalActivationContent.RegularLicense:
+                case UniversalActivationContent.Trial:
                     WindowHeight = GetNormalSize();
                     break;
                 case UniversalActivationContent.TierTest:
@@ -1523,7 +1524,7 @@ namespace CleanMyPC.ViewModel
         }
 
         /// <summary>
-        /// Any listed type keeps the source label. Any other type throws. The content variant then
+        /// Every type keeps the source label, the callers' types as well as the listed ones. The content variant then
         /// appends a suffix, for example "menu" becomes "menu tier test".
         /// </summary>
         private string GetActivationFlowEventLabel(string sourceEventLabel)
@@ -1542,10 +1543,9 @@ namespace CleanMyPC.ViewModel
                 case UniversalActivationType.AutorunActivate:
                 case UniversalActivationType.NotActivated:
                 case UniversalActivationType.NoLicense:
+                default:
                     label = sourceEventLabel;
                     break;
-                default:
-                    throw new ArgumentOutOfRangeException();
             }
             
             label = label.Trim();
@@ -1553,6 +1553,7 @@ namespace CleanMyPC.ViewModel
             switch (UniversalActivationContent)
             {
                 case UniversalActivationContent.RegularLicense:
+                case UniversalActivationContent.Trial:
                     break;
                 case UniversalActivationContent.TierTest:
                     label += " tier test";

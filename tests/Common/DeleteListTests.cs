@@ -1,5 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Runtime.InteropServices;
+using Common.Extensions;
 using Common.FileRemover;
 using Xunit;
 
@@ -46,6 +49,59 @@ namespace Tests.Common
         }
 
         [Fact]
+        public void Shredder_ErasesWhatItCan_AndReportsAnUnreadableSubfolder()
+        {
+            string locked = Path.Combine(root, "a", "locked");
+            Directory.CreateDirectory(locked);
+            File.WriteAllBytes(Path.Combine(locked, "kept.bin"), new byte[1]);
+            // Run as root, the tree goes to nobody and this thread checks access as nobody, so
+            // the locked folder is unreadable to the shredder as it is to a plain user.
+            Shell("chown -R 65534 '" + root + "' 2>/dev/null; chmod 000 '" + locked + "'");
+            int fsuid = setfsuid(65534);
+            try
+            {
+                Assert.False(new FullFileRemover { FilePath = Path.Combine(root, "a") }.StartShredder(FullFileRemover.Method.Once));
+            }
+            finally
+            {
+                setfsuid((uint)fsuid);
+                Shell("chmod 700 '" + locked + "'");
+            }
+
+            Assert.False(File.Exists(Path.Combine(root, "a", "one.bin")));
+            Assert.False(Directory.Exists(Path.Combine(root, "a", "b")));
+            Assert.True(File.Exists(Path.Combine(locked, "kept.bin")));
+        }
+
+        [Fact]
+        public void Shredder_RemovesAFolderLink_AndKeepsWhatItPointsAt()
+        {
+            string outside = Path.Combine(root, "outside");
+            Directory.CreateDirectory(outside);
+            File.WriteAllBytes(Path.Combine(outside, "kept.bin"), new byte[3]);
+            Shell("ln -s '" + outside + "' '" + Path.Combine(root, "a", "link") + "'");
+
+            Assert.True(new FullFileRemover { FilePath = Path.Combine(root, "a") }.StartShredder(FullFileRemover.Method.Once));
+            Assert.False(Directory.Exists(Path.Combine(root, "a")));
+            Assert.Equal(3, new FileInfo(Path.Combine(outside, "kept.bin")).Length);
+        }
+
+        /// <summary>
+        /// DeleteListInfo reads the system folders, which Mono leaves empty, so the rule that
+        /// DeleteList and the shredder screen apply to its ForbiddenDirectoriesToDeleteIn is tried
+        /// on its own.
+        /// </summary>
+        [Fact]
+        public void ForbiddenFolders_RefuseThemselvesAndWhatLiesDirectlyInThem()
+        {
+            Assert.False(@"C:\Users\bob\Documents\report.txt".IsFolderOrDirectlyIn(@"c:\users"));
+            Assert.True(@"C:\Users\bob".IsFolderOrDirectlyIn(@"c:\users"));
+            Assert.True(@"C:\Windows\notepad.exe".IsFolderOrDirectlyIn(@"c:\windows\"));
+            Assert.True(@"C:\Windows\".IsFolderOrDirectlyIn(@"c:\windows"));
+            Assert.False(@"C:\WindowsTools\x".IsFolderOrDirectlyIn(@"c:\windows"));
+        }
+
+        [Fact]
         public void Analyze_DropsSystemFilesAndWildcardsWithoutReportingThem()
         {
             var list = new DeleteList { Path.Combine(root, "driver.SYS"), Path.Combine(root, "*.bin") };
@@ -54,6 +110,14 @@ namespace Tests.Common
             Assert.Empty(list);
             Assert.Empty(list.Forbidden);
             Assert.Equal(0, list.TotalSize);
+        }
+
+        [DllImport("libc")]
+        private static extern int setfsuid(uint uid);
+
+        private static void Shell(string command)
+        {
+            Process.Start("sh", "-c \"" + command + "\"").WaitForExit();
         }
     }
 }

@@ -48,6 +48,18 @@ namespace Common.Extensions
         }
 
         /// <summary>
+        /// True when the path is the folder itself or lies directly in it, read as Windows paths
+        /// ('\' between names, a trailing one ignored) without regard to case.
+        /// </summary>
+        public static bool IsFolderOrDirectlyIn(this string path, string folder)
+        {
+            path = path.TrimEnd('\\');
+            folder = folder.TrimEnd('\\');
+            return path.Equals(folder, System.StringComparison.OrdinalIgnoreCase)
+                || path.StartsWith(folder + "\\", System.StringComparison.OrdinalIgnoreCase) && path.IndexOf('\\', folder.Length + 1) < 0;
+        }
+
+        /// <summary>
         /// True when the path holds a wildcard (* or ?) rather than naming one item.
         /// </summary>
         public static bool IsFileSystemWildcard(this string path)

@@ -263,8 +263,8 @@ namespace Common.FileRemover
                 {
                     foreach (var dir in DeleteListInfo.ForbiddenDirectories)
                     {
-                        // This is an exact match, ignoring case. A path inside a forbidden
-                        // directory is only caught by the substring check below.
+                        // This is an exact match, ignoring case. A path directly inside a folder
+                        // of ForbiddenDirectoriesToDeleteIn is caught by the check below.
                         if (string.Compare(this[i], dir, true) == 0)
                         {
                             Forbidden.Add(this[i]);
@@ -295,9 +295,9 @@ namespace Common.FileRemover
                 {
                     foreach (var dir in DeleteListInfo.ForbiddenDirectoriesToDeleteIn)
                     {
-                        // This is a substring match, so any path containing one of these entries
-                        // anywhere is refused.
-                        if (this[i].IndexOf(dir, StringComparison.CurrentCultureIgnoreCase) != -1)
+                        // The folder itself and what lies directly in it are refused; deeper
+                        // paths are not.
+                        if (this[i].IsFolderOrDirectlyIn(dir))
                         {
                             Forbidden.Add(this[i]);
                             RemoveAt(i);
@@ -410,7 +410,7 @@ namespace Common.FileRemover
                 {
                     foreach (var dir in DeleteListInfo.ForbiddenDirectoriesToDeleteIn)
                     {
-                        if (this[i].IndexOf(dir, StringComparison.CurrentCultureIgnoreCase) != -1)
+                        if (this[i].IsFolderOrDirectlyIn(dir))
                         {
                             Forbidden.Add(this[i]);
                             RemoveAt(i);

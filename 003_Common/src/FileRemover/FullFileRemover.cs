@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
@@ -41,16 +42,19 @@ namespace Common.FileRemover
         public event Action<double> ProgressTick;
 
         /// <summary>
-        /// Erases FilePath; true when nothing of it is left. A file that cannot be erased is left
-        /// in place and the rest goes on.
+        /// Erases FilePath; true when nothing of it is left. A file or folder that cannot be erased
+        /// is left in place and the rest goes on.
         /// </summary>
         public bool StartShredder(Method method)
         {
             CleanSize = 0;
             int passes = method == Method.ThreeTimes ? 3 : method == Method.SevenTimes ? 7 : method == Method.ThirtyFiveTimes ? 35 : 1;
-            bool isDirectory = Directory.Exists(FilePath);
-            var files = isDirectory ? Directory.GetFiles(FilePath, "*", SearchOption.AllDirectories)
-                : File.Exists(FilePath) ? new[] { FilePath } : new string[0];
+            var files = new List<string>();
+            var directories = new List<string>();
+            if (Directory.Exists(FilePath))
+                Walk(FilePath, files, directories);
+            else if (File.Exists(FilePath))
+                files.Add(FilePath);
             double total = Math.Max(1, files.Sum(file => new FileInfo(file).Length) * (double)passes);
             double done = 0;
             using (var random = RandomNumberGenerator.Create())
@@ -72,21 +76,41 @@ namespace Common.FileRemover
                     }
                 }
             }
-            if (isDirectory)
+            // Each folder is listed before its contents, so in reverse each is deleted after them;
+            // a folder link goes as the link.
+            foreach (var directory in Enumerable.Reverse(directories))
             {
-                foreach (var directory in Directory.GetDirectories(FilePath, "*", SearchOption.AllDirectories).OrderByDescending(d => d.Length).Concat(new[] { FilePath }))
+                try
                 {
-                    try
-                    {
-                        Directory.Delete(directory);
-                    }
-                    catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
-                    {
-                    }
+                    Directory.Delete(directory);
+                }
+                catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+                {
                 }
             }
             ProgressTick?.Invoke(100);
             return !File.Exists(FilePath) && !Directory.Exists(FilePath);
+        }
+
+        /// <summary>
+        /// Lists the folder and, folder by folder, the files and folders under it. A folder link
+        /// (symbolic link, junction) is listed but not entered; a folder that cannot be read is
+        /// listed without its contents, which then stay.
+        /// </summary>
+        private static void Walk(string directory, List<string> files, List<string> directories)
+        {
+            directories.Add(directory);
+            try
+            {
+                if ((File.GetAttributes(directory) & FileAttributes.ReparsePoint) != 0)
+                    return;
+                files.AddRange(Directory.GetFiles(directory));
+                foreach (var child in Directory.GetDirectories(directory))
+                    Walk(child, files, directories);
+            }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+            {
+            }
         }
 
         private void Erase(string path, long length, int passes, RandomNumberGenerator random, Action<long> written)

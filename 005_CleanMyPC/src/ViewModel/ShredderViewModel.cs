@@ -15,6 +15,7 @@ using CleanMyPC.Converters;
 using CleanMyPC.HelpControls;
 using CleanMyPC.ViewModel.Shell;
 using Common;
+using Common.Extensions;
 using Common.FileRemover;
 using Alvario.Common.GoogleAnalytics;
 using Alvario.Infrastructure;
@@ -410,9 +411,9 @@ namespace CleanMyPC.ViewModel
 			List<string> list = new List<string>();
 			foreach (string text in files)
 			{
-				// Exact forbidden files are matched in lower case; forbidden directories by a
-				// case-insensitive substring, so a path under one is refused. Any match refuses
-				// the whole batch.
+				// Exact forbidden files are matched in lower case; a forbidden directory refuses
+				// itself and what lies directly in it, ignoring case. Any match refuses the whole
+				// batch.
 				if (DeleteListInfo.ForbiddenFiles.Contains(text.ToLower()))
 				{
 					list.Add(text);
@@ -420,7 +421,7 @@ namespace CleanMyPC.ViewModel
 				}
 				foreach (string item in DeleteListInfo.ForbiddenDirectoriesToDeleteIn)
 				{
-					if (text.IndexOf(item, StringComparison.CurrentCultureIgnoreCase) != -1)
+					if (text.IsFolderOrDirectlyIn(item))
 					{
 						list.Add(text);
 					}
@@ -820,9 +821,8 @@ namespace CleanMyPC.ViewModel
 			}
 			foreach (string forbiddenDirectoriesToDeleteIn in DeleteListInfo.ForbiddenDirectoriesToDeleteIn)
 			{
-				// The trailing backslash is trimmed so the folder itself matches, not only paths
-				// beneath it.
-				if (dir.IndexOf(forbiddenDirectoriesToDeleteIn.TrimEnd('\\'), StringComparison.OrdinalIgnoreCase) != -1)
+				// The folder itself and the folders directly in it are refused.
+				if (dir.IsFolderOrDirectlyIn(forbiddenDirectoriesToDeleteIn))
 				{
 					ShowFailMessage(forbiddenDirectoriesToDeleteIn, needReopenDilog, showAddFilesDialog: false);
 					return false;

@@ -381,12 +381,12 @@ namespace CleanMyPC.ViewModel.MainControls
     void CheckSelectedHolders(HolderProgramMonitor monitor)
     {
       // Walk backwards so RemoveAt does not shift the entries still to be visited. Only holders
-      // whose tree node ("Root." + name) exists and is not unchecked stay; each one kept is bound
-      // to that node and to the current size helper.
+      // whose group (named as the holder, under the plugins group) exists and is not unchecked
+      // stay; each one kept is bound to that group and to the current size helper.
       for (var i = monitor.Holders.Count - 1; i >= 0; i--)
       {
         var holder = monitor.Holders[i];
-        var tempInfo = ExtensionsRoot.Find("Root." + holder.Name);
+        var tempInfo = ExtensionsRoot.Find(App.CurrentApp.Locale.Plugins + ":" + holder.Name);
         if (tempInfo == null || tempInfo.Delete == false)
         {
           monitor.Holders.RemoveAt(i);

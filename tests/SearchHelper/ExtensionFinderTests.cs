@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using Common;
+using Microsoft.Win32;
 using Newtonsoft.Json;
 using SearchHelper.ExtensionModule;
 using SearchHelper.ExtensionModule.Extensions;
@@ -18,6 +19,8 @@ namespace Tests.SearchHelper
     /// </summary>
     public class ExtensionFinderTests : IDisposable
     {
+        private const string ProgramsKey = @"Software\Microsoft\Windows\CurrentVersion\Uninstall";
+
         private readonly string root = Path.Combine(Path.GetTempPath(), "extensions-" + Guid.NewGuid().ToString("N"));
         private readonly string local;
         private readonly string roaming;
@@ -95,6 +98,38 @@ namespace Tests.SearchHelper
         }
 
         [Fact]
+        public void ProgramFinder_ListsOnlyAProgramUnusedForLong_AndRemovesItByItsUninstaller()
+        {
+            string id = "zq" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string ran = Path.Combine(root, "ran");
+            string script = Path.Combine(root, "uninstall.sh");
+            Write(script, "#!/bin/sh\ntouch '" + ran + "'\n");
+            Process.Start("chmod", "+x '" + script + "'").WaitForExit();
+            try
+            {
+                string unused = PlantProgram(id + "a", DateTime.Now.AddYears(-1), script);
+                PlantProgram(id + "b", DateTime.Now, script);
+                var finder = new WindowsProgramFinder();
+                var removed = new List<Extension>();
+                finder.ExtensionRemoved += removed.Add;
+
+                Extension program = Assert.Single(FindAll(finder), item => item.Name.StartsWith(id));
+                Assert.Equal(id + "a", program.Name);
+                program.Entry = new ResultInfo(program.Name) { Delete = true };
+                finder.Clean();
+
+                Assert.True(File.Exists(ran));
+                Assert.Same(program, Assert.Single(removed));
+                Assert.True(Directory.Exists(unused));
+            }
+            finally
+            {
+                foreach (string name in new[] { id + "a", id + "b" })
+                    Registry.CurrentUser.DeleteSubKeyTree(ProgramsKey + "\\" + name, false);
+            }
+        }
+
+        [Fact]
         public void HolderMonitor_EndsOnceWhenNoHolderRuns_OrOnStop()
         {
             var monitor = new HolderProgramMonitor();
@@ -128,6 +163,24 @@ namespace Tests.SearchHelper
 
             Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
             return found;
+        }
+
+        /// <summary>
+        /// An uninstall entry of the current user whose install folder holds one file last used at
+        /// lastUsed; returns the folder.
+        /// </summary>
+        private string PlantProgram(string name, DateTime lastUsed, string uninstall)
+        {
+            string file = Path.Combine(root, name, "app.exe");
+            Write(file, "app");
+            File.SetLastAccessTime(file, lastUsed);
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(ProgramsKey + "\\" + name))
+            {
+                key.SetValue("DisplayName", name);
+                key.SetValue("InstallLocation", Path.GetDirectoryName(file));
+                key.SetValue("UninstallString", uninstall);
+            }
+            return Path.GetDirectoryName(file);
         }
 
         private static void Write(string path, string text)

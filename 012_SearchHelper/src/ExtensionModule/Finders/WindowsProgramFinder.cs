@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Microsoft.Win32;
 using SearchHelper.ExtensionModule.Extensions;
 
@@ -7,12 +8,17 @@ namespace SearchHelper.ExtensionModule.Finders
 {
     /// <summary>
     /// Lists the programs of the machine's and the current user's uninstall lists that have an
-    /// install folder; system components are left out. Removing one deletes its folder and its
-    /// uninstall entry.
+    /// install folder none of whose files was used within UnusedDays; system components are left
+    /// out. Removing one runs its own uninstall command.
     /// </summary>
     public class WindowsProgramFinder : ExtensionFinder
     {
         private const string UninstallKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall";
+
+        /// <summary>
+        /// The days without use after which a program counts as unused.
+        /// </summary>
+        private const int UnusedDays = 90;
 
         public override event Action<Extension> ExtensionFound;
         public override event Action<Extension> ExtensionRemoved;
@@ -60,7 +66,7 @@ namespace SearchHelper.ExtensionModule.Finders
                             var program = new WindowsProgram { RegistryKeys = new[] { hive.Name + @"\" + UninstallKey + @"\" + entryName } };
                             FillFromSource(program, name => entry.GetValue(name));
 
-                            if (string.IsNullOrEmpty(program.Name) || !Directory.Exists(program.Path))
+                            if (string.IsNullOrEmpty(program.Name) || !Directory.Exists(program.Path) || IsUsedLately(program.Path))
                                 continue;
 
                             program.Size = Helper.GetSize(program.Path);
@@ -70,6 +76,23 @@ namespace SearchHelper.ExtensionModule.Finders
                         }
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// True when a file of the folder was used within UnusedDays; a folder that cannot be read
+        /// through counts as used.
+        /// </summary>
+        private static bool IsUsedLately(string folder)
+        {
+            DateTime since = DateTime.Now.AddDays(-UnusedDays);
+            try
+            {
+                return Directory.EnumerateFiles(folder, "*", SearchOption.AllDirectories).Any(file => File.GetLastAccessTime(file) > since);
+            }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+            {
+                return true;
             }
         }
     }

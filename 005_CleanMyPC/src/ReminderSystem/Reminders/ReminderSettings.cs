@@ -70,15 +70,20 @@ namespace ReminderSystem.Reminders
 
         internal static ReminderSettings Load()
         {
+            ReminderSettings settings;
             try
             {
                 using (FileStream stream = File.OpenRead(Path.Combine(PathToSaveDir, FileName)))
-                    return (ReminderSettings)new XmlSerializer(typeof(ReminderSettings)).Deserialize(stream);
+                    settings = (ReminderSettings)new XmlSerializer(typeof(ReminderSettings)).Deserialize(stream);
             }
             catch (Exception)
             {
-                return new ReminderSettings();
+                settings = new ReminderSettings();
             }
+
+            foreach (ReminderType type in Enum.GetValues(typeof(ReminderType)))
+                settings.GetSettingsForType(type);
+            return settings;
         }
     }
 }

@@ -90,6 +90,11 @@ namespace CleanMyPC
         public Locale Locale { get; private set; }
 
         /// <summary>
+        /// The container the full form registers the modules in; null in the light form.
+        /// </summary>
+        public IUnityContainer Container => this.container;
+
+        /// <summary>
         /// Raised once the main window has loaded.
         /// </summary>
         public event EventHandler MainWindowLoadedEvent;

@@ -28,6 +28,7 @@ using Unity;
 using Unity.Injection;
 using Unity.Lifetime;
 using Alvario.Modules.MyComputer.Core.IgnoreList;
+using Alvario.Modules.MyComputer.ViewModel.IgnoreList;
 
 namespace CleanMyPC
 {
@@ -108,6 +109,10 @@ namespace CleanMyPC
             container.RegisterType<ISettingsService, SettingsService>(new ContainerControlledLifetimeManager());
 
             container.RegisterType<IIgnoreListMigrationErrorWatcher, IgnoreListMigrationErrorWatcher>(new ContainerControlledLifetimeManager());
+
+            // A new view model each time, so ticks left by a window closed without OK are not
+            // shown by the next one.
+            container.RegisterType<IIgnoreListViewModel, IgnoreListWindowViewModel>();
 
             // The registry screen resolves its view model by the interface.
             container.RegisterType<IRegistryViewModel, RegistryViewModel>(new ContainerControlledLifetimeManager());

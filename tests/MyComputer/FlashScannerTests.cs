@@ -7,6 +7,7 @@ using Alvario.Data.FlashScannerData.DAL;
 using Alvario.Data.FlashScannerData.Entities;
 using Alvario.Infrastructure.Activation.Enums;
 using Alvario.Infrastructure.Activation.Services;
+using Alvario.Infrastructure.MessageManager;
 using Alvario.Infrastructure.TerminationProcesses.Enums;
 using Alvario.Modules.MyComputer.Core.IgnoreList;
 using Alvario.Modules.MyComputer.Core.ResultModels;
@@ -14,6 +15,7 @@ using Alvario.Modules.MyComputer.FlashScanner.InfectedItems.ViewModel;
 using Alvario.Modules.MyComputer.FlashScanner.Model;
 using Alvario.Modules.MyComputer.FlashScanner.Services;
 using Alvario.Modules.MyComputer.FlashScanner.ViewModel;
+using Alvario.Modules.MyComputer.ViewModel.IgnoreList;
 using Alvario.Modules.MyComputer.ViewModel.TrashItem;
 using Xunit;
 
@@ -29,6 +31,7 @@ namespace Tests.MyComputer
         private readonly FlashScannerModel model = new FlashScannerModel();
         private readonly TrialActivationInspector activation = new TrialActivationInspector();
         private readonly FlashScannerInspector inspector;
+        private readonly ScannerIgnoreListController ignoreList;
         private readonly FlashScannerService service;
 
         public FlashScannerTests()
@@ -57,7 +60,9 @@ namespace Tests.MyComputer
             }
 
             inspector = new FlashScannerInspector(model, activation);
-            service = new FlashScannerService(new ScannerIgnoreListController(Path.Combine(root, "ignorelist.txt"))) { DatabasePath = databasePath };
+            // One ignore list for the engine and the ignore list window, as MyComputerModule registers it.
+            ignoreList = new ScannerIgnoreListController(Path.Combine(root, "ignorelist.txt"));
+            service = new FlashScannerService(ignoreList) { DatabasePath = databasePath };
         }
 
         public void Dispose()
@@ -116,6 +121,36 @@ namespace Tests.MyComputer
             Assert.Equal((2L, 15L), (rescan.Count, rescan.Size));
             Assert.True(new ScannerIgnoreListController(Path.Combine(root, "ignorelist.txt")).IsIgnored(Path.Combine(root, "cache", "sub")));
             Assert.False(header.Remove());
+        }
+
+        [Fact]
+        public async Task IgnoreListWindow_ListsTheIgnoredEntry_TakesItOutOnceConfirmed_AndAddsAPickedFolder()
+        {
+            var sub = Remains(new TrashHeaderResultViewModel(await Scan())).Single(remain => remain.Name == "sub");
+            service.AddToIgnoreList(sub.IgnoreListKey);
+            ignoreList.Add(IgnoreListViewModel.LanguageItemPrefix + "de");
+            var window = new IgnoreListWindow(ignoreList);
+
+            Assert.Equal(new[] { sub.IgnoreListKey }, window.IgnoredItems);
+
+            window.SelectedIgnoredItem = sub.IgnoreListKey;
+            window.RemoveIgnoredItemCommand.Execute(null);
+            Assert.Equal(new[] { sub.IgnoreListKey }, window.IgnoredItems);
+            window.Answer = true;
+            window.RemoveIgnoredItemCommand.Execute(null);
+            Assert.Empty(window.IgnoredItems);
+            var found = await Scan();
+            Assert.Equal((4L, 65L), (found.Count, found.Size));
+
+            window.RemoveIgnoredItemCommand.Execute(null);
+            Assert.Equal(new[] { MessageTypes.DeleteIgnoreListItem, MessageTypes.DeleteIgnoreListItem, MessageTypes.IgnoreListEmpty }, window.Shown.ToArray());
+
+            window.Folder = Path.Combine(root, "logs");
+            window.AddFolderCommand.Execute(null);
+            Assert.Equal(new[] { window.Folder }, window.IgnoredItems);
+            var rescan = await Scan();
+            Assert.Equal((3L, 60L), (rescan.Count, rescan.Size));
+            Assert.True(new ScannerIgnoreListController(Path.Combine(root, "ignorelist.txt")).IsIgnored(window.Folder));
         }
 
         [Fact]
@@ -188,6 +223,30 @@ namespace Tests.MyComputer
                 var terminationCheckResult = await TerminationAlert(null, null);
                 Assert.Equal(TerminationAlertState.QuitAllBySelf, terminationCheckResult.TerminationAlertState);
                 await Clean(terminationCheckResult.ScannerResult);
+            }
+        }
+
+        /// <summary>
+        /// The ignore list window with the user's answers in place of the program's dialogs.
+        /// </summary>
+        private sealed class IgnoreListWindow : IgnoreListViewModel
+        {
+            public IgnoreListWindow(ScannerIgnoreListController ignoreList) : base(ignoreList)
+            {
+            }
+
+            public string Folder { get; set; }
+
+            public bool Answer { get; set; }
+
+            public List<MessageTypes> Shown { get; } = new List<MessageTypes>();
+
+            protected override string PickFolder() => Folder;
+
+            protected override bool ShowMessage(MessageTypes messageType)
+            {
+                Shown.Add(messageType);
+                return Answer;
             }
         }
 

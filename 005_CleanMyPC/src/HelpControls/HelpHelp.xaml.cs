@@ -1,6 +1,8 @@
 using System.Windows.Input;
 using CleanMyPC.Common;
 using CleanMyPC.View.HelpControls;
+using Alvario.Modules.MyComputer.ViewModel.IgnoreList;
+using Unity;
 
 namespace CleanMyPC.HelpControls
 {
@@ -21,8 +23,13 @@ namespace CleanMyPC.HelpControls
         private void TBlManageIgnoreList_OnMouseDown(object sender, MouseButtonEventArgs e)
         {
             // ShowDialog blocks until the ignore-list window closes; setting Owner to the main
-            // shell view keeps the dialog above it and centred on it.
-            var v = new IgnoreListView { Owner = MainWindowHelper.Current.MainShellView }.ShowDialog();
+            // shell view keeps the dialog above it and centred on it. The window gets a fresh view
+            // model of the ignore list, as the preferences' window does.
+            var v = new IgnoreListView
+            {
+                Owner = MainWindowHelper.Current.MainShellView,
+                DataContext = App.CurrentApp.Container.Resolve<IIgnoreListViewModel>()
+            }.ShowDialog();
         }
     }
 }

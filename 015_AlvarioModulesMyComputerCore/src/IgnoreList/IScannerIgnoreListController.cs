@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Alvario.Modules.MyComputer.Core.IgnoreList
 {
@@ -18,5 +19,10 @@ namespace Alvario.Modules.MyComputer.Core.IgnoreList
         void Remove(string item);
 
         bool IsIgnored(string item);
+
+        /// <summary>
+        /// The items as the list holds them now.
+        /// </summary>
+        IReadOnlyCollection<string> Items { get; }
     }
 }

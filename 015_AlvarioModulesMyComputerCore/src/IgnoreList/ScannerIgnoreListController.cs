@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Unity;
 
 namespace Alvario.Modules.MyComputer.Core.IgnoreList
@@ -57,6 +58,17 @@ namespace Alvario.Modules.MyComputer.Core.IgnoreList
             lock (itemsLock)
             {
                 return GetItems().Contains(item);
+            }
+        }
+
+        public IReadOnlyCollection<string> Items
+        {
+            get
+            {
+                lock (itemsLock)
+                {
+                    return GetItems().ToList();
+                }
             }
         }
 

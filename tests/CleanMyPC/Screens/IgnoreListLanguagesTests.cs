@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using CleanMyPC.ViewModel.HelpControls;
 using Alvario.Modules.MyComputer.Core.IgnoreList;
 using Alvario.Modules.MyComputer.ViewModel.IgnoreList;
 using Xunit;
@@ -18,11 +19,11 @@ namespace Tests.CleanMyPC.Screens
             string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "ignorelist.txt");
             try
             {
-                var first = new IgnoreListViewModel(new ScannerIgnoreListController(file));
+                var first = new IgnoreListWindowViewModel(new ScannerIgnoreListController(file));
                 first.LanguageIgnoreItemsCollection.Single(item => item.Name == "de").IsChecked = true;
                 first.SaveLanguageIgnoreListCommand.Execute(null);
 
-                var second = new IgnoreListViewModel(new ScannerIgnoreListController(file));
+                var second = new IgnoreListWindowViewModel(new ScannerIgnoreListController(file));
                 var german = second.LanguageIgnoreItemsCollection.Single(item => item.Name == "de");
                 Assert.True(german.IsChecked);
                 Assert.False(german.WasChanged());

@@ -1,6 +1,8 @@
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using Alvario.Modules.Language.Managers;
+using ReminderSystem;
 using Xunit;
 
 namespace Tests.Modules
@@ -34,6 +36,28 @@ namespace Tests.Modules
                 TranslationManager.Instance.TranslationProvider = null;
                 Directory.Delete(folder, true);
             }
+        }
+
+        /// <summary>
+        /// The keys 005's onboarding and My Computer buttons, 010's regular clean reminder and the
+        /// service's startup reminder translate, read from the language file shipped beside them.
+        /// </summary>
+        [Fact]
+        public void ShippedLanguageFile_GivesEveryKeyTheProgramsTranslate()
+        {
+            // RegularCleanReminderInfo's keys are written out: its base holds a WPF control, which
+            // Mono cannot load.
+            string[] keys =
+            {
+                TranslationKeys.ButtonNext, TranslationKeys.LetsGetBackToCleaningUp33, "StopText",
+                "RegularCleanReminderTitle", "RegularCleanReminderButtonText", "ReminderScanFiles_GoToScanFilesButton",
+                "RegularCleanReminderNoUpdatesFound", "ReminderContentRegularCleanupWithSize",
+                "RemindMeIn1", "RemindMeIn2", "RemindMeIn3", "RemindMeIn4", "x3Content"
+            };
+            var provider = new ReminderTranslationProvider();
+
+            Assert.Empty(keys.Where(key => string.IsNullOrEmpty(provider.Translate(key, new CultureInfo("en-US")) as string)));
+            Assert.Equal("Next", provider.Translate(TranslationKeys.ButtonNext, new CultureInfo("en-US")));
         }
     }
 }

@@ -3,9 +3,9 @@ namespace Common.Helper
     public static class CmpcProxyConstants
     {
         /// <summary>
-        /// The single-instance id an elevated helper instance of the program answers with, so other
-        /// instances can tell it from a normal one ("CleanMyPC").
+        /// The single-instance id the running (elevated) main copy answers with, Program's id, so a
+        /// later start finds it and hands its arguments on.
         /// </summary>
-        public const string AdminProxyId = "CleanMyPCAdminProxy";
+        public const string AdminProxyId = "CleanMyPC";
     }
 }

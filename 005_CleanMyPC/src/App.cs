@@ -47,7 +47,8 @@ namespace CleanMyPC
         /// <summary>
         /// With settings, the user's settings are read first and their interface language is used;
         /// settings that can't be read, or that a newer version wrote, make HasFailture true.
-        /// Without, the install language is used.
+        /// Without, or when that language has no file, the install language is used, and en-US when
+        /// that one has none either.
         /// </summary>
         public App(bool withSettings)
         {
@@ -73,7 +74,7 @@ namespace CleanMyPC
                 language = GetLanguageFromInstall();
             }
 
-            LoadLocaleFromFile(language + ".xml");
+            LoadLocaleFromFile(CleanMyPCPaths.LanguageFile(language));
         }
 
         /// <summary>

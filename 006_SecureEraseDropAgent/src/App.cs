@@ -125,8 +125,8 @@ namespace SecureEraseDropAgent
             }
             this.InitializeComponent();
             // The file name is the culture plus ".xml", e.g. "de-DE.xml", read from
-            // CleanMyPCPaths.sandrafolder.
-            this.LoadLocaleFromFile(GetLanguageFromInstall() + ".xml");
+            // CleanMyPCPaths.sandrafolder; en-US's when that culture has none.
+            this.LoadLocaleFromFile(CleanMyPCPaths.LanguageFile(GetLanguageFromInstall()));
         }
 
         void App_DispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)

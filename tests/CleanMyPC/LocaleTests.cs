@@ -11,11 +11,11 @@ namespace Tests.CleanMyPC
     public class LocaleTests
     {
         /// <summary>
-        /// The language file shipped with the program, read as App reads it.
+        /// A language file shipped with the program, read as App reads it.
         /// </summary>
-        private static Locale Read()
+        private static Locale Read(string file = "en-US.xml")
         {
-            string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Languages", "en-US.xml");
+            string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Languages", file);
             using (FileStream stream = File.OpenRead(path))
             {
                 return (Locale)new CleanMyPCXmlSerializer(typeof(Locale)).Deserialize(stream);
@@ -41,6 +41,16 @@ namespace Tests.CleanMyPC
             Assert.Equal(3, locale.ItemsRemoved.Count);
             Assert.NotEmpty(locale.ActivationErrors);
             Assert.Equal("2 weeks ago", locale.NumberWeeksAgo[0]);
+        }
+
+        /// <summary>
+        /// Both Apps read the file CleanMyPCPaths.LanguageFile names: a settings or install language
+        /// without a file (only en-US ships) ends in the English texts.
+        /// </summary>
+        [Fact]
+        public void LanguageWithoutFile_FallsBackToEnglish()
+        {
+            Assert.Equal("2 weeks ago", Read(CleanMyPCPaths.LanguageFile("fr-FR")).NumberWeeksAgo[0]);
         }
     }
 }

@@ -1,3 +1,5 @@
+using System.IO;
+
 namespace CleanMyPC.Common
 {
     /// <summary>
@@ -14,5 +16,14 @@ namespace CleanMyPC.Common
         /// The program's key under HKEY_LOCAL_MACHINE.
         /// </summary>
         public const string alvarioRunnPath = @"SOFTWARE\SelbeTo\CleanMyPC";
+
+        /// <summary>
+        /// The language's file in sandrafolder, or en-US's, the one always shipped, when that
+        /// language has none.
+        /// </summary>
+        public static string LanguageFile(string language)
+        {
+            return File.Exists(sandrafolder + language + ".xml") ? language + ".xml" : "en-US.xml";
+        }
     }
 }

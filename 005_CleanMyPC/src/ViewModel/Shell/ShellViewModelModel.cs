@@ -556,6 +556,8 @@ internal sealed class ShellViewModelModel : ViewModelBase, IShellViewModel
 		LeftMenuItems.Add((IMainViewModel)dataContext);
 		object dataContext2 = _container.Resolve<CompleteUninstallView>(Array.Empty<ResolverOverride>()).DataContext;
 		LeftMenuItems.Add((IMainViewModel)dataContext2);
+		object dataContext8 = _container.Resolve<RegistryView>(Array.Empty<ResolverOverride>()).DataContext;
+		LeftMenuItems.Add((IMainViewModel)dataContext8);
 		object dataContext3 = _container.Resolve<HibernationView>(Array.Empty<ResolverOverride>()).DataContext;
 		LeftMenuItems.Add((IMainViewModel)dataContext3);
 		object dataContext4 = _container.Resolve<ExtensionView>(Array.Empty<ResolverOverride>()).DataContext;

@@ -4,15 +4,20 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows;
+using System.Windows.Threading;
 using CleanMyPC.Common;
 using CleanMyPC.Interfaces;
+using CleanMyPC.Onboarding;
 using CleanMyPC.View;
+using CleanMyPC.View.HelpControls;
+using CleanMyPC.ViewModel.HelpControls;
 using CleanMyPC.ViewModel.Shell;
 using Common;
 using Common.WCFServices;
 using DevMateKit.DMFeedback.API;
 using Microsoft.Win32;
 using Alvario.Common.GoogleAnalytics;
+using Alvario.Common.RegistryUtilities;
 using Alvario.Infrastructure;
 using Alvario.Modules.Analytics;
 using Alvario.Modules.DebugMode;
@@ -177,8 +182,9 @@ namespace CleanMyPC
         }
 
         /// <summary>
-        /// Shows the main window, sends the launch events and starts listening for activations made
-        /// by the other programs; with no main window the app ends.
+        /// Shows the main window, sends the launch events, starts listening for activations made by
+        /// the other programs and, over the main window, shows the first-start windows; with no main
+        /// window the app ends.
         /// </summary>
         public void OnStartupWindow(string[] args)
         {
@@ -197,6 +203,42 @@ namespace CleanMyPC
                 AnalyticsTracker.Current.IsControllerLoad = true;
                 ActivationAppServiceAsCallback.StartMonitoring(() => Dispatcher.BeginInvoke(new Action(ActivationApp.RefreshUI)), false);
             }
+
+            if (MainWindow is ShellView shellView)
+            {
+                // Queued at idle, so the first-start windows come once the main window has shown.
+                Dispatcher.BeginInvoke(DispatcherPriority.ApplicationIdle, new Action(() => ShowFirstStartWindows(shellView)));
+            }
+        }
+
+        /// <summary>
+        /// The consent window over the main window while the installer's EulaAccepted value is
+        /// there (accepting deletes it), then the onboarding when it is due, then the retry of the
+        /// welcome e-mail. Refusing the consent ends the program, so nothing follows it.
+        /// </summary>
+        private void ShowFirstStartWindows(ShellView shellView)
+        {
+            if (Registry.GetValue(RegistryHelper.CleanMyPCKey, RegEulaRegistryKeys.EulaAcceptedRegistryKey, null) != null)
+            {
+                var gdprWelcomeViewModel = new GdprWelcomeViewModel();
+                var gdprWelcomeView = new GdprWelcomeView { Owner = shellView, DataContext = gdprWelcomeViewModel };
+                gdprWelcomeView.Closing += gdprWelcomeViewModel.WindowClosing;
+                gdprWelcomeView.KeyDown += gdprWelcomeViewModel.WindowKeyDown;
+                gdprWelcomeViewModel.OnRequestClose += (sender, e) => gdprWelcomeView.Close();
+                gdprWelcomeView.ShowDialog();
+                if (!gdprWelcomeViewModel.IsAcceptTerms)
+                {
+                    return;
+                }
+            }
+
+            var onboardingResolver = new OnboardingResolver();
+            if (onboardingResolver.GetIsShowOnboarding())
+            {
+                onboardingResolver.ShowOnboarding(shellView, true);
+            }
+
+            onboardingResolver.TryResendEmailIfNeeded();
         }
 
         /// <summary>

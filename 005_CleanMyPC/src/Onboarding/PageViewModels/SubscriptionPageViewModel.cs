@@ -163,6 +163,8 @@ namespace CleanMyPC.Onboarding.PageViewModels
 
         private void SendEmail()
         {
+            // Kept, so a send that fails is retried at a later start (OnboardingResolver).
+            UserSettings.Current.OnboardingUserEmail = UserEmail;
             try
             {
                 // The request runs in the background. The try/catch only covers scheduling the

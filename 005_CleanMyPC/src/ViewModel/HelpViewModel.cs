@@ -143,6 +143,22 @@ public class HelpViewModel : ViewModelBase, IHelpViewModel, IDisposable
 		OkBtnCommand = new CommandModel(OkBtn_OnClick);
 		ShowOnboardingCommand = new CommandModel(ShowOnboarding);
 		OpenLegacySupportLinkCommand = new CommandModel(OpenLegacySupportLink);
+		EulaText = ReadEulaText();
+	}
+
+	/// <summary>
+	/// The terms of use as text: the embedded RTF the terms window shows, then the program's terms
+	/// link.
+	/// </summary>
+	private static string ReadEulaText()
+	{
+		FlowDocument flowDocument = new FlowDocument();
+		TextRange textRange = new TextRange(flowDocument.ContentStart, flowDocument.ContentEnd);
+		using (Stream stream = typeof(HelpViewModel).Assembly.GetManifestResourceStream("CleanMyPC.GdprHelper.TermsOfService.rtf"))
+		{
+			textRange.Load(stream, DataFormats.Rtf);
+		}
+		return textRange.Text + TdsLinks.GetLink("TermsOfUse");
 	}
 
 	/// <summary>

@@ -1273,7 +1273,7 @@ namespace CleanMyPC.ViewModel
 				{
 					// The send runs synchronously here, so the completion handler is called
 					// directly with true. Any exception is reported as a failure instead.
-					SentryManager.Current.Send(exception, UserName, UserEmail, FeedbackText);
+					SentryManager.Current.Send(exception, UserName, UserEmail, FeedbackText, AttachedFiles.Select((AttachedFile af) => af.FilePath).Concat(new[] { LogFilePath }).ToArray());
 					FeedbackFrameworkOnSendReportCompleted(this, new SendFeedbackCompletedEventArgs(true));
 				}
 				catch (Exception ex)

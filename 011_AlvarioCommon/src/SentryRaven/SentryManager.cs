@@ -6,7 +6,8 @@ namespace Alvario.Common.SentryRaven
 
     /// <summary>
     /// Crash and feedback reports. The report server can't be had, so each report is written as a
-    /// text file to ReportsFolder, where it waits to be collected.
+    /// text file to ReportsFolder, with the files sent along beside it, where it waits to be
+    /// collected.
     /// </summary>
     public class SentryManager
     {
@@ -40,12 +41,23 @@ namespace Alvario.Common.SentryRaven
         }
 
         /// <summary>
-        /// Keeps a report the user sent, with the exception it is about, if any. Throws when the
-        /// report could not be written, so the caller can tell the user.
+        /// Keeps a report the user sent, with the exception it is about, if any, and copies the
+        /// files that go with it (the zipped logs, the user's attachments) beside its text under
+        /// the report's name; a file that is not there is left out. Throws when the report could
+        /// not be written, so the caller can tell the user.
         /// </summary>
-        public string Send(Exception exception, string userName, string email, string message)
+        public string Send(Exception exception, string userName, string email, string message, params string[] files)
         {
-            return Write("feedback", exception, userName, email, message);
+            string path = Write("feedback", exception, userName, email, message);
+            for (int i = 0; i < files.Length; i++)
+            {
+                if (File.Exists(files[i]))
+                {
+                    File.Copy(files[i], Path.ChangeExtension(path, null) + "-" + i + "-" + Path.GetFileName(files[i]));
+                }
+            }
+
+            return path;
         }
 
         private string Write(string kind, Exception exception, string userName, string email, string message)

@@ -3,12 +3,13 @@ namespace Alvario.Common
     using System;
     using Alvario.Common.RegistryUtilities;
     using Alvario.Infrastructure.Interfaces;
+    using DevMateKit.DMUpdates.API;
 
     /// <summary>
-    /// The program's side of the vendor framework that checks for updates and takes feedback. The
-    /// framework itself is not part of this build: CheckDevMate and CheckUpdates are a plain
-    /// stand-in that let the program run, with nothing to start and no update server to ask. The
-    /// first-start flag is the program's own, kept in its registry key.
+    /// The program's side of the vendor framework that checks for updates and takes feedback.
+    /// CheckUpdates hands on to the framework's updater (stubs/DevMateKit); the framework's
+    /// stand-in has nothing CheckDevMate could start (see README). The first-start flag is the
+    /// program's own, kept in its registry key.
     /// </summary>
     public class DevMateCmpc
     {
@@ -52,10 +53,12 @@ namespace Alvario.Common
 
         public void CheckDevMate()
         {
+            // The framework's stand-in has no start-up check to hand this on to (see README).
         }
 
         public void CheckUpdates()
         {
+            new UpdatesFramework().CheckUpdates();
         }
     }
 }

@@ -125,8 +125,9 @@ namespace CleanMyPC
         }
 
         /// <summary>
-        /// The report window when the arguments ask for a report or follow a crash, else the main
-        /// window.
+        /// The report window when the arguments ask for a report or follow a crash, the automatic
+        /// clean-up pop-up when the service asks for the recycle bin's or a USB device's, else the
+        /// main window.
         /// </summary>
         public static Type GetMainWindowType(string[] args)
         {
@@ -135,12 +136,19 @@ namespace CleanMyPC
                 return typeof(ReportWindow);
             }
 
+            if (args != null && (args.Contains(ExternalArgumentsConstants.TRASH_CLEANUP_ARGUMENT) || args.Contains(ExternalArgumentsConstants.USB_CLEANUP_ARGUMENT)))
+            {
+                return typeof(OperationWindows.AutomaticCleanUp);
+            }
+
             return typeof(ShellView);
         }
 
         /// <summary>
         /// For the main window the modules are started with the arguments first, and the window's
-        /// handlers are joined to its view model. Null when the app was not constructed.
+        /// handlers are joined to its view model. The clean-up pop-up gets the values that follow
+        /// its argument (the bin's size, or the drive and its PnP id) and the container. Null when
+        /// the app was not constructed.
         /// </summary>
         public Window GetMainWindow(string[] args)
         {
@@ -148,6 +156,15 @@ namespace CleanMyPC
             {
                 bool afterCrash = args.Contains(ExternalArgumentsConstants.CRASH_ARGUMENT);
                 return new ReportWindow(afterCrash ? FeedbackTypes.SpotIssueSilentStop : FeedbackTypes.Feedback);
+            }
+
+            if (GetMainWindowType(args) == typeof(OperationWindows.AutomaticCleanUp))
+            {
+                int usb = Array.IndexOf(args, ExternalArgumentsConstants.USB_CLEANUP_ARGUMENT);
+                int trash = Array.IndexOf(args, ExternalArgumentsConstants.TRASH_CLEANUP_ARGUMENT);
+                return usb >= 0
+                    ? new OperationWindows.AutomaticCleanUp(OperationWindows.AutomaticCleanUp.AutomaticCleanUpType.Usb, args.ElementAtOrDefault(usb + 1), null, args.ElementAtOrDefault(usb + 2), false, this.container)
+                    : new OperationWindows.AutomaticCleanUp(OperationWindows.AutomaticCleanUp.AutomaticCleanUpType.Trash, null, args.ElementAtOrDefault(trash + 1), null, false, this.container);
             }
 
             if (this.applicationController == null)

@@ -12,6 +12,7 @@ using CleanMyPC.Common;
 using CleanMyPC.Util;
 using Common;
 using CleanMyPC.View;
+using CleanMyPC.OperationWindows;
 using Common.WCFServices;
 using CleanMyPC.WCFServices.SingleInstance;
 using Common.HardcodedResources;
@@ -429,6 +430,12 @@ namespace CleanMyPC
 
                         Logger.DontDoLogging = !SetIsCommonProcess(false);
                     }
+                    else if (mainWindowType == typeof(AutomaticCleanUp))
+                    {
+                        // The clean-up pop-ups run as the user in a copy of their own, which the
+                        // later pop-ups' starts signal.
+                        id = "Trash";
+                    }
                 }
 
                 #endregion
@@ -465,10 +472,11 @@ namespace CleanMyPC
                         #region elevate priviledges
                         var winPrincipal = new WindowsPrincipal(WindowsIdentity.GetCurrent());
                         // Being an administrator here means the token is elevated. A non-elevated
-                        // admin under UAC returns false.
+                        // admin under UAC returns false. The clean-up pop-ups keep the user's
+                        // rights.
                         var isElevated = winPrincipal.IsInRole(WindowsBuiltInRole.Administrator);
 
-                        if (!isElevated)
+                        if (!isElevated && id != "Trash")
                         {
                             try
                             {
@@ -927,7 +935,7 @@ namespace CleanMyPC
         /// Quotes a single argument so that it is parsed back as exactly one argument
         /// by the standard Windows command-line rules.
         /// </summary>
-        private static string QuoteArgument(string arg)
+        public static string QuoteArgument(string arg)
         {
             var sb = new StringBuilder("\"");
             int backslashes = 0;

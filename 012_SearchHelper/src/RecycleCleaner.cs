@@ -87,13 +87,20 @@ namespace SearchHelper
 			// different recycle-bin layouts, whether or not those folders exist.
 			foreach (var drive in drives) {
 				if (drive.DriveType == DriveType.Fixed) {
-					result.Add (drive.Name + "$Recycle.Bin");
-					result.Add (drive.Name + "RECYCLER");
-					result.Add (drive.Name + "RECYCLED");
+					result.AddRange (GetRecyclers (drive.Name));
 				}
 			}
 
 			return result;
+		}
+
+		/// <summary>
+		/// The recycle-bin folders of the drive whose root is driveName ("E:\"), whether or not
+		/// they exist.
+		/// </summary>
+		public static List<string> GetRecyclers (string driveName)
+		{
+			return new List<string> { driveName + "$Recycle.Bin", driveName + "RECYCLER", driveName + "RECYCLED" };
 		}
 		/// <summary>
 		/// Gibt alle Dateinamen im Papierkorb 

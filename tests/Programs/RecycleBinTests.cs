@@ -2,14 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
+using CleanMyPC.Common;
 using CleanMyPCService;
+using CleanMyPCService.WCFServices.TrashMonitor;
 using Xunit;
 
 namespace Tests.Programs
 {
     /// <summary>
     /// The service's recycle bin watch over a bin planted under a temporary root: the full-bin
-    /// alert and the clean the trash monitor's CleanTrashes starts.
+    /// alert, the clean-up pop-up it starts and the clean the trash monitor's CleanTrashes starts.
     /// </summary>
     public sealed class RecycleBinTests : IDisposable
     {
@@ -30,6 +32,7 @@ namespace Tests.Programs
             CleanMyPCWacther.DoRecycleMonitoring = false;
             CleanMyPCWacther.RecycleBinChanged = false;
             CleanMyPCWacther.RecycleBinTimerElapsed = false;
+            UserSettings.Current = null;
             if (Directory.Exists(root))
                 Directory.Delete(root, true);
         }
@@ -62,6 +65,31 @@ namespace Tests.Programs
             detector.StopTimer();
             CleanMyPCWacther.RaiseTrashSizeChanged(CleanMyPCWacther.TrashSize, true);
             Assert.Equal(3, alerts);
+        }
+
+        [Fact]
+        public void ABinOverTheLimit_WithNoWindowRegistered_StartsTheProgramsPopUpWithItsSize_OnceAtATime()
+        {
+            UserSettings.Current = new UserSettings { AdvancedRecycleMonitorSize = 400 };
+            CleanMyPCWacther.RefreshTrashSize();
+            CleanMyPCWacther.DoRecycleMonitoring = true;
+            CleanMyPCWacther.RecycleBinChanged = true;
+            CleanMyPCWacther.RecycleBinTimerElapsed = true;
+            new TrashMonitorNTService();
+
+            using (ProgramLaunches launches = new ProgramLaunches())
+            {
+                // At the limit, no pop-up; past it, one, which the next alerts don't repeat.
+                CleanMyPCWacther.RaiseTrashSizeChanged(CleanMyPCWacther.TrashSize, true);
+                Assert.Empty(launches.Started);
+
+                File.WriteAllBytes(Path.Combine(root, "$r3.txt"), new byte[1]);
+                CleanMyPCWacther.RefreshTrashSize();
+                CleanMyPCWacther.RaiseTrashSizeChanged(CleanMyPCWacther.TrashSize, true);
+                CleanMyPCWacther.RaiseTrashSizeChanged(CleanMyPCWacther.TrashSize, true);
+
+                Assert.Equal(new[] { ProgramLaunches.ProgramPath + " -TrashCleanup 401" }, launches.Started);
+            }
         }
 
         [Fact]

@@ -52,14 +52,17 @@ namespace Common.Wcf
                 case WCFServiceName.Logging:
                     binding.MaxConnections = 100;
                     break;
+                // The clean-up windows' channels wait for the service's calls while they are open.
                 case WCFServiceName.TrashMonitorNT:
                     binding.SendTimeout = TimeSpan.FromSeconds(30);
+                    binding.ReceiveTimeout = TimeSpan.MaxValue;
                     break;
                 case WCFServiceName.TrashMonitorApp:
                     binding.MaxConnections = 100;
                     break;
                 case WCFServiceName.UsbMonitorNT:
                     binding.SendTimeout = TimeSpan.FromSeconds(30);
+                    binding.ReceiveTimeout = TimeSpan.MaxValue;
                     break;
                 case WCFServiceName.UsbMonitorApp:
                     binding.MaxConnections = 100;

@@ -190,9 +190,10 @@ namespace Common.Wcf
             case WCFServiceName.Logging:
                cmpBind.MaxConnections = 100;
                break;
+            // The clean-up windows' sessions last as long as the windows, however long they wait.
             case WCFServiceName.TrashMonitorNT:
                cmpBind.MaxConnections = 100;
-               cmpBind.ReceiveTimeout = TimeSpan.FromSeconds(30);
+               cmpBind.ReceiveTimeout = TimeSpan.MaxValue;
                cmpBind.MaxBufferSize = Int32.MaxValue;
                break;
             case WCFServiceName.TrashMonitorApp:
@@ -200,7 +201,7 @@ namespace Common.Wcf
                cmpBind.ReceiveTimeout = TimeSpan.FromMinutes(2);
                break;
             case WCFServiceName.UsbMonitorNT:
-               cmpBind.ReceiveTimeout = TimeSpan.FromSeconds(30);
+               cmpBind.ReceiveTimeout = TimeSpan.MaxValue;
                break;
             case WCFServiceName.UsbMonitorApp:
                cmpBind.MaxConnections = 100;

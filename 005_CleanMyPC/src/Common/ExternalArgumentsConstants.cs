@@ -19,5 +19,17 @@ namespace CleanMyPC.Common
         /// The activation service asks for the activation window.
         /// </summary>
         public const string ACTIVATION_ARGUMENT = "/act";
+
+        /// <summary>
+        /// The service asks for the recycle bin's clean-up pop-up; followed by the bin's size in
+        /// bytes.
+        /// </summary>
+        public const string TRASH_CLEANUP_ARGUMENT = "-TrashCleanup";
+
+        /// <summary>
+        /// The service asks for a USB device's clean-up pop-up; followed by the device's drive and
+        /// its PnP id.
+        /// </summary>
+        public const string USB_CLEANUP_ARGUMENT = "-UsbCleanup";
     }
 }

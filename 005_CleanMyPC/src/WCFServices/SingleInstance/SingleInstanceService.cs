@@ -5,6 +5,7 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
 using Alvario.Common.Helper;
+using CleanMyPC.OperationWindows;
 using Common.SingleInstanceServiceReference;
 
 namespace CleanMyPC.WCFServices.SingleInstance
@@ -62,6 +63,13 @@ namespace CleanMyPC.WCFServices.SingleInstance
             {
                 App.CurrentApp.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(delegate
                 {
+                    // A later clean-up pop-up opens beside those on screen.
+                    if (App.GetMainWindowType(newArgs.ToArray()) == typeof(AutomaticCleanUp))
+                    {
+                        App.CurrentApp.GetMainWindow(newArgs.ToArray()).Show();
+                        return;
+                    }
+
                     // The result is not used. Activation runs regardless of what the handler
                     // returns.
                     var result = App.CurrentApp.SignalExternalCommandLineArgs(newArgs);

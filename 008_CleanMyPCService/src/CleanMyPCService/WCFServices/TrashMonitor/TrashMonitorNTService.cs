@@ -1,5 +1,6 @@
 using System;
 using System.ServiceModel;
+using CleanMyPC.Common;
 using Common.TrashMonitorNTServiceReference;
 
 namespace CleanMyPCService.WCFServices.TrashMonitor
@@ -7,9 +8,9 @@ namespace CleanMyPCService.WCFServices.TrashMonitor
     /// <summary>
     /// The recycle bin monitor's service for the automatic-cleanup window: the window registers for
     /// the bin's size, the clean's progress and its result, and asks for the clean or cancels it.
-    /// The window counts as open from its registration until its channel closes. WCF creates the
-    /// one instance when the host opens; a host started anew gives a new instance, announced by
-    /// InstanceChanged.
+    /// The window counts as open from its registration until its channel closes; while none is
+    /// open, a full bin starts the program's window. WCF creates the one instance when the host
+    /// opens; a host started anew gives a new instance, announced by InstanceChanged.
     /// </summary>
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
     public class TrashMonitorNTService : ITrashMonitorNTService
@@ -18,6 +19,7 @@ namespace CleanMyPCService.WCFServices.TrashMonitor
         private static TrashMonitorNTService instance;
 
         private ITrashMonitorNTServiceCallback window;
+        private DateTime windowStarted = DateTime.MinValue;
 
         public TrashMonitorNTService()
         {
@@ -85,7 +87,23 @@ namespace CleanMyPCService.WCFServices.TrashMonitor
             CleanMyPCWacther.CleanFinished -= OnCleanFinished;
         }
 
-        private void OnTrashSizeChanged(long size) => CallWindow(callback => callback.UpdateSize(size));
+        /// <summary>
+        /// With no window registered, a bin over the user's limit starts the program's clean-up
+        /// pop-up for the bin (once a minute at most, as its window registers within moments);
+        /// the window gets the size when it registers.
+        /// </summary>
+        private void OnTrashSizeChanged(long size)
+        {
+            if (window != null)
+            {
+                CallWindow(callback => callback.UpdateSize(size));
+            }
+            else if (CleanMyPCWacther.NeedCleanRecycle && DateTime.UtcNow > windowStarted.AddMinutes(1))
+            {
+                windowStarted = DateTime.UtcNow;
+                CmpProcessCreation.StartCleanMyPC(ExternalArgumentsConstants.TRASH_CLEANUP_ARGUMENT + " " + size);
+            }
+        }
 
         private void OnCleanProgressChanged(double progress) => CallWindow(callback => callback.ProgressChanged(progress));
 

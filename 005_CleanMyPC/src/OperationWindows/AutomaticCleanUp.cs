@@ -120,7 +120,7 @@ namespace CleanMyPC.OperationWindows {
         /// <summary>
         /// This is set once the user picks a reminder delay or the result screen is shown. mi_Click
         /// sets it before sending 130 plus the menu item's Tag (tags 1, 2, 3 give 131 to 133; tag 0
-        /// gives 130). While it is still false, Element_Closed sends 134 to the "sinf" service.
+        /// gives 130). While it is still false, Element_Closed sends 134 to the service.
         /// </summary>
         private bool _lastStep = false;
         #endregion
@@ -624,7 +624,7 @@ namespace CleanMyPC.OperationWindows {
 /*811*/            try {
 /*812*/                _lastStep = true;
 
-/*813*/                ServiceController sc = new ServiceController("sinf");
+/*813*/                ServiceController sc = new ServiceController(global::Common.Wcf.WCFClientHelper.LoggingWindowsServiceName);
 
 /*816*/                sc.ExecuteCommand(130 + Convert.ToInt32((sender as MenuItem).Tag));
 /*817*/            } catch {
@@ -829,7 +829,7 @@ namespace CleanMyPC.OperationWindows {
                 {
                     // ExecuteCommand throws when the service is missing or not running, or when
                     // access is refused. Any such error is ignored, so closing always completes.
-                    ServiceController sc = new ServiceController("sinf");
+                    ServiceController sc = new ServiceController(global::Common.Wcf.WCFClientHelper.LoggingWindowsServiceName);
 
                     sc.ExecuteCommand(134);
                 }

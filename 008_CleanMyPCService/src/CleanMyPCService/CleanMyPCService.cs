@@ -4,22 +4,27 @@ using Alvario.Modules.Logging.Loggers;
 using CleanMyPCService.ReminderWatchers;
 using CleanMyPCService.WCFServices.Activation;
 using CleanMyPCService.WCFServices.CmpDataFiles;
+using CleanMyPCService.WCFServices.Logging;
 using CleanMyPCService.WCFServices.SecureErase;
 using CleanMyPCService.WCFServices.TrashMonitor;
+using CleanMyPC.Common;
 using Common.CmpDataFilesServiceReference;
+using Common.LoggingServiceReference;
 using Common.SecureEraseStarterServiceReference;
 using Common.TrashMonitorNTServiceReference;
 using Common.Wcf;
 using Common.WCFServices.ActivationAppServiceContract;
+using ReminderSystem.Reminders;
 
 namespace CleanMyPCService
 {
     /// <summary>
-    /// The Windows service: it hosts the data-files, trash-monitor, activation and secure-erase
-    /// starter WCF services, watches the recycle bins and the USB devices and runs the reminder
-    /// watchers. The main program's custom commands 130 to 134 set the recycle bin check (see
-    /// CleanMyPCWacther.RecycleBinState); 140, 142 and 143 ask it to start the hosts its clients
-    /// could not reach. Each logon is checked once for the after-scan pop-up.
+    /// The Windows service: it hosts the data-files, logging, trash-monitor, activation and
+    /// secure-erase starter WCF services, watches the recycle bins and the USB devices and runs the
+    /// reminder watchers. The main program's custom commands 130 to 134 set the recycle bin check
+    /// (see CleanMyPCWacther.RecycleBinState; a check put off to the next logon starts again then);
+    /// 128 tells it the preferences changed; 140 to 143 ask it to start the hosts its clients could
+    /// not reach. Each logon is checked once for the after-scan pop-up.
     /// </summary>
     public class CleanMyPCService : ServiceBase
     {
@@ -32,9 +37,11 @@ namespace CleanMyPCService
         private readonly PopupFiring popupFiring = new PopupFiring();
         private readonly IWatcher[] watchers = { new AutorunWatcher(), new BrowsersWatcher(), new ChristmasSaleWatcher(), new RecycledFilesWatcher() };
         private readonly WCFHostParameters cmpDataFilesHost = Host(WCFServiceName.CmpDataFiles, typeof(ICmpDataFilesService), typeof(CmpDataFilesService));
+        private readonly WCFHostParameters loggingHost = Host(WCFServiceName.Logging, typeof(ILoggingService), typeof(LoggingService));
         private readonly WCFHostParameters trashMonitorHost = Host(WCFServiceName.TrashMonitorNT, typeof(ITrashMonitorNTService), typeof(TrashMonitorNTService));
         private readonly WCFHostParameters activationHost = Host(WCFServiceName.ActivationNT, typeof(IActivationNTService), typeof(ActivationNTService));
         private readonly WCFHostParameters secureEraseStarterHost = Host(WCFServiceName.SecureEraseStarter, typeof(ISecureEraseStarterService), typeof(SecureEraseStarterService));
+        private bool checkRecycleBinAtLogon;
 
         public CleanMyPCService()
         {
@@ -55,6 +62,7 @@ namespace CleanMyPCService
         protected override void OnStart(string[] args)
         {
             cmpDataFilesHost.Start();
+            loggingHost.Start();
             trashMonitorHost.Start();
             activationHost.Start();
             secureEraseStarterHost.Start();
@@ -76,19 +84,35 @@ namespace CleanMyPCService
             secureEraseStarterHost.Close();
             activationHost.Close();
             trashMonitorHost.Close();
+            loggingHost.Close();
             cmpDataFilesHost.Close();
         }
 
         protected override void OnCustomCommand(int command)
         {
             Log("Custom command " + command);
-            if (command >= 130 && command <= 134)
+            if (command == (int)ReminderServiceSignal.PreferncesChanged)
+            {
+                // The preferences were saved: the bin's monitoring follows them.
+                UserSettings.Current.Refresh();
+                ReminderSettings.ReloadCurrent();
+                CleanMyPCWacther.RefreshDoRecycleMonitoringStatus();
+                CleanMyPCWacther.UpdateState();
+            }
+            else if (command >= 130 && command <= 134)
             {
                 recycleDetector.SetInterval(command - 130);
+                // 134, a window closed without a choice, leaves the check's schedule as it is.
+                if (command != 130 + (int)CleanMyPCWacther.RecycleBinState.RestartWatcher)
+                    checkRecycleBinAtLogon = command == 130 + (int)CleanMyPCWacther.RecycleBinState.RunOnNextLogon;
             }
             else if (command == 140)
             {
                 cmpDataFilesHost.Start();
+            }
+            else if (command == 141)
+            {
+                loggingHost.Start();
             }
             else if (command == 142)
             {
@@ -104,7 +128,14 @@ namespace CleanMyPCService
         protected override void OnSessionChange(SessionChangeDescription changeDescription)
         {
             if (changeDescription.Reason == SessionChangeReason.SessionLogon)
+            {
                 popupFiring.Start();
+                if (checkRecycleBinAtLogon)
+                {
+                    checkRecycleBinAtLogon = false;
+                    recycleDetector.StartTimer();
+                }
+            }
         }
 
         private static WCFHostParameters Host(WCFServiceName serviceName, Type contractType, Type serviceType)

@@ -413,7 +413,7 @@ namespace CleanMyPC.ViewModel.HelpControls
             {
                 // Any failure here is swallowed, for example when the service is not installed or
                 // not running. The preferences are still saved.
-                ServiceController controller = new("smreminderservice");
+                ServiceController controller = new(global::Common.Wcf.WCFClientHelper.LoggingWindowsServiceName);
                 controller.ExecuteCommand((int)ReminderServiceSignal.PreferncesChanged);
             }
             catch

@@ -11,6 +11,7 @@ using Alvario.Infrastructure;
 using Alvario.Modules.Analytics;
 using Alvario.Modules.DebugMode;
 using Alvario.Modules.Logging;
+using SecureEraseDropAgent.Windows;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -254,6 +255,8 @@ namespace SecureEraseDropAgent
             // Activations of the main product arrive through OnActivated until OnExit stops
             // monitoring.
             ActivationAppServiceAsCallback.StartMonitoring(OnActivated, false);
+
+            new DropAgentWindow().Show();
 
             base.OnStartup(e);
         }

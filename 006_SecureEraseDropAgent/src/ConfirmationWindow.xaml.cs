@@ -37,7 +37,7 @@ namespace SecureEraseDropAgent
             {
                 try
                 {
-                    var iconUri = new Uri(@"/SecureEraseDropAgent;component/dropagent.ico", UriKind.RelativeOrAbsolute);
+                    var iconUri = new Uri(@"/SecureEraseDropAgentApp;component/dropagent.ico", UriKind.RelativeOrAbsolute);
                     Icon = BitmapFrame.Create(iconUri);
                 }
                 catch

@@ -1,6 +1,7 @@
 using System;
 using System.ServiceProcess;
 using Alvario.Modules.Logging.Loggers;
+using CleanMyPC.Common;
 using CleanMyPCService.ReminderWatchers;
 using CleanMyPCService.WCFServices.Activation;
 using CleanMyPCService.WCFServices.CmpDataFiles;
@@ -64,6 +65,7 @@ namespace CleanMyPCService
             foreach (IWatcher watcher in watchers)
                 watcher.Start();
             popupFiring.Start();
+            StartDropAgent(CmpProcessCreation.GetLoggedOnUserSesionId());
         }
 
         protected override void OnStop()
@@ -104,7 +106,24 @@ namespace CleanMyPCService
         protected override void OnSessionChange(SessionChangeDescription changeDescription)
         {
             if (changeDescription.Reason == SessionChangeReason.SessionLogon)
+            {
                 popupFiring.Start();
+                StartDropAgent(changeDescription.SessionId);
+            }
+        }
+
+        /// <summary>
+        /// With the user's switch on (read afresh), the drop agent starts in the session, with the
+        /// outside host of the hot key and hot corner it registers with.
+        /// </summary>
+        private static void StartDropAgent(int sessionId)
+        {
+            UserSettings.Current.Invalidate(false);
+            if (!UserSettings.Current.EnableSecureEraseDropAgent)
+                return;
+
+            CmpProcessCreation.StartCleanMyPCSystemInterop(string.Empty, sessionId);
+            CmpProcessCreation.StartCleanMyPCDropAgent(string.Empty, sessionId);
         }
 
         private static WCFHostParameters Host(WCFServiceName serviceName, Type contractType, Type serviceType)

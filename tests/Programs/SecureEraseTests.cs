@@ -4,6 +4,7 @@ using System.Threading;
 using CleanMyPCService.WCFServices.SecureErase;
 using Common.FileRemover;
 using Common.SecureEraseNTServiceReference;
+using SecureEraseDropAgent.Eraser;
 using Xunit;
 
 namespace Tests.Programs
@@ -54,6 +55,33 @@ namespace Tests.Programs
             Assert.True(service.AddFilesOrDirectoriesToDelete(new[] { missing }));
             Assert.Equal(new[] { missing }, window.Missing);
             Assert.Equal(0, window.Size);
+        }
+
+        /// <summary>
+        /// The drop agent's own callback as the window. Its news of added or refused paths can't be
+        /// heard under Mono: those handlers log through the agent's App, a WPF type.
+        /// </summary>
+        [Fact]
+        public void DropAgent_HearsItsDropErased_AndHandsThosePathsOverAgainAfterwards()
+        {
+            SecureEraseAppServiceAsCallback agent = new SecureEraseAppServiceAsCallback();
+            string[] dropped = { Path.Combine(root, "folder"), Path.Combine(root, "c.bin") };
+            agent.StoredPaths.AddRange(dropped);
+            ManualResetEventSlim finished = new ManualResetEventSlim();
+            (long, int, bool, bool) result = default;
+            double progress = 0;
+            agent.CleaningProgressChanged = currentProgress => progress = currentProgress;
+            agent.CleaningFinished = (cleanedSize, items, limitation, security) => { result = (cleanedSize, items, limitation, security); finished.Set(); };
+            service.RegisterWindow(agent);
+            Assert.Empty(agent.GetNotStoredPaths(dropped));
+
+            service.EraseFiles(1000);
+
+            Assert.True(finished.Wait(TimeSpan.FromSeconds(30)));
+            Assert.Equal((400L, 2, false, false), result);
+            Assert.Equal(100, progress);
+            Assert.False(Directory.Exists(dropped[0]) || File.Exists(dropped[1]));
+            Assert.Equal(dropped, agent.GetNotStoredPaths(dropped));
         }
 
         private sealed class Window : ISecureEraseNTServiceCallback

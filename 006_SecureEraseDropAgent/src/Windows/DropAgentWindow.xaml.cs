@@ -28,6 +28,7 @@ namespace SecureEraseDropAgent.Windows
         {
             InitializeComponent();
             Title = App.CurrentApp.Locale.WindowTitle + "  --  " + App.CurrentApp.Locale.QuickErase;
+            btnCancel.Content = App.CurrentApp.Locale.Cancel;
             try
             {
                 Icon = BitmapFrame.Create(new Uri(@"/SecureEraseDropAgentApp;component/dropagent.ico", UriKind.RelativeOrAbsolute));

@@ -158,7 +158,12 @@ namespace Tests.Uninstall
                 }
             };
 
-            Task.Run(() => programs.Refresh()).Wait();
+            // A pool thread that ran other work may still carry a context: the caller has none.
+            Task.Run(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(null);
+                programs.Refresh();
+            }).Wait();
 
             Assert.True(shown.Wait(30000));
             Assert.Contains(programs.View, program => program.Name == Name);

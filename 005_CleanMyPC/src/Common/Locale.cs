@@ -20,6 +20,7 @@ namespace CleanMyPC.Common
 
         public string AddToBlackList { get; set; }
         public string ApplicationFromWindowsStore { get; set; }
+        public string AskClosingEulaWindow { get; set; }
         public string AutomaticDeviceCleanup { get; set; }
         public string AutomaticTrashCleanup { get; set; }
         public string AutorunActivationLabelDisable { get; set; }
@@ -55,8 +56,11 @@ namespace CleanMyPC.Common
         public string Chrome { get; set; }
         public string Clean { get; set; }
         public string CleanFound { get; set; }
+        public string CleanManually { get; set; }
         public string CleanupComplete { get; set; }
         public string Close { get; set; }
+        public string CloseProgramsToContinue { get; set; }
+        public string ContextUninstallError { get; set; }
         public string CopyrightShot { get; set; }
         public string CouldNotEnableHibernation { get; set; }
         public string Count { get; set; }
@@ -88,6 +92,7 @@ namespace CleanMyPC.Common
         public string Error_InternetYesNo { get; set; }
         public string Error_Message { get; set; }
         public string Error_Name { get; set; }
+        public string Error_OpenANewTrash { get; set; }
         public string Error_Restored { get; set; }
         public string Errors { get; set; }
         public string Errors_CheckError { get; set; }
@@ -103,10 +108,12 @@ namespace CleanMyPC.Common
         public string Feedback_FeedbackTypes { get; set; }
         public string FeedBackDescriptionTitle { get; set; }
         public string FeedBackTitle { get; set; }
+        public string FilesIsNotBeDeleted { get; set; }
         public string Finish { get; set; }
         public string FireFox { get; set; }
         public string FoldersAndFiles { get; set; }
         public string FoldersAndFilesDescription { get; set; }
+        public string ForceQuit { get; set; }
         public string FoundZeroKb { get; set; }
         public string FullUninstallDescriptionLimit { get; set; }
         public string FullUninstallDescriptionLimitWinStore { get; set; }
@@ -146,6 +153,7 @@ namespace CleanMyPC.Common
         public string LeftMenuAutorunDescription { get; set; }
         public string LeftMenuAutorunTitle { get; set; }
         public string LoadSettings { get; set; }
+        public string ManageIgnoreList { get; set; }
         public string ManufacturerUnknown { get; set; }
         public string Max { get; set; }
         public string Mb { get; set; }
@@ -161,6 +169,7 @@ namespace CleanMyPC.Common
         public string MultipleUninstallLimit { get; set; }
         public string MyComputerActivationLabel { get; set; }
         public string Never { get; set; }
+        public string NextPage { get; set; }
         public string No { get; set; }
         public string NoItemsInBlackList { get; set; }
         public string NotRegistered { get; set; }
@@ -182,6 +191,7 @@ namespace CleanMyPC.Common
         public string PleaseSelectCheckbox { get; set; }
         public string Plugins { get; set; }
         public string PluginsDescription { get; set; }
+        public string PreviousPage { get; set; }
         public string PrivacyActivationLabel { get; set; }
         public string PrivacyAuthorization { get; set; }
         public string PrivacyCache { get; set; }
@@ -231,6 +241,7 @@ namespace CleanMyPC.Common
         public string ShowMessageForIgnoreList { get; set; }
         public string ShredderActivationLabel { get; set; }
         public string ShredderDescriptionLimit { get; set; }
+        public string Skip { get; set; }
         public string SomeExtensionsNeedRebooting { get; set; }
         public string SomeItemsWasNotDeleted { get; set; }
         public string SpecialOfferForJackDescription { get; set; }

@@ -47,13 +47,17 @@ namespace CleanMyPC.Common
             bool? nullable = new bool?(false);
             bool flag = false;
             Window customMessageWindow = null;
-            // Looked up for every message type, although only AccessError and
-            // NoAccessWhichShouldbe read loc. The language from the install must therefore be a
-            // key of HardLocales even for unrelated messages.
+            // Looked up for every message type, although only the administrator-rights
+            // messages (AccessError, NoAccessWhichShouldbe, RunFromStartup*) read loc. The
+            // language from the install must therefore be a key of HardLocales even for
+            // unrelated messages.
             string language = App.GetLanguageFromInstall();
             var loc = Locale.HardLocales[language];
             switch (messageType)
             {
+                case MessageTypes.DeleteItem:
+                case MessageTypes.Message:
+                case MessageTypes.YouNeedSelect:
                 case MessageTypes.PleaseSelectCheckbox:
                     string str = ((App)Application.Current).Locale.PleaseSelectCheckbox;
                     string str1 = " ";
@@ -66,6 +70,8 @@ namespace CleanMyPC.Common
                     nullable = new bool?(false);
                     flag = true;
                     break;
+                case MessageTypes.StopErasing:
+                case MessageTypes.YesNoFollow_warning:
                 case MessageTypes.ReallyWantStopItem:
                     customMessageWindow = new CustomMessageWindow(((App)Application.Current).Locale.ReallyWantStop, UserSettings.Current.ProgramName, MessageBoxButton.YesNo, MessageBoxImage.Question);
                     break;
@@ -97,6 +103,9 @@ namespace CleanMyPC.Common
                 case MessageTypes.DeleteIgnoreListItem:
                     customMessageWindow = new CustomMessageWindow(((App)Application.Current).Locale.RemoveFromBlackList, UserSettings.Current.ProgramName, MessageBoxButton.YesNo, MessageBoxImage.Question);
                     break;
+                case MessageTypes.AddToBlackList:
+                    customMessageWindow = new CustomMessageWindow(((App)Application.Current).Locale.ReallyWantAddToBlackList, UserSettings.Current.ProgramName, MessageBoxButton.YesNo, MessageBoxImage.Question);
+                    break;
                 case MessageTypes.ClearRecentPrograms:
                     customMessageWindow = new CustomMessageWindow(((App)Application.Current).Locale.ReallyResetGrayList, UserSettings.Current.ProgramName, MessageBoxButton.YesNo, MessageBoxImage.Question);
                     break;
@@ -112,6 +121,7 @@ namespace CleanMyPC.Common
                     nullable = new bool?(false);
                     flag = true;
                     break;
+                case MessageTypes.ErasingFailed:
                 case MessageTypes.Error:
                     // All arguments are appended, each preceded by a space. For example, args
                     // {"a","b"} gives the locale text followed by " a b".
@@ -178,6 +188,7 @@ namespace CleanMyPC.Common
                     // OKCancel with flag false: the caller gets true only for OK.
                     customMessageWindow = new CustomMessageWindow(updateErrorCouldNotReplaceFile.Replace(str3, (strArrays != null && strArrays.Length > 0 ? strArrays[0] : string.Empty)), UserSettings.Current.ProgramName, MessageBoxButton.OKCancel, MessageBoxImage.Exclamation);
                     break;
+                case MessageTypes.Disconnected:
                 case MessageTypes.ThereIsNoInternet:
                     customMessageWindow = new CustomMessageWindow(App.CurrentApp.Locale.ThereIsNoInternet, UserSettings.Current.ProgramName, MessageBoxButton.OK, MessageBoxImage.Hand);
                     break;
@@ -201,18 +212,21 @@ namespace CleanMyPC.Common
                 case MessageTypes.NoProgramForShortcuts:
                     customMessageWindow = new CustomMessageWindow(App.CurrentApp.Locale.YouDontSeemToHaveAnAppropriateProgram, "CleanMyPC", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                     break;
+                case MessageTypes.ExtensionFinished:
                 case MessageTypes.MustRestartToDisableExtensions:
                     customMessageWindow = new CustomMessageWindow(App.CurrentApp.Locale.SomeExtensionsNeedRebooting, "CleanMyPC", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     break;
                 case MessageTypes.AskCanceling:
                     customMessageWindow = new CustomMessageWindow(App.CurrentApp.Locale.ScanningOrCleaningInProgressWhenClosing, "CleanMyPC", MessageBoxButton.YesNo, MessageBoxImage.Question);
                     break;
+                case MessageTypes.Restriction:
                 case MessageTypes.ItemDontDeleteTrusted:
                     // Arguments are joined with ", " into the single placeholder of the localized
                     // text. The trailing Close argument supplies the button label.
                     string str6 = (args != null && args.Length > 0 ? string.Join(", ", args) : string.Empty);
                     customMessageWindow = new CustomMessageWindow(string.Format(App.CurrentApp.Locale.YouCannotDelete, str6), "CleanMyPC", MessageBoxButton.OK, MessageBoxImage.Asterisk, App.CurrentApp.Locale.Close);
                     break;
+                case MessageTypes.GoAdmin:
                 case MessageTypes.ItemDontDeleteAccess:
                     string str7 = (args != null && args.Length > 0 ? string.Join(", ", args) : string.Empty);
                     customMessageWindow = new CustomMessageWindow(string.Format(App.CurrentApp.Locale.YouCannotDeleteAccessDenied, str7), "CleanMyPC", MessageBoxButton.OK, MessageBoxImage.Asterisk, App.CurrentApp.Locale.Close);
@@ -220,11 +234,13 @@ namespace CleanMyPC.Common
                 case MessageTypes.AskSectorErase:
                     customMessageWindow = new CustomMessageWindow(App.CurrentApp.Locale.ItemsWillBeErasedWithoutMaximalSecurity, "CleanMyPC", MessageBoxButton.YesNo, MessageBoxImage.Question);
                     break;
+                case MessageTypes.RunFromStartupLAST:
                 case MessageTypes.AccessError:
-                    // These two cases read hard-coded locale strings through loc rather than
-                    // App.Locale, so the text is resolved from the install language.
+                    // These cases and the next read hard-coded locale strings through loc rather
+                    // than App.Locale, so the text is resolved from the install language.
                     customMessageWindow = new CustomMessageWindow(loc[LocaleCodeEnum.AdminUserRequiredString], "CleanMyPC", MessageBoxButton.OK, MessageBoxImage.Asterisk, loc[LocaleCodeEnum.Ok]);
                     break;
+                case MessageTypes.RunFromStartup:
                 case MessageTypes.NoAccessWhichShouldbe:
                     customMessageWindow = new CustomMessageWindow(loc[LocaleCodeEnum.AdminUserRequiredXPString],
                         "CleanMyPC", MessageBoxButton.YesNo, MessageBoxImage.Asterisk, loc[LocaleCodeEnum.RunAs], loc[LocaleCodeEnum.Cancel]);
@@ -244,6 +260,11 @@ namespace CleanMyPC.Common
                 case MessageTypes.ErrorTryAnew:
                     customMessageWindow = new CustomMessageWindow(string.Format(App.CurrentApp.Locale.CrashReportUpdateExists, (args != null && args.Length > 0 ? args[0] : string.Empty)), "CleanMyPC", MessageBoxButton.YesNo, MessageBoxImage.Question);
                     break;
+                case MessageTypes.ErrorHit:
+                case MessageTypes.ErrorOpenBrowserLink:
+                case MessageTypes.IDS_FAIL_LAUNCH_BROWSER:
+                case MessageTypes.MessageBox_LinkDefaultBrowserError:
+                case MessageTypes.SiteUnreachable:
                 case MessageTypes.NoDefaultBrowser:
                     customMessageWindow = new CustomMessageWindow(App.CurrentApp.Locale.DefaultBrowserIsNotSet, "CleanMyPC", MessageBoxButton.OK, MessageBoxImage.Hand, App.CurrentApp.Locale.Close);
                     break;
@@ -261,6 +282,7 @@ namespace CleanMyPC.Common
                     // braces, so this localized text must hold no placeholders.
                     customMessageWindow = new CustomMessageWindow(string.Format(App.CurrentApp.Locale.TWAreYouSure, new object[0]), "CleanMyPC", MessageBoxButton.YesNo, MessageBoxImage.Question);
                     break;
+                case MessageTypes.HibernateUnavailable:
                 case MessageTypes.CantEnableHibernation:
                     customMessageWindow = new CustomMessageWindow(string.Format(App.CurrentApp.Locale.CouldNotEnableHibernation, new object[0]), "CleanMyPC", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                     break;
@@ -272,6 +294,7 @@ namespace CleanMyPC.Common
                     nullable = new bool?(false);
                     flag = true;
                     break;
+                case MessageTypes.AppNotDetected:
                 case MessageTypes.NotValidLink:
                     customMessageWindow = new CustomMessageWindow(((App)Application.Current).Locale.AutorunItemDoesNotExist, UserSettings.Current.ProgramName, MessageBoxButton.OK, MessageBoxImage.Asterisk);
 
@@ -286,12 +309,26 @@ namespace CleanMyPC.Common
                 case MessageTypes.SystemRestoreError:
                     customMessageWindow = new CustomMessageWindow(App.CurrentApp.Locale.CanNotMatchShortcutToApplication, "CleanMyPC", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     break;
+                case MessageTypes.Limit2SelectedApps:
                 case MessageTypes.MultipleUninstallLimit:
                     customMessageWindow = new CustomMessageWindow(
                         App.CurrentApp.Locale.MultipleUninstallLimit, "CleanMyPC", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     break;
                 case MessageTypes.IgnoreListMigrationError:
                     customMessageWindow = new CustomMessageWindow(App.CurrentApp.Locale.IgnoreListMigrationError, "CleanMyPC", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                    break;
+                case MessageTypes.AskClosingEulaWindow:
+                    // Yes confirms refusing the terms, which quits the program.
+                    customMessageWindow = new CustomMessageWindow(App.CurrentApp.Locale.AskClosingEulaWindow, "CleanMyPC", MessageBoxButton.YesNo, MessageBoxImage.Question);
+                    break;
+                case MessageTypes.ContextUninstallError:
+                    customMessageWindow = new CustomMessageWindow(App.CurrentApp.Locale.ContextUninstallError, "CleanMyPC", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                    break;
+                case MessageTypes.Error_OpenANewTrash:
+                    customMessageWindow = new CustomMessageWindow(App.CurrentApp.Locale.Error_OpenANewTrash, "CleanMyPC", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                    break;
+                case MessageTypes.FilesIsNotBeDeleted:
+                    customMessageWindow = new CustomMessageWindow(App.CurrentApp.Locale.FilesIsNotBeDeleted, "CleanMyPC", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     break;
                 default:
                     // Unlisted types show nothing and return false.

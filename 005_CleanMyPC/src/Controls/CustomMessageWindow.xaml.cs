@@ -151,8 +151,8 @@ namespace CleanMyPC.Controls
         }
 
         /// <summary>
-        /// Only MessageTypes.YesNoCancel makes buttons visible. For other types the dialog closes
-        /// only with Escape or the title bar.
+        /// Only MessageTypes.YesNoCancel and AutoClean (the ignore-list question) make buttons
+        /// visible. For other types the dialog closes only with Escape or the title bar.
         /// </summary>
         public CustomMessageWindow(string messageText, string caption, MessageBoxImage image, MessageManager.MessageTypes messageType)
         {
@@ -248,7 +248,7 @@ namespace CleanMyPC.Controls
 
             RightButtonContainer.Children.Clear();
 
-            if (messageType == MessageManager.MessageTypes.YesNoCancel)
+            if (messageType == MessageManager.MessageTypes.YesNoCancel || messageType == MessageManager.MessageTypes.AutoClean)
             {
                 btnOk.Visibility = Visibility.Visible;
                 btnOk.IsDefault = true;

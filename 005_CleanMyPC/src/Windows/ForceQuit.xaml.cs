@@ -52,9 +52,15 @@ namespace CleanMyPC.Windows
 
         private void Monitor_MonitoringEnded()
         {
-            // Prevents calling Close again from within a close already under way.
+            // The holders are closed: the dialog answers true, which closes it. Skipped within a
+            // close already under way.
             if (!this._closing)
-                this.Close();
+                this.DialogResult = true;
+        }
+
+        private void CancelBtn_Click(object sender, RoutedEventArgs e)
+        {
+            this.DialogResult = false;
         }
 
         private void forceQuitBtn_Click(object sender, RoutedEventArgs e)

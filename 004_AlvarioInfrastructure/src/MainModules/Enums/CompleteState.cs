@@ -2,7 +2,8 @@ namespace Alvario.Infrastructure.MainModules.Enums
 {
     /// <summary>
     /// Grouped into scan states, clean states, details and manual clean. Values are implicit, so
-    /// reordering renumbers them.
+    /// reordering renumbers them. The names from Begin on are the view model's names for the
+    /// states MyComputerStateHelper handles, so they are the same values.
     /// </summary>
     public enum CompleteState
     {
@@ -33,14 +34,14 @@ namespace Alvario.Infrastructure.MainModules.Enums
         CleaningStoppedResultNothing,
         CleaningStoppedResultNothingManually,
         NeedCleanManually,
-        Begin,
-        Progress,
-        CleanManually,
-        Success,
-        HaveNothingToClean,
-        ScanBegin,
-        ScanCompleted,
-        ScanNothingFoundStoped,
-        ScanNothingFound,
+        Begin = NeedSearch,
+        Progress = Cleaning,
+        CleanManually = NeedCleanManually,
+        Success = Cleaned,
+        HaveNothingToClean = CleaningStoppedResultNothing,
+        ScanBegin = Search,
+        ScanCompleted = SearchCompleted,
+        ScanNothingFoundStoped = SearchStoppedResultZero,
+        ScanNothingFound = NothingToClean,
     }
 }

@@ -10,6 +10,7 @@ using Aga.Controls.Tree;
 using CleanMyPC.Analytics;
 using CleanMyPC.Common;
 using CleanMyPC.Converters;
+using CleanMyPC.HelpControls;
 using CleanMyPC.Promo;
 using CleanMyPC.View.Activation;
 using CleanMyPC.ViewModel.MainControls.MyComputerHelpers;
@@ -83,6 +84,7 @@ namespace CleanMyPC.ViewModel.MainControls
             CommonContent = new CommonContent();
             ProcessContent = new ProcessContent();
             HelpContent = new HelpContent();
+            HelpContent.HelpView = new HelpHelp();
             AnimationContent = new AnimationContent();
             GridHelperForShowDetails = new GridHelperForShowDetails();
             soundPlayerUtility = new SoundPlayerUtility();

@@ -71,14 +71,15 @@ public sealed class CurrentProcessingPathAdapter : IDisposable
 
 	private void TimerCallback ( object state )
 	{
-		// In any state other than scan or clean a tick changes no text.
+		// In any state other than scan or clean a tick changes no text: the views are those
+		// MyComputerStateHelper sets while scanning and cleaning.
 		switch ( stateHelper.CurrentStateMyComputer )
 		{
-			case MyComputerModuleView.ScanView:
+			case MyComputerModuleView.SearchingView:
 				contentHelper.ScaningPathsText = GetNextItemInBuffer ( );
 				break;
 
-			case MyComputerModuleView.CleanView:
+			case MyComputerModuleView.CleaningView:
 				contentHelper.CleaningPathsText = GetNextItemInBuffer ( );
 				break;
 		}

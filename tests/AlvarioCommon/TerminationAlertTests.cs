@@ -38,6 +38,8 @@ namespace Tests.AlvarioCommon
             Assert.Equal(TerminationAlertState.QuitAllBySelf, result.TerminationAlertState);
             Assert.Empty(result.SkipProcessesBundleInfos);
             Assert.False(view.Shown);
+            // Closed unshown, so no unseen window outlives the cleanup.
+            Assert.True(view.Closed);
         }
 
         [Fact]

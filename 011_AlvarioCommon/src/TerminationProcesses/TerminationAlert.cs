@@ -38,6 +38,12 @@ namespace Alvario.Common.TerminationProcesses
             List<IProcessesBundleKeeper> running = processesBundleKeepers.Where(keeper => keeper.IsProcessesRunning()).ToList();
             if (running.Count == 0)
             {
+                // The view is closed unshown: a window left open, even unseen, keeps the program
+                // running after its main window closes. Callers that expect no alert pass none.
+                if (alertView != null)
+                {
+                    OnView(alertView.Close);
+                }
                 return Result(TerminationAlertState.QuitAllBySelf);
             }
 

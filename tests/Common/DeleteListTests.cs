@@ -86,6 +86,18 @@ namespace Tests.Common
             Assert.Equal(3, new FileInfo(Path.Combine(outside, "kept.bin")).Length);
         }
 
+        [Fact]
+        public void Shredder_RemovesAFileLink_AndKeepsWhatItPointsAt()
+        {
+            string outside = Path.Combine(root, "outside.bin");
+            File.WriteAllBytes(outside, new byte[] { 1, 2, 3 });
+            Shell("ln -s '" + outside + "' '" + Path.Combine(root, "a", "link.bin") + "'");
+
+            Assert.True(new FullFileRemover { FilePath = Path.Combine(root, "a") }.StartShredder(FullFileRemover.Method.Once));
+            Assert.False(Directory.Exists(Path.Combine(root, "a")));
+            Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(outside));
+        }
+
         /// <summary>
         /// DeleteListInfo reads the system folders, which Mono leaves empty, so the rule that
         /// DeleteList and the shredder screen apply to its ForbiddenDirectoriesToDeleteIn is tried

@@ -63,6 +63,12 @@ namespace Common.FileRemover
                 {
                     try
                     {
+                        // A file link goes as the link; what it points at is not the user's choice.
+                        if ((File.GetAttributes(file) & FileAttributes.ReparsePoint) != 0)
+                        {
+                            File.Delete(file);
+                            continue;
+                        }
                         long length = new FileInfo(file).Length;
                         Erase(file, length, passes, random, written =>
                         {

@@ -703,11 +703,15 @@ namespace CleanMyPC.OperationWindows {
 /*897*/        private void Element_Closing(object sender, CancelEventArgs e) {
 /*899*/            if (automaticCleanUpType == AutomaticCleanUpType.Trash) {
 /*900*/                if (AssotiatedTrashMonitorAppService != null) {
+                    // A clean still running when the window goes is stopped.
+                    if (IsInProgress) AssotiatedTrashMonitorAppService.SendCancelCleanTrash();
 /*901*/                    AssotiatedTrashMonitorAppService.Dispose();
 /*902*/                }
 /*903*/            } else
 /*904*/            if (automaticCleanUpType == AutomaticCleanUpType.Usb) {
 /*905*/                if (AssotiatedUsbMonitorAppService != null) {
+                    // A clean still running when the window goes is stopped.
+                    if (IsInProgress) AssotiatedUsbMonitorAppService.SendCancelCleanTrash();
 /*906*/                    AssotiatedUsbMonitorAppService.Dispose();
 /*907*/                }
             }

@@ -8,7 +8,6 @@ using CleanMyPCService.WCFServices.CmpDataFiles;
 using CleanMyPCService.WCFServices.Logging;
 using CleanMyPCService.WCFServices.SecureErase;
 using CleanMyPCService.WCFServices.TrashMonitor;
-using CleanMyPC.Common;
 using Common.CmpDataFilesServiceReference;
 using Common.LoggingServiceReference;
 using Common.SecureEraseStarterServiceReference;

@@ -27,6 +27,8 @@ namespace CleanMyPC.WCFServices.TrashMonitor
 
         public void SendCleanTrash(long availableSize) => client?.CleanTrashes(availableSize);
 
+        public void SendCancelCleanTrash() => client?.CancelCleanTrashes();
+
         public void UpdateSize(long currentSize) => AssotiatedWindow?.UpdateTrashSize(currentSize);
 
         public void ProgressChanged(double currentProgress) => AssotiatedWindow?.UpdateTrashCleanProgress(currentProgress);

@@ -28,6 +28,8 @@ namespace CleanMyPC.WCFServices.UsbMonitor
 
         public void SendCleanTrash(long availableSize) => client?.CleanTrashes(availableSize);
 
+        public void SendCancelCleanTrash() => client?.CancelCleanTrashes();
+
         public void SendAddToIgnoreList() => client?.AddToIgnoreList();
 
         public void ProgressChanged(double currentProgress) => AssotiatedWindow?.UpdateUsbCleanProgress(currentProgress);

@@ -79,6 +79,12 @@ namespace CleanMyPC.Controls.Uninstall
 			}
 		}
 
+		static UninstallLoadingIndicator()
+		{
+			// Points the default style lookup at this type, so the theme's UninstallLoadingIndicator style (Themes/Generic.xaml) applies.
+			DefaultStyleKeyProperty.OverrideMetadata(typeof(UninstallLoadingIndicator), new FrameworkPropertyMetadata(typeof(UninstallLoadingIndicator)));
+		}
+
 		public override void OnApplyTemplate()
 		{
 			base.OnApplyTemplate();

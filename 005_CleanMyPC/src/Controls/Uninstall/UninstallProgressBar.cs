@@ -92,6 +92,12 @@ namespace CleanMyPC.Controls.Uninstall
 			}
 		}
 
+		static UninstallProgressBar()
+		{
+			// Points the default style lookup at this type, so the theme's UninstallProgressBar style (Themes/Generic.xaml) applies.
+			DefaultStyleKeyProperty.OverrideMetadata(typeof(UninstallProgressBar), new FrameworkPropertyMetadata(typeof(UninstallProgressBar)));
+		}
+
 		public override void OnApplyTemplate()
 		{
 			base.OnApplyTemplate();

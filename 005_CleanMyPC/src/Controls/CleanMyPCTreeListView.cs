@@ -756,10 +756,11 @@ namespace CleanMyPC.Controls
 						object propValue = propInfo.GetValue(item, null);
 						childItemsCollection = propValue as IEnumerable;
 
+						// The child count (the collection's Count) makes HasItems, which shows the expander.
 						CleanMyPCTreeListViewItem newTlvi = new CleanMyPCTreeListViewItem(
 								item,
 								ChildItemsPropertyName,
-								new Binding() { Source = childItemsCollection },
+								new Binding("Count") { Source = childItemsCollection },
 								this);
 						newTlvi.ParentItem = parent;
 						childs = newTlvi;

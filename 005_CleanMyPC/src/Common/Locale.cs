@@ -225,6 +225,8 @@ namespace CleanMyPC.Common
         public string Safari { get; set; }
         public string ScanFound { get; set; }
         public string ScanningOrCleaningInProgressWhenClosing { get; set; }
+        public string Search { get; set; }
+        public string SearchLeftovers { get; set; }
         public string Send { get; set; }
         public string Session { get; set; }
         public string ShowDetails { get; set; }
@@ -250,7 +252,16 @@ namespace CleanMyPC.Common
         public string UnableToUninstall { get; set; }
         public string Uncheck { get; set; }
         public string UncheckSystemLanguage { get; set; }
+        public string UninstallDiscription { get; set; }
         public string UninstallerActivationLabel { get; set; }
+        public string UninstallSelectedText { get; set; }
+        public string UninstallStart { get; set; }
+        public string UninstallStateCleaning { get; set; }
+        public string UninstallStateSearching { get; set; }
+        public string UninstallStateUninstalling { get; set; }
+        public string UninstallStateWaitToClean { get; set; }
+        public string UninstallStateWaitToSearch { get; set; }
+        public string UninstallWaitingFor { get; set; }
         public string UnknownLanguage { get; set; }
         public string UnregisteredVersion { get; set; }
         public string UnusedPrograms { get; set; }

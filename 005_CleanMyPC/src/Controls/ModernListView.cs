@@ -136,11 +136,11 @@ namespace CleanMyPC.Controls
                 new FrameworkPropertyMetadata(null));
 
         /// <summary>
-        /// The metadata passes null as the default value for an int property.
+        /// No limit until one is set.
         /// </summary>
         public static readonly DependencyProperty SelectedItemsLimitProperty = DependencyProperty.Register(
             "SelectedItemsLimit", typeof (int), typeof (ModernListView),
-            new FrameworkPropertyMetadata(null));
+            new FrameworkPropertyMetadata(int.MaxValue));
 
         public static readonly DependencyProperty SelectedItemsProperty = DependencyProperty.Register(
             "SelectedItems", typeof (IList), typeof (ModernListView),

@@ -15,11 +15,13 @@ namespace CleanMyPC.Common
         /// </summary>
         public static readonly Dictionary<string, Dictionary<LocaleCodeEnum, string>> HardLocales = CreateHardLocales();
 
+        public string Activate { get; set; }
         [XmlArray("ActivationErrors")]
         public List<string> ActivationErrors { get; set; }
 
         public string AddToBlackList { get; set; }
         public string ApplicationFromWindowsStore { get; set; }
+        public string AttachFile { get; set; }
         public string AutomaticDeviceCleanup { get; set; }
         public string AutomaticTrashCleanup { get; set; }
         public string AutorunActivationLabelDisable { get; set; }
@@ -52,9 +54,11 @@ namespace CleanMyPC.Common
         public string CantUpdateNoConnectionToServer { get; set; }
         public string CantUpdateNoInternet { get; set; }
         public string Check { get; set; }
+        public string CheckingForUpdates { get; set; }
         public string Chrome { get; set; }
         public string Clean { get; set; }
         public string CleanFound { get; set; }
+        public string CleanManuallyForFree { get; set; }
         public string CleanupComplete { get; set; }
         public string Close { get; set; }
         public string CopyrightShot { get; set; }
@@ -78,6 +82,7 @@ namespace CleanMyPC.Common
         public string Edge { get; set; }
         public string EmptyRecycleBin { get; set; }
         public string Enable { get; set; }
+        public string EnterLicenseKey { get; set; }
         public string Erase { get; set; }
         public string Erasing { get; set; }
         public string Error { get; set; }
@@ -152,6 +157,7 @@ namespace CleanMyPC.Common
         public string MbFull { get; set; }
         public string MenuStop { get; set; }
         public string Min { get; set; }
+        public string MoreInfo { get; set; }
         public string MoreLimit { get; set; }
         [XmlArray("MoreThenNumberMonthsAgo")]
         public List<string> MoreThenNumberMonthsAgo { get; set; }
@@ -173,8 +179,14 @@ namespace CleanMyPC.Common
         public string Ok { get; set; }
         public string OnboardingAutorunDescription { get; set; }
         public string OnboardingExtensionsDescription { get; set; }
+        public string OnboardingMoreSpace { get; set; }
+        public string OnboardingMoreSpeed { get; set; }
         public string OnboardingMultiUninstallerDescription { get; set; }
         public string OnboardingMyComputerDescription { get; set; }
+        public string OnboardingNoClutter { get; set; }
+        public string OnboardingSubscriptionText { get; set; }
+        public string OnboardingWelcome { get; set; }
+        public string OnboardingWhatToImprove { get; set; }
         public string OneMonthAgo { get; set; }
         public string Opera { get; set; }
         public string OperaDeveloper { get; set; }
@@ -226,15 +238,20 @@ namespace CleanMyPC.Common
         public string ScanFound { get; set; }
         public string ScanningOrCleaningInProgressWhenClosing { get; set; }
         public string Send { get; set; }
+        public string SendAndRestart { get; set; }
+        public string SendSystemInfo { get; set; }
         public string Session { get; set; }
         public string ShowDetails { get; set; }
         public string ShowMessageForIgnoreList { get; set; }
         public string ShredderActivationLabel { get; set; }
         public string ShredderDescriptionLimit { get; set; }
+        public string SkipThisVersion { get; set; }
         public string SomeExtensionsNeedRebooting { get; set; }
         public string SomeItemsWasNotDeleted { get; set; }
         public string SpecialOfferForJackDescription { get; set; }
         public string StartClean { get; set; }
+        public string Subscribe { get; set; }
+        public string SubscriptionEnded { get; set; }
         public string SupportRequest_FeedbackTypes { get; set; }
         public string TerminatedAbnormalReportIssue { get; set; }
         public string TextFieldStringValue_CrashReportDescription { get; set; }
@@ -277,6 +294,8 @@ namespace CleanMyPC.Common
         public string YouDontSeemToHaveAnAppropriateProgram { get; set; }
         public string YourDeviceIsClean { get; set; }
         public string YourDeviceIsCleanItems { get; set; }
+        public string YourEmail { get; set; }
+        public string YourName { get; set; }
         public string YourRecycleIsClean { get; set; }
         public string Zero { get; set; }
 

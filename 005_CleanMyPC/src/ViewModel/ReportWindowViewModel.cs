@@ -709,9 +709,11 @@ namespace CleanMyPC.ViewModel
 			feedbackFrameworkGlobal.SendReportCompleted += FeedbackFrameworkOnSendReportCompleted;
 			ItemsTypeFeedBack = feedbacktype;
 			SubPastedCommand = new DelegateCommand(SubPasted);
-			SendFeedbackCommand = new DelegateCommand(SendFeedback, CanSendFeedback);
+			// Both sends follow CommandManager, which the form's setters requery, so they come on once
+			// the form is complete.
+			SendFeedbackCommand = new CommandModel(SendFeedback, CanSendFeedback);
 			CancelFeedbackCommand = new DelegateCommand(CancelFeedback);
-			SendAndResrtartCommand = new DelegateCommand(SendAndResrtart, CanSendFeedback);
+			SendAndResrtartCommand = new CommandModel(SendAndResrtart, CanSendFeedback);
 			AttachFileCommand = new DelegateCommand(AttachFile);
 			DeleteAttachedFileCommand = new DelegateCommand(DeleteAttachedFile);
 			UserNameLostFocusCommand = new DelegateCommand(UserNameLostFocus);

@@ -26,6 +26,9 @@ namespace CleanMyPC.View.Activation
             // The view model's WindowLoaded runs once the window is loaded, so it can rely on the
             // named XAML elements and the DataContext already being set.
             this.Loaded += viewModel.WindowLoaded;
+            // Enter in the key box tries the key; Escape closes the window.
+            this.ActivationKeyTextBox.KeyDown += viewModel.ActivationTextBoxKeyDown;
+            this.KeyDown += viewModel.UniversalActivationView_KeyDown;
         }
     }
 }

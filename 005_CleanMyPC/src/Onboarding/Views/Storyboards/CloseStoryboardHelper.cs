@@ -2,6 +2,7 @@ namespace CleanMyPC.Onboarding.Views.Storyboards
 {
     using System;
     using System.Windows;
+    using System.Windows.Controls;
     using System.Windows.Media.Animation;
 
     using CleanMyPC.Common;
@@ -9,8 +10,8 @@ namespace CleanMyPC.Onboarding.Views.Storyboards
     public class CloseStoryboardHelper
     {
         /// <summary>
-        /// Collapses the tour frame to zero size, slides the main border back to its resting width
-        /// and top, and dims the main grid, then calls close. All five animations share one
+        /// Collapses the tour frame to zero size, slides the main border back to its resting left
+        /// and top (its place on the canvas), and dims the main grid, then calls close. All five animations share one
         /// storyboard, so Completed fires only after the longest child, which is the full
         /// timeAnimation.
         /// </summary>
@@ -25,8 +26,8 @@ namespace CleanMyPC.Onboarding.Views.Storyboards
             Action close,
             int timeAnimation = 250)
         {
-            // Activated builds leave 50 units of margin, others 150. Example: a canvas width of
-            // 900 gives 850 when activated and 750 when not.
+            // The resting left: activated builds leave 50 units of margin, others 150. Example: a
+            // canvas width of 900 gives 850 when activated and 750 when not.
             var onboardingWidth = ActivationApp.IsActivated ? inputMainCanvasWidth - 50 : inputMainCanvasWidth - 50 - 100;
 
             var fromWidth = onboardingWidth;
@@ -40,7 +41,7 @@ namespace CleanMyPC.Onboarding.Views.Storyboards
                 Duration = new Duration(TimeSpan.FromMilliseconds(timeAnimation))
             };
             Storyboard.SetTarget(mainCanvasToWidthAnimation, mainBorder);
-            Storyboard.SetTargetProperty(mainCanvasToWidthAnimation, new PropertyPath("Width"));
+            Storyboard.SetTargetProperty(mainCanvasToWidthAnimation, new PropertyPath(Canvas.LeftProperty));
 
             // Main Canvas
             var mainCanvasToTopAnimation = new DoubleAnimation
@@ -49,7 +50,7 @@ namespace CleanMyPC.Onboarding.Views.Storyboards
                 Duration = new Duration(TimeSpan.FromMilliseconds(timeAnimation))
             };
             Storyboard.SetTarget(mainCanvasToTopAnimation, mainBorder);
-            Storyboard.SetTargetProperty(mainCanvasToTopAnimation, new PropertyPath("Top"));
+            Storyboard.SetTargetProperty(mainCanvasToTopAnimation, new PropertyPath(Canvas.TopProperty));
 
             var onboardingToHeightAnimation = new DoubleAnimation
             {

@@ -2,6 +2,7 @@ namespace CleanMyPC.Onboarding.Views.Storyboards
 {
     using System;
     using System.Windows;
+    using System.Windows.Controls;
     using System.Windows.Media.Animation;
 
     public class DescriptionStoryboardHelper
@@ -50,8 +51,8 @@ namespace CleanMyPC.Onboarding.Views.Storyboards
             Storyboard.SetTarget(onboardingControlPaddingAnimation, onboardingControl);
             Storyboard.SetTargetProperty(onboardingControlPaddingAnimation, new PropertyPath(contentBracket));
 
-            // The main border's Width is animated to the value passed in as left, not to a width
-            // parameter.
+            // The main border's left edge on the canvas is animated to left; its size follows
+            // ContentWidth and ContentHeight.
             var toWidthAnimation = new DoubleAnimation
             {
                 To = left,
@@ -60,7 +61,7 @@ namespace CleanMyPC.Onboarding.Views.Storyboards
 
             // Main canvas
             Storyboard.SetTarget(toWidthAnimation, mainBorder);
-            Storyboard.SetTargetProperty(toWidthAnimation, new PropertyPath("Width"));
+            Storyboard.SetTargetProperty(toWidthAnimation, new PropertyPath(Canvas.LeftProperty));
 
             var toTopAnimation = new DoubleAnimation
             {
@@ -70,7 +71,7 @@ namespace CleanMyPC.Onboarding.Views.Storyboards
 
             // Main canvas
             Storyboard.SetTarget(toTopAnimation, mainBorder);
-            Storyboard.SetTargetProperty(toTopAnimation, new PropertyPath("Top"));
+            Storyboard.SetTargetProperty(toTopAnimation, new PropertyPath(Canvas.TopProperty));
 
             var onboardingToHeightAnimation = new DoubleAnimation
             {

@@ -2,6 +2,7 @@ namespace CleanMyPC.Onboarding.Views.Storyboards
 {
     using System;
     using System.Windows;
+    using System.Windows.Controls;
     using System.Windows.Media.Animation;
 
     /// <summary>
@@ -11,7 +12,7 @@ namespace CleanMyPC.Onboarding.Views.Storyboards
     public class SubscriptionStoryboardHelper
     {
         /// <summary>
-        /// Animates the main border Width to left and Top to top, and the frame's content size to
+        /// Moves the main border on the canvas to left and top, and the frame's content size to
         /// width and height. The storyboard is fire-and-forget and has no completion callback.
         /// </summary>
         public void Subscription(
@@ -33,9 +34,8 @@ namespace CleanMyPC.Onboarding.Views.Storyboards
 
             // Main canvas
             Storyboard.SetTarget(toWidthAnimation, mainBorder);
-            // Width is a string path, so it resolves against whatever object mainBorder is at run
-            // time.
-            Storyboard.SetTargetProperty(toWidthAnimation, new PropertyPath("Width"));
+            // The main border sits on a canvas, so its place is the attached Canvas.Left.
+            Storyboard.SetTargetProperty(toWidthAnimation, new PropertyPath(Canvas.LeftProperty));
 
             var toTopAnimation = new DoubleAnimation
             {
@@ -45,7 +45,7 @@ namespace CleanMyPC.Onboarding.Views.Storyboards
 
             // Main canvas
             Storyboard.SetTarget(toTopAnimation, mainBorder);
-            Storyboard.SetTargetProperty(toTopAnimation, new PropertyPath("Top"));
+            Storyboard.SetTargetProperty(toTopAnimation, new PropertyPath(Canvas.TopProperty));
 
             var onboardingToHeightAnimation = new DoubleAnimation
             {

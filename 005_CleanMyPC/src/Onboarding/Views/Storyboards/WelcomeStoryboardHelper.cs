@@ -2,12 +2,13 @@ namespace CleanMyPC.Onboarding.Views.Storyboards
 {
     using System;
     using System.Windows;
+    using System.Windows.Controls;
     using System.Windows.Media.Animation;
 
     public class WelcomeStoryboardHelper
     {
         /// <summary>
-        /// When isOpen is true, the main border starts from fixed values: a width of the canvas
+        /// When isOpen is true, the main border starts from fixed values: a left of the canvas
         /// width minus 100, a top of 33, and an opacity of 0. It then animates to the given
         /// targets. When isOpen is false, it animates from the current values.
         /// </summary>
@@ -24,7 +25,7 @@ namespace CleanMyPC.Onboarding.Views.Storyboards
             bool isOpen = false,
             int timeAnimation = 250)
         {
-            // Example: a canvas width of 900 gives a starting width of 800.
+            // Example: a canvas width of 900 gives a starting left of 800.
             var fromWidth = inputMainCanvasWidth - 100;
             var fromTop = 33;
 
@@ -43,7 +44,7 @@ namespace CleanMyPC.Onboarding.Views.Storyboards
 
             // Main canvas
             Storyboard.SetTarget(toWidthAnimation, mainBorder);
-            Storyboard.SetTargetProperty(toWidthAnimation, new PropertyPath("Width"));
+            Storyboard.SetTargetProperty(toWidthAnimation, new PropertyPath(Canvas.LeftProperty));
 
             var toTopAnimation = new DoubleAnimation
             {
@@ -57,7 +58,7 @@ namespace CleanMyPC.Onboarding.Views.Storyboards
 
             // Main canvas
             Storyboard.SetTarget(toTopAnimation, mainBorder);
-            Storyboard.SetTargetProperty(toTopAnimation, new PropertyPath("Top"));
+            Storyboard.SetTargetProperty(toTopAnimation, new PropertyPath(Canvas.TopProperty));
 
             var onboardingToHeightAnimation = new DoubleAnimation
             {

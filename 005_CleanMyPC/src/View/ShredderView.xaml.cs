@@ -1,6 +1,10 @@
 using Alvario.Infrastructure.Interfaces;
 
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+
+using CleanMyPC.ViewModel;
 
 using Unity;
 
@@ -26,6 +30,10 @@ namespace CleanMyPC.View
             // error.
             if (DataContext is IMainViewModel viewModel)
                 viewModel.ViewCore = this;
+
+            // A tick's click, which comes after its binding has set Delete, recounts the selected
+            // size and the erase button's mode.
+            FileList.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler(((ShredderViewModel)DataContext).CheckBox_Checked));
         }
     }
 }

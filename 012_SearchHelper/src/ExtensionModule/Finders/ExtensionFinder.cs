@@ -64,9 +64,12 @@ namespace SearchHelper.ExtensionModule.Finders
             State = FinderState.NotStarted;
         }
 
+        /// <summary>
+        /// The entry's tick belongs to the window's thread, while the clean runs on a pool thread.
+        /// </summary>
         protected bool MustExtensionBeDeleted(Extension extension)
         {
-            return extension.Entry != null && extension.Entry.Delete == true;
+            return extension.Entry != null && (extension.Entry.CheckAccess() ? extension.Entry.Delete : extension.Entry.Dispatcher.Invoke(() => extension.Entry.Delete)) == true;
         }
 
         /// <summary>

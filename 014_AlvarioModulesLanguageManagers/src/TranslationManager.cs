@@ -25,5 +25,10 @@ namespace Alvario.Modules.Language.Managers
 
             return string.IsNullOrEmpty(value) ? key : value;
         }
+
+        /// <summary>
+        /// Translate(key), for XAML: {Binding [Key], Source={x:Static TranslationManager.Instance}}.
+        /// </summary>
+        public string this[string key] => this.Translate(key);
     }
 }

@@ -178,6 +178,7 @@ namespace CleanMyPC.Common
         public string OneMonthAgo { get; set; }
         public string Opera { get; set; }
         public string OperaDeveloper { get; set; }
+        public string Pause { get; set; }
         public string PermanentItemsWouldNotBeProcessed { get; set; }
         public string PleaseSelectCheckbox { get; set; }
         public string Plugins { get; set; }

@@ -29,6 +29,8 @@ namespace SecureEraseDropAgent.Windows
             InitializeComponent();
             Title = App.CurrentApp.Locale.WindowTitle + "  --  " + App.CurrentApp.Locale.QuickErase;
             btnCancel.Content = App.CurrentApp.Locale.Cancel;
+            btnPause.Content = App.CurrentApp.Locale.Pause;
+            btnResume.Content = App.CurrentApp.Locale.ButtonTitle_Continue;
             try
             {
                 Icon = BitmapFrame.Create(new Uri(@"/SecureEraseDropAgentApp;component/dropagent.ico", UriKind.RelativeOrAbsolute));
@@ -106,22 +108,26 @@ namespace SecureEraseDropAgent.Windows
             eraser.AddPathes(newPaths.ToArray());
         }
 
+        /// <summary>
+        /// The texts name the paths as the main program's MessageManager does.
+        /// </summary>
         private void PathsRejected(string[] paths, FilesRejectedReason reason)
         {
             foreach (string path in paths)
                 files.Remove(path);
             tBlStatus.Text = reason == FilesRejectedReason.AccessDenied
-                ? App.CurrentApp.Locale.YouCannotDeleteAccessDenied
-                : App.CurrentApp.Locale.SomeItemsWasNotDeleted;
+                ? string.Format(App.CurrentApp.Locale.YouCannotDeleteAccessDenied, string.Join(", ", paths))
+                : App.CurrentApp.Locale.SomeItemsWasNotDeleted + " " + string.Join(" ", paths);
         }
 
         /// <summary>
         /// The service has listed the paths, and the erase they were confirmed for starts. A
-        /// negative size means the service could not take them.
+        /// negative size means the service could not take them, 0 that it added nothing (the
+        /// paths were missing or refused, which PathsRejected shows), so no erase starts.
         /// </summary>
         private void FilesAdded(long size)
         {
-            if (size < 0)
+            if (size <= 0)
                 return;
 
             files.Size = size;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -6,6 +7,9 @@ using System.Reflection;
 using System.Threading.Tasks;
 using System.Web;
 using Alvario.Common.GoogleAnalytics;
+using Alvario.Modules.Language.Managers;
+using Alvario.Modules.Language.Providers;
+using InstallerExtensions;
 using InstallerExtensions.Analytics;
 using Xunit;
 using MainSettings = CleanMyPC.Common.UserSettings;
@@ -85,6 +89,44 @@ namespace Tests.Programs
                     Directory.SetCurrentDirectory(previousDirectory);
                 }
             }
+        }
+
+        /// <summary>
+        /// The survey's language without a file reads en-US's. The tests' folder holds the main
+        /// program's en-US.xml, so a key of that file stands for the survey's.
+        /// </summary>
+        [Fact]
+        public void SurveyLanguageWithoutFile_ReadsEnglish()
+        {
+            try
+            {
+                TranslationManager.Instance.TranslationProvider = new InstallerExtensionTranslationProvider();
+                TranslationManager.Instance.CurrentLanguage = new CultureInfo("fr-FR");
+
+                Assert.Equal("Next", TranslationManager.Instance[TranslationKeys.ButtonNext]);
+            }
+            finally
+            {
+                TranslationManager.Instance.TranslationProvider = null;
+            }
+        }
+
+        /// <summary>
+        /// Every key the survey's views (UninstallSurveyView, BeforeUninstallView) show has a text in
+        /// the language file shipped with the survey.
+        /// </summary>
+        [Fact]
+        public void SurveyTexts_AreInItsLanguageFile()
+        {
+            string[] keys =
+            {
+                "CleanMyPcUninstal", "DidnotSolveMyProblem", "TooExpensive", "TooComplicated", "NoneOfTheAbove",
+                "WouldYouConsiderTalking", "YourEmail", "SignMeUp", "SuccessSubmittingEmail", "HowAboutDiscount",
+                "BuyWithOf", "Continue", "Cancel"
+            };
+            var provider = new XmlTranslationProvider(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "007_InstallerExtensions", "Languages"));
+
+            Assert.DoesNotContain(keys, key => string.IsNullOrEmpty(provider.Translate(key, new CultureInfo("en-US")) as string));
         }
     }
 }

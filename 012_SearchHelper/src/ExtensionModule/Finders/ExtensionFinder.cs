@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Threading;
+using System.Windows.Threading;
 
 namespace SearchHelper.ExtensionModule.Finders
 {
@@ -69,7 +70,7 @@ namespace SearchHelper.ExtensionModule.Finders
         /// </summary>
         protected bool MustExtensionBeDeleted(Extension extension)
         {
-            return extension.Entry != null && (extension.Entry.CheckAccess() ? extension.Entry.Delete : extension.Entry.Dispatcher.Invoke(() => extension.Entry.Delete)) == true;
+            return extension.Entry != null && (extension.Entry.CheckAccess() ? extension.Entry.Delete : (bool?)extension.Entry.Dispatcher.Invoke(DispatcherPriority.Send, new Func<bool?>(() => extension.Entry.Delete))) == true;
         }
 
         /// <summary>

@@ -99,6 +99,46 @@ namespace Tests.SearchHelper
             }
         }
 
+        /// <summary>
+        /// The screen's tree reads IsEnabled of each row: a scan's end tells the program and each
+        /// kind of trace to read it again.
+        /// </summary>
+        [Fact]
+        public async Task Controller_ScanEnd_TellsEachRowItsIsEnabled()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "privacy-" + Guid.NewGuid().ToString("N"));
+            string history = Path.Combine(root, "History", "h.dat");
+
+            try
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(history));
+                File.WriteAllText(history, "x");
+
+                var entity = new PrivacyEntity("Planted", "", root, "1.0", true, null, new Dictionary<PrivacyInfoType, List<PrivacySearchPattern>>
+                {
+                    { PrivacyInfoType.History, new List<PrivacySearchPattern> { new PrivacySearchPattern(PrivacySearchPatternType.Path, Path.GetDirectoryName(history)) } },
+                    { PrivacyInfoType.Cookies, new List<PrivacySearchPattern> { new PrivacySearchPattern(PrivacySearchPatternType.Path, Path.Combine(root, "Cookies")) } },
+                });
+                var tree = new PrivacyViewModel();
+                var program = new PrivacyEntityViewModel(tree, entity);
+                tree.AddChildren(new[] { program });
+                var told = new List<object>();
+                foreach (PrivacyTreeViewModel row in program.Children.Concat(new[] { program }))
+                    row.PropertyChanged += (sender, e) => { if (e.PropertyName == nameof(PrivacyTreeViewModel.IsEnabled)) lock (told) told.Add(sender); };
+                Assert.False(program.IsEnabled);
+
+                await new PrivacyController(null) { PrivacyViewModel = tree }.Scan(CancellationToken.None);
+
+                Assert.True(program.IsEnabled);
+                Assert.Contains(program, told);
+                Assert.All(program.Children, record => Assert.Contains(record, told));
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
+
         [Fact]
         public void Scanner_PatternThatIsNoPath_GivesNothing()
         {

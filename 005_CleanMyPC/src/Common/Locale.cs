@@ -33,6 +33,8 @@ namespace CleanMyPC.Common
         public string BtnClean { get; set; }
         public string BtnDelete { get; set; }
         public string BugReport_FeedbackTypes { get; set; }
+        public string ButtonNext { get; set; }
+        public string ButtonPrevious { get; set; }
         public string ButtonStartUsing { get; set; }
         public string ButtonTitle_Continue { get; set; }
         public string ButtonTitle_DiscardAndClose { get; set; }
@@ -55,6 +57,7 @@ namespace CleanMyPC.Common
         public string Chrome { get; set; }
         public string Clean { get; set; }
         public string CleanFound { get; set; }
+        public string CleanManually { get; set; }
         public string CleanupComplete { get; set; }
         public string Close { get; set; }
         public string CopyrightShot { get; set; }
@@ -67,6 +70,7 @@ namespace CleanMyPC.Common
         public string CrashTitle { get; set; }
         public string CrashTitleDescription { get; set; }
         public string DBWasUpdated { get; set; }
+        public string DebugMode { get; set; }
         public string DefaultBrowserIsNotSet { get; set; }
         public string DeviceCleanup { get; set; }
         public string Disable { get; set; }
@@ -182,11 +186,13 @@ namespace CleanMyPC.Common
         public string PleaseSelectCheckbox { get; set; }
         public string Plugins { get; set; }
         public string PluginsDescription { get; set; }
+        public string Preferences { get; set; }
         public string PrivacyActivationLabel { get; set; }
         public string PrivacyAuthorization { get; set; }
         public string PrivacyCache { get; set; }
         public string PrivacyCookies { get; set; }
         public string PrivacyDescriptionLimit { get; set; }
+        public string PrivacyGuardName { get; set; }
         public string PrivacyHistory { get; set; }
         public string PrivacyPBAverage { get; set; }
         public string PrivacyPBInactive { get; set; }
@@ -235,6 +241,7 @@ namespace CleanMyPC.Common
         public string SomeItemsWasNotDeleted { get; set; }
         public string SpecialOfferForJackDescription { get; set; }
         public string StartClean { get; set; }
+        public string StartNewScan { get; set; }
         public string SupportRequest_FeedbackTypes { get; set; }
         public string TerminatedAbnormalReportIssue { get; set; }
         public string TextFieldStringValue_CrashReportDescription { get; set; }

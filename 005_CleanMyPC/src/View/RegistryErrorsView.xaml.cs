@@ -1,6 +1,10 @@
 using Alvario.Infrastructure.Interfaces;
 
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+
+using CleanMyPC.ViewModel.MainControls;
 
 using Unity;
 
@@ -26,6 +30,11 @@ namespace CleanMyPC.View
             // error.
             if (DataContext is IMainViewModel viewModel)
                 viewModel.ViewCore = this;
+
+            // A click on a tick of the error tree comes after the tick wrote Delete, so the clean
+            // button follows the ticks.
+            if (DataContext is RegistryViewModel registryViewModel)
+                TlvRegistryErrors.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler(registryViewModel.OnUserStateInteraction));
         }
     }
 }

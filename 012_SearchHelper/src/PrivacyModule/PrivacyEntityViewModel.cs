@@ -86,6 +86,8 @@ namespace SearchHelper.PrivacyModule
         {
             this.UpdateSafetyLevel();
             RaisePropertyChanged(nameof(IsShownAsInstalled));
+            base.ScanEnded();
+            this.Children.ForEach(child => child.ScanEnded());
         }
 
         /// <summary>

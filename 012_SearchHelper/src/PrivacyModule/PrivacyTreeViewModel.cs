@@ -68,7 +68,10 @@ namespace SearchHelper.PrivacyModule
         /// </summary>
         public virtual void IsCheckedChildUpdated(bool? value) { }
 
-        public virtual void ScanEnded() { }
+        /// <summary>
+        /// Called after a scan or clean of the program ended: what it found may have changed.
+        /// </summary>
+        public virtual void ScanEnded() { RaisePropertyChanged(nameof(IsEnabled)); }
 
         private void SetIsChecked(bool? value, bool updateParent)
         {

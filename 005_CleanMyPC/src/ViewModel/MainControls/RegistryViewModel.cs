@@ -773,8 +773,8 @@ namespace CleanMyPC.ViewModel.MainControls
 		{
 			if (State == RegistryManagerState.RemovedAllSelected || State == RegistryManagerState.Error)
 			{
-				CleanCompletedDescriptionSemiBold = (string)fixedErrorsCountToStringConverter.Convert(UserSettings.Current.RegistryLastTimeCleaned, null, "#DiskClean_Results_SemiBold_Text1", CultureInfo.InvariantCulture);
-				CleanCompletedDescriptionLight = (string)fixedErrorsCountToStringConverter.Convert(UserSettings.Current.RegistryLastTimeCleaned, null, "#DiskClean_Results_Regular_Text1", CultureInfo.InvariantCulture);
+				CleanCompletedDescriptionSemiBold = (string)fixedErrorsCountToStringConverter.Convert(UserSettings.Current.RegistryLastTimeCleaned, null, true, CultureInfo.InvariantCulture);
+				CleanCompletedDescriptionLight = (string)fixedErrorsCountToStringConverter.Convert(UserSettings.Current.RegistryLastTimeCleaned, null, false, CultureInfo.InvariantCulture);
 			}
 			RaisePropertyChanged("CleanCompletedDescriptionSemiBold");
 			RaisePropertyChanged("CleanCompletedTitle");
@@ -1034,10 +1034,10 @@ namespace CleanMyPC.ViewModel.MainControls
 					try
 					{
 						CommonContent.InfoTextItem = string.Empty;
-						CleanCompletedTitle = "#DiskClean_Results_Header_Text";
+						CleanCompletedTitle = "CleanupComplete";
 						AnimationContent.RunCompletedViewAnimation = true;
-						CleanCompletedDescriptionSemiBold = (string)fixedErrorsCountToStringConverter.Convert(UserSettings.Current.RegistryLastTimeCleaned, null, "#DiskClean_Results_SemiBold_Text1", CultureInfo.InvariantCulture);
-						CleanCompletedDescriptionLight = (string)fixedErrorsCountToStringConverter.Convert(UserSettings.Current.RegistryLastTimeCleaned, null, "#DiskClean_Results_Regular_Text1", CultureInfo.InvariantCulture);
+						CleanCompletedDescriptionSemiBold = (string)fixedErrorsCountToStringConverter.Convert(UserSettings.Current.RegistryLastTimeCleaned, null, true, CultureInfo.InvariantCulture);
+						CleanCompletedDescriptionLight = (string)fixedErrorsCountToStringConverter.Convert(UserSettings.Current.RegistryLastTimeCleaned, null, false, CultureInfo.InvariantCulture);
 					}
 					catch
 					{
@@ -1051,10 +1051,10 @@ namespace CleanMyPC.ViewModel.MainControls
 					{
 						CommonContent.IsIndeterminate = false;
 						CommonContent.InfoTextItem = string.Empty;
-						CleanCompletedTitle = "#DiskClean_Results_Header_Text";
+						CleanCompletedTitle = "CleanupComplete";
 						AnimationContent.RunCompletedViewAnimation = true;
-						CleanCompletedDescriptionSemiBold = (string)fixedErrorsCountToStringConverter.Convert(UserSettings.Current.RegistryLastTimeCleaned, null, "#DiskClean_Results_SemiBold_Text1", CultureInfo.InvariantCulture);
-						CleanCompletedDescriptionLight = (string)fixedErrorsCountToStringConverter.Convert(UserSettings.Current.RegistryLastTimeCleaned, null, "#DiskClean_Results_Regular_Text1", CultureInfo.InvariantCulture);
+						CleanCompletedDescriptionSemiBold = (string)fixedErrorsCountToStringConverter.Convert(UserSettings.Current.RegistryLastTimeCleaned, null, true, CultureInfo.InvariantCulture);
+						CleanCompletedDescriptionLight = (string)fixedErrorsCountToStringConverter.Convert(UserSettings.Current.RegistryLastTimeCleaned, null, false, CultureInfo.InvariantCulture);
 					}
 					catch
 					{
@@ -1066,8 +1066,8 @@ namespace CleanMyPC.ViewModel.MainControls
 				{
 					try
 					{
-						CleanCompletedTitle = "#DiskClean_ChooseFolders_Text1";
-						CleanCompletedDescriptionSemiBold = "#DiskClean_ChooseFolders_Text2";
+						CleanCompletedTitle = "ThereIsNothing";
+						CleanCompletedDescriptionSemiBold = string.Empty;
 						CleanCompletedDescriptionLight = string.Empty;
 						AnimationContent.RunCompletedViewAnimation = true;
 					}

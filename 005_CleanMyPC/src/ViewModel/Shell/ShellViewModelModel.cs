@@ -476,6 +476,8 @@ internal sealed class ShellViewModelModel : ViewModelBase, IShellViewModel
 		// overwrite the selectedType and isForce passed in here.
 		_leftMenuSelectedItem = item;
 		LeftMenuSelectedItemChange(_leftMenuSelectedItem, selectedType, isForce);
+		// Raised here only, so the list shows a screen chosen in code as selected.
+		RaisePropertyChanged("LeftMenuSelectedItem");
 	}
 
 	public void ShellView_OnClosing(object sender, CancelEventArgs e)
@@ -576,6 +578,8 @@ internal sealed class ShellViewModelModel : ViewModelBase, IShellViewModel
 			AnalyticsTracker.Current.SourceApplication = MixpanelSourceAnalytics.TrialIcon;
 		}
 		AnalyticsTracker.Current.IsMainWindowsLoad = true;
+		// The window opens on My Computer, the first screen of the list.
+		LeftMenuSelectedView();
 	}
 
 	/// <summary>

@@ -246,6 +246,8 @@ namespace CleanMyPC
                 var gdprWelcomeView = new GdprWelcomeView { Owner = shellView, DataContext = gdprWelcomeViewModel };
                 gdprWelcomeView.Closing += gdprWelcomeViewModel.WindowClosing;
                 gdprWelcomeView.KeyDown += gdprWelcomeViewModel.WindowKeyDown;
+                gdprWelcomeView.TermsOfServiceLink.MouseLeftButtonUp += gdprWelcomeViewModel.GoReadTermsOfServiceMouseLeftButtonUp;
+                gdprWelcomeView.PrivacyPolicyLink.MouseLeftButtonUp += gdprWelcomeViewModel.GoReadPrivacyPolicyMouseLeftButtonUp;
                 gdprWelcomeViewModel.OnRequestClose += (sender, e) => gdprWelcomeView.Close();
                 gdprWelcomeView.ShowDialog();
                 if (!gdprWelcomeViewModel.IsAcceptTerms)

@@ -114,11 +114,17 @@ namespace CleanMyPC.Common
         public string GadgetsDescription { get; set; }
         public string Gb { get; set; }
         public string GbFull { get; set; }
+        public string GdprAccept { get; set; }
+        public string GdprWelcomeText { get; set; }
         public string GetNewSubscription { get; set; }
         public string GetOneMoreLicense { get; set; }
         public string GoBack { get; set; }
         public string GrayListAlreadyIsEmpty { get; set; }
         public string GrayListHasBeenSuccessfullyCleaned { get; set; }
+        public string HelpAbout { get; set; }
+        public string HelpContactSupport { get; set; }
+        public string HelpDeactivate { get; set; }
+        public string HelpShowOnboarding { get; set; }
         public string HibernationActivationLabelDisable { get; set; }
         public string HibernationActivationLabelEnable { get; set; }
         public string HibernationDescriptionLimit { get; set; }
@@ -130,6 +136,8 @@ namespace CleanMyPC.Common
         public string IDS_SCAN { get; set; }
         public string IE { get; set; }
         public string IfYouHave { get; set; }
+        public string IgnoreList { get; set; }
+        public string IgnoreListAddFolder { get; set; }
         public string IgnoreListMigrationError { get; set; }
         public string InstallAndRelaunch { get; set; }
         public string InvalidEmail { get; set; }
@@ -182,6 +190,22 @@ namespace CleanMyPC.Common
         public string PleaseSelectCheckbox { get; set; }
         public string Plugins { get; set; }
         public string PluginsDescription { get; set; }
+        public string Preferences { get; set; }
+        public string PreferencesAutomaticCleanup { get; set; }
+        public string PreferencesCheckForUpdates { get; set; }
+        public string PreferencesCheckNow { get; set; }
+        public string PreferencesDropAgent { get; set; }
+        public string PreferencesEnableSounds { get; set; }
+        public string PreferencesGeneral { get; set; }
+        public string PreferencesIgnoredLanguages { get; set; }
+        public string PreferencesLanguage { get; set; }
+        public string PreferencesManageIgnoreList { get; set; }
+        public string PreferencesRecycleBin { get; set; }
+        public string PreferencesReminders { get; set; }
+        public string PreferencesRemindersOff { get; set; }
+        public string PreferencesShareSystemInfo { get; set; }
+        public string PreferencesUsbDevices { get; set; }
+        public string Print { get; set; }
         public string PrivacyActivationLabel { get; set; }
         public string PrivacyAuthorization { get; set; }
         public string PrivacyCache { get; set; }
@@ -192,6 +216,7 @@ namespace CleanMyPC.Common
         public string PrivacyPBInactive { get; set; }
         public string PrivacyPBLow { get; set; }
         public string PrivacyPBSafe { get; set; }
+        public string PrivacyPolicy { get; set; }
         public string ProgramBaseOrListsCorrupted { get; set; }
         public string ProgramWasUpdated { get; set; }
         public string PurchaseSaleButtonText { get; set; }
@@ -237,6 +262,7 @@ namespace CleanMyPC.Common
         public string StartClean { get; set; }
         public string SupportRequest_FeedbackTypes { get; set; }
         public string TerminatedAbnormalReportIssue { get; set; }
+        public string TermsOfUse { get; set; }
         public string TextFieldStringValue_CrashReportDescription { get; set; }
         public string TextFieldStringValue_FeedbackDescription { get; set; }
         public string TextViewStringValue_CrashReportForm { get; set; }

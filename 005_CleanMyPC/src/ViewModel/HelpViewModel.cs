@@ -358,6 +358,10 @@ public class HelpViewModel : ViewModelBase, IHelpViewModel, IDisposable
 			}
 		}
 		helpView.Closed += _window_Closed;
+		// Escape closes the window; the links open the terms window and the privacy policy page.
+		helpView.KeyDown += WindowKeyDown;
+		helpView.TermsofService.MouseLeftButtonUp += GoEULAMouseLeftButtonUp;
+		helpView.PrivacyPolicy.MouseLeftButtonUp += GoToPrivacyPolicyMouseLeftButtonUp;
 		return helpView;
 	}
 

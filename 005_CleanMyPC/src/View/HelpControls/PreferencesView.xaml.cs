@@ -1,6 +1,7 @@
 namespace CleanMyPC.View.HelpControls
 {
     using System.Windows;
+    using System.Windows.Controls.Primitives;
     using CleanMyPC.Common;
     using CleanMyPC.ViewModel.HelpControls;
     using Unity;
@@ -24,11 +25,20 @@ namespace CleanMyPC.View.HelpControls
             this._container = container;
             // DataContext is assigned before InitializeComponent, so bindings find the resolved
             // view model as soon as the XAML loads.
-            this.DataContext = this._container.Resolve<PreferencesViewModel>();
+            var viewModel = this._container.Resolve<PreferencesViewModel>();
+            this.DataContext = viewModel;
             // The owner is the main shell view, so the preferences window stays tied to the main
             // window; the cast throws if that view is not a Window.
             this.Owner = (Window)MainWindowHelper.Current.MainShellView;
             InitializeComponent();
+            // The view model's handlers: a picked language is applied at once, a reminder tick marks
+            // the reminder settings for saving on OK, closing rolls back an unsaved language, and
+            // the selected tab is reported to analytics.
+            this.LangCBox.SelectionChanged += viewModel.InterfaceLanguageSelectionChanged;
+            this.LbReminderTypeSettings.AddHandler(ToggleButton.CheckedEvent, new RoutedEventHandler(viewModel.OnNotificationStatusChanged));
+            this.LbReminderTypeSettings.AddHandler(ToggleButton.UncheckedEvent, new RoutedEventHandler(viewModel.OnNotificationStatusChanged));
+            this.Closed += viewModel.OnClosedPreferencesView;
+            this.TabCtrlMain.SelectionChanged += viewModel.OnPreferencesSelectedTabChanged;
         }
     }
 }

@@ -15,12 +15,14 @@ namespace CleanMyPC.Common
         /// </summary>
         public static readonly Dictionary<string, Dictionary<LocaleCodeEnum, string>> HardLocales = CreateHardLocales();
 
+        public string Activate { get; set; }
         [XmlArray("ActivationErrors")]
         public List<string> ActivationErrors { get; set; }
 
         public string AddToBlackList { get; set; }
         public string ApplicationFromWindowsStore { get; set; }
         public string AskClosingEulaWindow { get; set; }
+        public string AttachFile { get; set; }
         public string AutomaticDeviceCleanup { get; set; }
         public string AutomaticTrashCleanup { get; set; }
         public string AutorunActivationLabelDisable { get; set; }
@@ -34,6 +36,8 @@ namespace CleanMyPC.Common
         public string BtnClean { get; set; }
         public string BtnDelete { get; set; }
         public string BugReport_FeedbackTypes { get; set; }
+        public string ButtonNext { get; set; }
+        public string ButtonPrevious { get; set; }
         public string ButtonStartUsing { get; set; }
         public string ButtonTitle_Continue { get; set; }
         public string ButtonTitle_DiscardAndClose { get; set; }
@@ -53,10 +57,12 @@ namespace CleanMyPC.Common
         public string CantUpdateNoConnectionToServer { get; set; }
         public string CantUpdateNoInternet { get; set; }
         public string Check { get; set; }
+        public string CheckingForUpdates { get; set; }
         public string Chrome { get; set; }
         public string Clean { get; set; }
         public string CleanFound { get; set; }
         public string CleanManually { get; set; }
+        public string CleanManuallyForFree { get; set; }
         public string CleanupComplete { get; set; }
         public string Close { get; set; }
         public string CloseProgramsToContinue { get; set; }
@@ -71,6 +77,7 @@ namespace CleanMyPC.Common
         public string CrashTitle { get; set; }
         public string CrashTitleDescription { get; set; }
         public string DBWasUpdated { get; set; }
+        public string DebugMode { get; set; }
         public string DefaultBrowserIsNotSet { get; set; }
         public string DeviceCleanup { get; set; }
         public string Disable { get; set; }
@@ -82,6 +89,7 @@ namespace CleanMyPC.Common
         public string Edge { get; set; }
         public string EmptyRecycleBin { get; set; }
         public string Enable { get; set; }
+        public string EnterLicenseKey { get; set; }
         public string Erase { get; set; }
         public string Erasing { get; set; }
         public string Error { get; set; }
@@ -121,11 +129,17 @@ namespace CleanMyPC.Common
         public string GadgetsDescription { get; set; }
         public string Gb { get; set; }
         public string GbFull { get; set; }
+        public string GdprAccept { get; set; }
+        public string GdprWelcomeText { get; set; }
         public string GetNewSubscription { get; set; }
         public string GetOneMoreLicense { get; set; }
         public string GoBack { get; set; }
         public string GrayListAlreadyIsEmpty { get; set; }
         public string GrayListHasBeenSuccessfullyCleaned { get; set; }
+        public string HelpAbout { get; set; }
+        public string HelpContactSupport { get; set; }
+        public string HelpDeactivate { get; set; }
+        public string HelpShowOnboarding { get; set; }
         public string HibernationActivationLabelDisable { get; set; }
         public string HibernationActivationLabelEnable { get; set; }
         public string HibernationDescriptionLimit { get; set; }
@@ -137,6 +151,8 @@ namespace CleanMyPC.Common
         public string IDS_SCAN { get; set; }
         public string IE { get; set; }
         public string IfYouHave { get; set; }
+        public string IgnoreList { get; set; }
+        public string IgnoreListAddFolder { get; set; }
         public string IgnoreListMigrationError { get; set; }
         public string InstallAndRelaunch { get; set; }
         public string InvalidEmail { get; set; }
@@ -153,13 +169,13 @@ namespace CleanMyPC.Common
         public string LeftMenuAutorunDescription { get; set; }
         public string LeftMenuAutorunTitle { get; set; }
         public string LoadSettings { get; set; }
-        public string ManageIgnoreList { get; set; }
         public string ManufacturerUnknown { get; set; }
         public string Max { get; set; }
         public string Mb { get; set; }
         public string MbFull { get; set; }
         public string MenuStop { get; set; }
         public string Min { get; set; }
+        public string MoreInfo { get; set; }
         public string MoreLimit { get; set; }
         [XmlArray("MoreThenNumberMonthsAgo")]
         public List<string> MoreThenNumberMonthsAgo { get; set; }
@@ -169,7 +185,6 @@ namespace CleanMyPC.Common
         public string MultipleUninstallLimit { get; set; }
         public string MyComputerActivationLabel { get; set; }
         public string Never { get; set; }
-        public string NextPage { get; set; }
         public string No { get; set; }
         public string NoItemsInBlackList { get; set; }
         public string NotRegistered { get; set; }
@@ -182,26 +197,50 @@ namespace CleanMyPC.Common
         public string Ok { get; set; }
         public string OnboardingAutorunDescription { get; set; }
         public string OnboardingExtensionsDescription { get; set; }
+        public string OnboardingMoreSpace { get; set; }
+        public string OnboardingMoreSpeed { get; set; }
         public string OnboardingMultiUninstallerDescription { get; set; }
         public string OnboardingMyComputerDescription { get; set; }
+        public string OnboardingNoClutter { get; set; }
+        public string OnboardingSubscriptionText { get; set; }
+        public string OnboardingWelcome { get; set; }
+        public string OnboardingWhatToImprove { get; set; }
         public string OneMonthAgo { get; set; }
         public string Opera { get; set; }
         public string OperaDeveloper { get; set; }
+        public string Pause { get; set; }
         public string PermanentItemsWouldNotBeProcessed { get; set; }
         public string PleaseSelectCheckbox { get; set; }
         public string Plugins { get; set; }
         public string PluginsDescription { get; set; }
-        public string PreviousPage { get; set; }
+        public string Preferences { get; set; }
+        public string PreferencesAutomaticCleanup { get; set; }
+        public string PreferencesCheckForUpdates { get; set; }
+        public string PreferencesCheckNow { get; set; }
+        public string PreferencesDropAgent { get; set; }
+        public string PreferencesEnableSounds { get; set; }
+        public string PreferencesGeneral { get; set; }
+        public string PreferencesIgnoredLanguages { get; set; }
+        public string PreferencesLanguage { get; set; }
+        public string PreferencesManageIgnoreList { get; set; }
+        public string PreferencesRecycleBin { get; set; }
+        public string PreferencesReminders { get; set; }
+        public string PreferencesRemindersOff { get; set; }
+        public string PreferencesShareSystemInfo { get; set; }
+        public string PreferencesUsbDevices { get; set; }
+        public string Print { get; set; }
         public string PrivacyActivationLabel { get; set; }
         public string PrivacyAuthorization { get; set; }
         public string PrivacyCache { get; set; }
         public string PrivacyCookies { get; set; }
         public string PrivacyDescriptionLimit { get; set; }
+        public string PrivacyGuardName { get; set; }
         public string PrivacyHistory { get; set; }
         public string PrivacyPBAverage { get; set; }
         public string PrivacyPBInactive { get; set; }
         public string PrivacyPBLow { get; set; }
         public string PrivacyPBSafe { get; set; }
+        public string PrivacyPolicy { get; set; }
         public string ProgramBaseOrListsCorrupted { get; set; }
         public string ProgramWasUpdated { get; set; }
         public string PurchaseSaleButtonText { get; set; }
@@ -235,19 +274,28 @@ namespace CleanMyPC.Common
         public string Safari { get; set; }
         public string ScanFound { get; set; }
         public string ScanningOrCleaningInProgressWhenClosing { get; set; }
+        public string Search { get; set; }
+        public string SearchLeftovers { get; set; }
         public string Send { get; set; }
+        public string SendAndRestart { get; set; }
+        public string SendSystemInfo { get; set; }
         public string Session { get; set; }
         public string ShowDetails { get; set; }
         public string ShowMessageForIgnoreList { get; set; }
         public string ShredderActivationLabel { get; set; }
         public string ShredderDescriptionLimit { get; set; }
         public string Skip { get; set; }
+        public string SkipThisVersion { get; set; }
         public string SomeExtensionsNeedRebooting { get; set; }
         public string SomeItemsWasNotDeleted { get; set; }
         public string SpecialOfferForJackDescription { get; set; }
         public string StartClean { get; set; }
+        public string StartNewScan { get; set; }
+        public string Subscribe { get; set; }
+        public string SubscriptionEnded { get; set; }
         public string SupportRequest_FeedbackTypes { get; set; }
         public string TerminatedAbnormalReportIssue { get; set; }
+        public string TermsOfUse { get; set; }
         public string TextFieldStringValue_CrashReportDescription { get; set; }
         public string TextFieldStringValue_FeedbackDescription { get; set; }
         public string TextViewStringValue_CrashReportForm { get; set; }
@@ -261,7 +309,16 @@ namespace CleanMyPC.Common
         public string UnableToUninstall { get; set; }
         public string Uncheck { get; set; }
         public string UncheckSystemLanguage { get; set; }
+        public string UninstallDiscription { get; set; }
         public string UninstallerActivationLabel { get; set; }
+        public string UninstallSelectedText { get; set; }
+        public string UninstallStart { get; set; }
+        public string UninstallStateCleaning { get; set; }
+        public string UninstallStateSearching { get; set; }
+        public string UninstallStateUninstalling { get; set; }
+        public string UninstallStateWaitToClean { get; set; }
+        public string UninstallStateWaitToSearch { get; set; }
+        public string UninstallWaitingFor { get; set; }
         public string UnknownLanguage { get; set; }
         public string UnregisteredVersion { get; set; }
         public string UnusedPrograms { get; set; }
@@ -288,6 +345,8 @@ namespace CleanMyPC.Common
         public string YouDontSeemToHaveAnAppropriateProgram { get; set; }
         public string YourDeviceIsClean { get; set; }
         public string YourDeviceIsCleanItems { get; set; }
+        public string YourEmail { get; set; }
+        public string YourName { get; set; }
         public string YourRecycleIsClean { get; set; }
         public string Zero { get; set; }
 

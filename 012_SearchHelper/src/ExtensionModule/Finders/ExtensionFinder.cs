@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Threading;
+using System.Windows.Threading;
 
 namespace SearchHelper.ExtensionModule.Finders
 {
@@ -64,9 +65,12 @@ namespace SearchHelper.ExtensionModule.Finders
             State = FinderState.NotStarted;
         }
 
+        /// <summary>
+        /// The entry's tick belongs to the window's thread, while the clean runs on a pool thread.
+        /// </summary>
         protected bool MustExtensionBeDeleted(Extension extension)
         {
-            return extension.Entry != null && extension.Entry.Delete == true;
+            return extension.Entry != null && (extension.Entry.CheckAccess() ? extension.Entry.Delete : (bool?)extension.Entry.Dispatcher.Invoke(DispatcherPriority.Send, new Func<bool?>(() => extension.Entry.Delete))) == true;
         }
 
         /// <summary>

@@ -20,7 +20,7 @@ namespace DevMateKit.DMFeedback.API
         Problem,
         Suggestion,
         IdeaOfFeature,
-        Bug
+        Bug = BugReport
     }
 
     public class FeedbackFramework

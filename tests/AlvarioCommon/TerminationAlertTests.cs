@@ -74,6 +74,32 @@ namespace Tests.AlvarioCommon
         }
 
         [Fact]
+        public async Task AlertClosedByTheUser_CancelsTheCleanup()
+        {
+            string name = Program();
+            using (Process sleep = Start(name, "30"))
+            {
+                try
+                {
+                    AlertView view = null;
+                    view = new AlertView(_ => view.Close());
+
+                    TerminationAlertResult result = await new TerminationAlert(view, Keepers(Bundle(name, new Holder())), new Settings())
+                        .WaitingForAllProcessesTermination();
+
+                    Assert.Equal(TerminationAlertState.Cancel, result.TerminationAlertState);
+                    Assert.False(sleep.HasExited);
+                }
+                finally
+                {
+                    sleep.Kill();
+                    sleep.WaitForExit();
+                    File.Delete(Path.Combine(Path.GetTempPath(), name));
+                }
+            }
+        }
+
+        [Fact]
         public async Task ProgramClosedByTheUser_CleanupGoesOn()
         {
             string name = Program();
@@ -132,7 +158,13 @@ namespace Tests.AlvarioCommon
             public bool Closed { get; private set; }
             public object DataContext { get; set; }
             public Dispatcher Dispatcher => null;
-            public void Close() => Closed = true;
+
+            // As TerminationAlertView: a closed window answers as Cancel does.
+            public void Close()
+            {
+                Closed = true;
+                (DataContext as TerminationAlertViewModel)?.CloseCommand.Execute(null);
+            }
             public bool? ShowDialog() => throw new NotSupportedException();
 
             public void Show()

@@ -20,6 +20,7 @@ namespace CleanMyPC.Common
         public List<string> ActivationErrors { get; set; }
 
         public string AddToBlackList { get; set; }
+        public string AnErrorOccurredCleanFiles { get; set; }
         public string ApplicationFromWindowsStore { get; set; }
         public string AskClosingEulaWindow { get; set; }
         public string AttachFile { get; set; }
@@ -210,6 +211,7 @@ namespace CleanMyPC.Common
         public string OperaDeveloper { get; set; }
         public string Pause { get; set; }
         public string PermanentItemsWouldNotBeProcessed { get; set; }
+        public string PguardShowMainViewButton { get; set; }
         public string PleaseSelectCheckbox { get; set; }
         public string Plugins { get; set; }
         public string PluginsDescription { get; set; }
@@ -309,6 +311,7 @@ namespace CleanMyPC.Common
         public string UnableToUninstall { get; set; }
         public string Uncheck { get; set; }
         public string UncheckSystemLanguage { get; set; }
+        public string UninstallCaption { get; set; }
         public string UninstallDiscription { get; set; }
         public string UninstallerActivationLabel { get; set; }
         public string UninstallSelectedText { get; set; }

@@ -330,6 +330,9 @@ namespace CleanMyPC.Common
                 case MessageTypes.FilesIsNotBeDeleted:
                     customMessageWindow = new CustomMessageWindow(App.CurrentApp.Locale.FilesIsNotBeDeleted, "CleanMyPC", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     break;
+                case MessageTypes.AnErrorOccurredCleanFiles:
+                    customMessageWindow = new CustomMessageWindow(App.CurrentApp.Locale.AnErrorOccurredCleanFiles, "CleanMyPC", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                    break;
                 default:
                     // Unlisted types show nothing and return false.
                     nullable = new bool?(false);

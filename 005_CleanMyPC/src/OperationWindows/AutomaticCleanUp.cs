@@ -703,15 +703,27 @@ namespace CleanMyPC.OperationWindows {
 /*897*/        private void Element_Closing(object sender, CancelEventArgs e) {
 /*899*/            if (automaticCleanUpType == AutomaticCleanUpType.Trash) {
 /*900*/                if (AssotiatedTrashMonitorAppService != null) {
-                    // A clean still running when the window goes is stopped.
-                    if (IsInProgress) AssotiatedTrashMonitorAppService.SendCancelCleanTrash();
+                    // A clean still running when the window goes is stopped; a channel already
+                    // gone (the drive pulled, the service stopped) is left to Dispose.
+                    if (IsInProgress) {
+                        try {
+                            AssotiatedTrashMonitorAppService.SendCancelCleanTrash();
+                        } catch (Exception) {
+                        }
+                    }
 /*901*/                    AssotiatedTrashMonitorAppService.Dispose();
 /*902*/                }
 /*903*/            } else
 /*904*/            if (automaticCleanUpType == AutomaticCleanUpType.Usb) {
 /*905*/                if (AssotiatedUsbMonitorAppService != null) {
-                    // A clean still running when the window goes is stopped.
-                    if (IsInProgress) AssotiatedUsbMonitorAppService.SendCancelCleanTrash();
+                    // A clean still running when the window goes is stopped; a channel already
+                    // gone (the drive pulled, the service stopped) is left to Dispose.
+                    if (IsInProgress) {
+                        try {
+                            AssotiatedUsbMonitorAppService.SendCancelCleanTrash();
+                        } catch (Exception) {
+                        }
+                    }
 /*906*/                    AssotiatedUsbMonitorAppService.Dispose();
 /*907*/                }
             }

@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Markup;
 using CleanMyPC.Common;
 using Alvario.Infrastructure.TerminationProcesses.View;
+using Alvario.Infrastructure.TerminationProcesses.ViewModel;
 
 namespace CleanMyPC.TerminationProcesses.View;
 
@@ -44,6 +45,11 @@ public class TerminationAlertView : Window, ITerminationAlertView, IComponentCon
 	{
 		base.Owner = MainWindowHelper.Current.MainShellView;
 		InitializeComponent();
+		// Closing by the title bar answers as Cancel does; a choice already made stands.
+		base.Closed += delegate
+		{
+			(base.DataContext as ITerminationAlertViewModel)?.CloseCommand?.Execute(null);
+		};
 	}
 
 	[DebuggerNonUserCode]

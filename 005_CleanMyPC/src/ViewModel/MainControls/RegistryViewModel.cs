@@ -1026,6 +1026,7 @@ namespace CleanMyPC.ViewModel.MainControls
 		private void SetState(RegistryManagerState state)
 		{
 			State = state;
+			RaisePropertyChanged("State");
 			switch (state)
 			{
 			case RegistryManagerState.RemovedAllSelected:
@@ -1099,7 +1100,7 @@ namespace CleanMyPC.ViewModel.MainControls
 			AnimationContent.RunFromShowDetailsToShowCleanManuallyViewAnimation = true;
 			CommonContent.ModuleViewNavigate = ModuleView.ShowCleanManualy;
 			NavigateContent.IsShowNavigateButton = true;
-			NavigateContent.ButtonNavigateText = "#Left_Menu_Disk_View";
+			NavigateContent.ButtonNavigateText = "GoBack";
 		}
 
 		private void NavigateMethod(object obj)

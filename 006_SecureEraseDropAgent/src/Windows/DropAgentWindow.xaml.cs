@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows;
 using System.Windows.Input;
@@ -122,13 +124,21 @@ namespace SecureEraseDropAgent.Windows
 
         /// <summary>
         /// The service has listed the paths, and the erase they were confirmed for starts. A
-        /// negative size means the service could not take them, 0 that it added nothing (the
-        /// paths were missing or refused, which PathsRejected shows), so no erase starts.
+        /// negative size means the service could not take them. A size of 0 with no dropped path
+        /// left on disk means they were all missing (PathsRejected shows which): no erase starts,
+        /// and the lists are emptied so the same paths can be dropped again. Empty files and
+        /// folders also add 0, and are erased.
         /// </summary>
         private void FilesAdded(long size)
         {
-            if (size <= 0)
+            if (size < 0)
                 return;
+            if (size == 0 && !files.Any(path => File.Exists(path) || Directory.Exists(path)))
+            {
+                files.Clear();
+                eraser.SendCleanState();
+                return;
+            }
 
             files.Size = size;
             tBlStatus.Text = new FilesCountAndSizeToStringConverter().Convert(new object[] { files.Count, size }, typeof(string), null, null).ToString();

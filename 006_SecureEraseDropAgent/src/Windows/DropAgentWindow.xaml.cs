@@ -51,7 +51,7 @@ namespace SecureEraseDropAgent.Windows
             eraser.AddingPathsRejected = (paths, reason) => Dispatcher.BeginInvoke((Common.Action)(() => PathsRejected(paths, reason)));
             eraser.AddingFilesFinished = size => Dispatcher.BeginInvoke((Common.Action)(() => FilesAdded(size)));
             eraser.CleaningProgressChanged = progress => Dispatcher.BeginInvoke((Common.Action)(() => progressErase.Value = progress));
-            eraser.CleaningFinished = (cleanedSize, items, limitationDenied, securityDenied) => Dispatcher.BeginInvoke((Common.Action)(() => EraseFinished(limitationDenied, securityDenied)));
+            eraser.CleaningFinished = (cleanedSize, items, limitationDenied, securityDenied) => Dispatcher.BeginInvoke((Common.Action)(() => EraseFinished(items, limitationDenied, securityDenied)));
             hotKey.HotKey = new[] { new[] { Key.LeftCtrl, Key.LeftShift, Key.E } };
             hotKey.HotKeyStatePressed = () => Dispatcher.BeginInvoke((Common.Action)ShowOrHide);
             hotZone.HotZoneRect = new Int32Rect((int)SystemParameters.PrimaryScreenWidth - 10, 0, 10, 10);
@@ -127,7 +127,8 @@ namespace SecureEraseDropAgent.Windows
         /// negative size means the service could not take them. A size of 0 with no dropped path
         /// left on disk means they were all missing (PathsRejected shows which): no erase starts,
         /// and the lists are emptied so the same paths can be dropped again. Empty files and
-        /// folders also add 0, and are erased.
+        /// folders also add 0, and are erased; so do paths the service refused, and the erase of
+        /// nothing that follows leaves the refusal shown.
         /// </summary>
         private void FilesAdded(long size)
         {
@@ -146,14 +147,18 @@ namespace SecureEraseDropAgent.Windows
             eraser.SendStartErase();
         }
 
-        private void EraseFinished(bool limitationDenied, bool securityDenied)
+        /// <summary>
+        /// An erase that removed no item and was denied nothing leaves the status as it is.
+        /// </summary>
+        private void EraseFinished(int items, bool limitationDenied, bool securityDenied)
         {
             files.Clear();
             files.Size = 0;
             ShowErasing(false);
-            tBlStatus.Text = limitationDenied
-                ? App.CurrentApp.Locale.ShredderDescriptionLimit
-                : securityDenied ? App.CurrentApp.Locale.SomeItemsWasNotDeleted : App.CurrentApp.Locale.CleanupComplete;
+            if (items > 0 || limitationDenied || securityDenied)
+                tBlStatus.Text = limitationDenied
+                    ? App.CurrentApp.Locale.ShredderDescriptionLimit
+                    : securityDenied ? App.CurrentApp.Locale.SomeItemsWasNotDeleted : App.CurrentApp.Locale.CleanupComplete;
             if (App.CurrentApp.FirstStart)
                 demoPopup.SetState(DemoPopup.DemoPopupState.FileErased);
         }

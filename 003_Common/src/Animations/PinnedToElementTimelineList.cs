@@ -695,10 +695,10 @@ namespace Common.Animations
                 if (transformName == null)
                 {
                     // The generated name is the element's Name followed by a fixed suffix.
-                    // Translation and render scale use the same suffix, so the two share this name
-                    // pattern. They go through the found-key path when a name for the render
-                    // transform is already known.
-                    transformName = associatedFrameworkElement.Name + ResourceEN.GENERIC_RENDER_TRANSFORM_NAME;
+                    // Translation adds the transform type name to the render suffix, so it does not
+                    // share a name with render scale. The found-key path is used when a name for
+                    // this transform is already known.
+                    transformName = associatedFrameworkElement.Name + ResourceEN.GENERIC_RENDER_TRANSFORM_NAME + nameof(TranslateTransform);
                     (animatedFrameworkElement as FrameworkElement).RegisterName(transformName, transform);
                 }
 
@@ -825,7 +825,7 @@ namespace Common.Animations
                 string transformName = transform.FindResourceKey(animatedFrameworkElement);
                 if (transformName == null)
                 {
-                    transformName = associatedFrameworkElement.Name + ResourceEN.GENERIC_RENDER_TRANSFORM_NAME;
+                    transformName = associatedFrameworkElement.Name + ResourceEN.GENERIC_RENDER_TRANSFORM_NAME + nameof(TranslateTransform);
                     (animatedFrameworkElement as FrameworkElement).RegisterName(transformName, transform);
                 }
 
@@ -937,7 +937,7 @@ namespace Common.Animations
                 string transformName = transform.FindResourceKey(animatedFrameworkElement);
                 if (transformName == null)
                 {
-                    // The render-transform name suffix is the same one used by translation.
+                    // The render-transform name suffix is the base of the one used by translation.
                     transformName = associatedFrameworkElement.Name + ResourceEN.GENERIC_RENDER_TRANSFORM_NAME;
                     (animatedFrameworkElement as FrameworkElement).RegisterName(transformName, transform);
                 }

@@ -82,14 +82,12 @@ namespace Common.ControlExtenders
                     // Rewinds so the reader starts at the beginning of the written markup.
                     inlineStream.Position = 0;
 
-                    var objFromXaml = XamlReader.Load(inlineStream, inlinesFromXaml) as TextBlock;
+                    var objFromXaml = XamlReader.Load(inlineStream, inlinesFromXaml) as Span;
 
-                    // Inlines are copied only when the loaded root is a TextBlock.
+                    // The loaded root Span is added only when the markup parsed to a Span.
                     if (objFromXaml != null)
                     {
-                        var inlinesArrObj = new Inline[objFromXaml.Inlines.Count];
-                        objFromXaml.Inlines.CopyTo(inlinesArrObj, 0);
-                        sender.Inlines.AddRange(inlinesArrObj);
+                        sender.Inlines.Add(objFromXaml);
                     }
                 }
             }

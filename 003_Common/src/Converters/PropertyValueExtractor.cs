@@ -60,7 +60,7 @@ namespace Common.Converters
 
                     // A missing property name throws here because GetProperty returns null;
                     // non-public instance properties are found too.
-                    value = value.GetType().GetProperty(prop, ~BindingFlags.Static)
+                    value = value.GetType().GetProperty(prop, ~BindingFlags.Static & ~BindingFlags.DeclaredOnly)
                             .GetValue(value, null);
                 }
 

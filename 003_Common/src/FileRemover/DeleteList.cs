@@ -348,11 +348,16 @@ namespace Common.FileRemover
                     RemoveAt(i);
                     i--;
                 }
+                else if (ToDelete.ContainsKey(deletePath))
+                {
+                    RemoveAt(i);
+                    i--;
+                }
                 else
                 {
                     TotalSize += length;
-                    // Dictionary.Add throws on a duplicate key. Keys compare case-sensitively, so
-                    // a path listed twice with the same spelling throws here.
+                    // Keys compare case-sensitively, so a path listed twice with the same spelling
+                    // is dropped above as a repeat.
                     ToDelete.Add(deletePath, length);
                 }
             }
@@ -453,6 +458,11 @@ namespace Common.FileRemover
                 if (length < 0)
                 {
                     ForbiddenAccessDenied.Add(deletePath);
+                    RemoveAt(i);
+                    i--;
+                }
+                else if (ToDelete.ContainsKey(deletePath))
+                {
                     RemoveAt(i);
                     i--;
                 }

@@ -56,8 +56,8 @@ namespace Common.Filtration.Transformers
                 throw new System.Exception("Container object was not defined");
             }
 
-            // The complemented flags drop Static, so instance members of any visibility match.
-            var propertyInfoObj = this.ContainerType.GetProperty(keyStr, ~BindingFlags.Static);
+            // The complemented flags drop Static and DeclaredOnly, so instance members of any visibility match, including inherited ones.
+            var propertyInfoObj = this.ContainerType.GetProperty(keyStr, ~(BindingFlags.Static | BindingFlags.DeclaredOnly));
 
             if (propertyInfoObj != null)
             {

@@ -14,8 +14,8 @@ namespace Common
     public partial class HelpfulClassBase : IHelpfulClass
     {
         /// <summary>
-        /// Registry subkey paths whose entries are never reported; compared against the subkey part
-        /// only, after trimming.
+        /// Registry key paths whose entries are never reported; compared against the full key path,
+        /// after trimming and ignoring case.
         /// </summary>
         protected readonly List<String> Blacklist;
 
@@ -218,7 +218,7 @@ namespace Common
                 readAccess.Demand();
                 foreach (string s in Blacklist)
                 {
-                    if (s.Trim() == subKey.Trim())
+                    if (String.Equals(s.Trim(), path.Trim(), StringComparison.OrdinalIgnoreCase))
                         return false;
                 }
             }
@@ -324,10 +324,9 @@ namespace Common
             if (String.IsNullOrEmpty(dirPath)) { return false; }
             try
             {
-                // Only checks that the string forms a valid path; whether the folder exists is
-                // never tested.
+                // Builds the folder from the expanded, unquoted path and checks that it exists.
                 var dirInfo = new DirectoryInfo(RemoveQuote(ExpandFileString(dirPath.ToLower().Trim())).CleanText());
-                return true;
+                return dirInfo.Exists;
             }
             catch (SecurityException)
             {
@@ -377,12 +376,12 @@ namespace Common
                 return FileExists(path.Substring(0, indexOfComma));
 
             var pathStringBuilder = new StringBuilder(path);
-            // Parses the index out in place; a non-negative result with any text left counts as
-            // present without touching the disk.
+            // Parses the index out in place; a non-negative result with any text left has that
+            // remaining path checked on disk.
             if (PathParseIconLocation(pathStringBuilder) >= 0)
             {
                 if (!String.IsNullOrEmpty(pathStringBuilder.ToString()))
-                { return true; }
+                { return FileExists(pathStringBuilder.ToString().Replace(@"'", String.Empty)); }
             }
 
             // Handle icon path encased in single quotes, e.g. '%XXXXX%XXX'

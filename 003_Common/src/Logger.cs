@@ -59,13 +59,17 @@ namespace Common
          // Throws unless called on the logger thread. Logger always reaches this through
          // BeginInvoke on the owning dispatcher.
          this.VerifyAccess();
+         if (this._writer == null)
+         {
+            return;
+         }
          this._writer.Write(message);
          this._writer.Flush();
       }
 
       public void Close()
       {
-         this._writer.Close();
+         this._writer?.Close();
          // Ends Dispatcher.Run on the logger thread, so that thread exits.
          this.Dispatcher.InvokeShutdown();
       }

@@ -9,11 +9,16 @@ namespace Common
     /// </summary>
     public class ObservableQueue : Queue, INotifyCollectionChanged
     {
+        private readonly ObservableQueue _inner;
+
         public ObservableQueue() { }
+
+        private ObservableQueue(ObservableQueue inner) { _inner = inner; }
 
         public new void Enqueue(object item)
         {
-            base.Enqueue(item);
+            if (_inner != null) { lock (_inner.SyncRoot) _inner.Enqueue(item); }
+            else base.Enqueue(item);
             // Copied to a local so a handler removed on another thread cannot cause a null call.
             var collectionChanged = CollectionChanged;
             if (collectionChanged != null)
@@ -22,7 +27,9 @@ namespace Common
 
         public new object Dequeue()
         {
-            var item = base.Dequeue();
+            object item;
+            if (_inner != null) { lock (_inner.SyncRoot) item = _inner.Dequeue(); }
+            else item = base.Dequeue();
             var collectionChanged = CollectionChanged;
             if (collectionChanged != null)
                 collectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, item));
@@ -31,8 +38,24 @@ namespace Common
 
         public static ObservableQueue Synchronized(ObservableQueue q)
         {
-            // Queue.Synchronized returns a different wrapper type, so this cast gives null.
-            return Queue.Synchronized(q) as ObservableQueue;
+            // Wraps q so every operation locks on its SyncRoot.
+            return new SynchronizedObservableQueue(q);
+        }
+
+        private sealed class SynchronizedObservableQueue : ObservableQueue
+        {
+            public SynchronizedObservableQueue(ObservableQueue q) : base(q) { }
+            public override int Count { get { lock (_inner.SyncRoot) return _inner.Count; } }
+            public override bool IsSynchronized { get { return true; } }
+            public override object SyncRoot { get { return _inner.SyncRoot; } }
+            public override void Clear() { lock (_inner.SyncRoot) _inner.Clear(); }
+            public override object Clone() { lock (_inner.SyncRoot) return _inner.Clone(); }
+            public override bool Contains(object obj) { lock (_inner.SyncRoot) return _inner.Contains(obj); }
+            public override void CopyTo(System.Array array, int index) { lock (_inner.SyncRoot) _inner.CopyTo(array, index); }
+            public override IEnumerator GetEnumerator() { lock (_inner.SyncRoot) return _inner.GetEnumerator(); }
+            public override object Peek() { lock (_inner.SyncRoot) return _inner.Peek(); }
+            public override object[] ToArray() { lock (_inner.SyncRoot) return _inner.ToArray(); }
+            public override void TrimToSize() { lock (_inner.SyncRoot) _inner.TrimToSize(); }
         }
 
         public event NotifyCollectionChangedEventHandler CollectionChanged;

@@ -106,7 +106,7 @@ namespace Common
 			{
 				// Drive letter plus colon, for example "C:", taken from the System folder path.
 				string drvLetter = Environment.GetFolderPath(Environment.SpecialFolder.System).Substring(0, 1) + @":";
-				ManagementObject disk = new(@"win32_logicaldisk.deviceid=""" + drvLetter);
+				ManagementObject disk = new(@"win32_logicaldisk.deviceid=""" + drvLetter + @"""");
 				disk.Get();
 				if (string.IsNullOrEmpty(disk["VolumeSerialNumber"] as string))
 				{

@@ -34,9 +34,9 @@ namespace Common
 							// stays "-300".
 							int off = System.Convert.ToInt32(System.Convert.ToInt32(cTime.Substring(22, 3)));
 							string strOffSet = off.ToString("#;-#;0");
-							// Only the first 22 characters, up to the microseconds, carry the
+							// Only the first 21 characters, up to the microseconds, carry the
 							// local date and time.
-							DateTime systemRestoreTime = DateTime.ParseExact(cTime.Substring(0, 22) + strOffSet, "yyyyMMddHHmmss.ffffff000+000", CultureInfo.InvariantCulture);
+							DateTime systemRestoreTime = DateTime.ParseExact(cTime.Substring(0, 21), "yyyyMMddHHmmss.ffffff", CultureInfo.InvariantCulture);
 							spCT.Year = systemRestoreTime.Year;
 							spCT.Month = systemRestoreTime.Month;
 							spCT.Day = systemRestoreTime.Day;

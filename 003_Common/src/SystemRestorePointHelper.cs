@@ -32,7 +32,8 @@ Function CreateRestorePoint(RPName)
     Dim oRestore
     Set oRestore = oServ.Get(""SystemRestore"")
     CreateRestorePoint = oRestore.CreateRestorePoint (RPName, 0, 100)
-End Function"
+End Function
+Call CreateRestorePoint(WScript.Arguments(0))"
 				);
 			sw.Close();
 			fs.Close();

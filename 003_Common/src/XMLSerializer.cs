@@ -42,7 +42,7 @@ namespace Common
          // The property map is built once per instance and reused on later calls.
          if (this.propInfos == null)
          {
-            PropertyInfo[] props = this.objectType.GetProperties(~BindingFlags.Static);
+            PropertyInfo[] props = this.objectType.GetProperties(BindingFlags.Instance | BindingFlags.Public);
 
             this.propInfos = new Dictionary<string, CleanMyPCPropertyInfo>();
             foreach (PropertyInfo p in props)
@@ -109,6 +109,15 @@ namespace Common
                currentState.CmpPropInfo = cmpPropInfo;
                if (cmpPropInfo.IsArrayProperty)
                {
+                  if (xmlReader.IsEmptyElement)
+                  {
+                     cmpPropInfo.SetValue(deserializedObj, cmpPropInfo.ConstructArrayObject());
+                     currentState.StartElement = null;
+                     currentState.StartElementFound = false;
+                     currentState.CmpPropInfo = null;
+                     return;
+                  }
+
                   currentState.ArrayStartElementFound = true;
 
                   // This is the same object as currentState, not a copy. The child state collects
@@ -240,7 +249,7 @@ namespace Common
 
             // Finds the Add method on the property's type, cached after the first lookup. It is
             // null when the property is not an array property.
-            this.arrayAddMethod = this.PropertyInfo.PropertyType.GetMethod("Add", ~BindingFlags.Static);
+            this.arrayAddMethod = this.PropertyInfo.PropertyType.GetMethod("Add", ~(BindingFlags.Static | BindingFlags.DeclaredOnly));
 
             return this.arrayAddMethod;
          }

@@ -52,5 +52,22 @@ namespace Tests.CleanMyPC
         {
             Assert.Equal("2 weeks ago", Read(CleanMyPCPaths.LanguageFile("fr-FR")).NumberWeeksAgo[0]);
         }
+
+        /// <summary>
+        /// A language file may write an empty list as one empty element; the texts after it are
+        /// still read.
+        /// </summary>
+        [Fact]
+        public void EmptyListElement_LeavesTheListEmptyAndReadsTheNextText()
+        {
+            string xml = "<Locale><ActivationErrors /><Activate>Go</Activate></Locale>";
+            using (var stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml)))
+            {
+                var locale = (Locale)new CleanMyPCXmlSerializer(typeof(Locale)).Deserialize(stream);
+
+                Assert.Empty(locale.ActivationErrors);
+                Assert.Equal("Go", locale.Activate);
+            }
+        }
     }
 }

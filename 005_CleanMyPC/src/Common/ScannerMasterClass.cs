@@ -207,9 +207,8 @@ namespace CleanMyPC.Common
         private List<XmlSection> GenerateListForSearch()
         {
             var data = LoadBase();
-            // Uses the static field rather than the returned value. Both hold the same base, since
-            // LoadBase assigns the field first.
-            return CreateSectionsForSearch2(_base.Sections);
+            // Uses the returned value. A missing base gives an empty list.
+            return CreateSectionsForSearch2(data?.Sections);
         }
         /// <summary>
         /// Загружает базу, если в memore есть скомпилированная база, возвращает ее.
@@ -574,10 +573,12 @@ namespace CleanMyPC.Common
                 S_LENGTH *= alreadyFindedPosibleDirs[i].Count;
             }
             // Goes backwards so RemoveAt does not shift entries that are still to be checked. The
-            // trailing separator added while building is trimmed first.
+            // trailing separator added while building is trimmed first, except after a bare drive.
             for (int i = S_LENGTH - 1; i >= 0; i--)
             {
                 result[i] = result[i].TrimEnd(Path.DirectorySeparatorChar);
+                if (result[i].EndsWith(Path.VolumeSeparatorChar.ToString()))
+                    result[i] += Path.DirectorySeparatorChar;
                 if (!Directory.Exists(result[i]))
                 {
                     result.RemoveAt(i);

@@ -46,5 +46,20 @@ namespace Tests.CleanMyPC
             byte[] file = File.ReadAllBytes(UserSettings.PathToSave);
             Assert.DoesNotContain("probe-7f3a", Encoding.UTF8.GetString(file));
         }
+
+        /// <summary>
+        /// Preferences edits a clone of the settings; settings that never had a language or a
+        /// system culture list (a first start) clone with those lists left unset.
+        /// </summary>
+        [Fact]
+        public void Clone_OfSettingsWithoutLanguageLists_CopiesTheRest()
+        {
+            var settings = new UserSettings { TotalCleaned = 42 };
+
+            UserSettings copy = settings.Clone(null);
+
+            Assert.Equal(42, copy.TotalCleaned);
+            Assert.Null(copy.LanguageSettings);
+        }
     }
 }

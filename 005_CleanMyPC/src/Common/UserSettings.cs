@@ -728,12 +728,13 @@ namespace CleanMyPC.Common
                 }
 
                 // The custom path calls a public Clone(x) on the property type with a null
-                // argument; a null property value makes Invoke throw.
+                // argument; a null property value is copied as null.
                 if (isCustomClone)
                 {
+                    object value = propertyInfo.GetValue(this, null);
                     propertyInfo.SetValue(
                         result,
-                        propertyInfo.PropertyType.GetMethod("Clone").Invoke(propertyInfo.GetValue(this, null), new object[] { null }),
+                        value == null ? null : propertyInfo.PropertyType.GetMethod("Clone").Invoke(value, new object[] { null }),
                         null);
                 }
                 else

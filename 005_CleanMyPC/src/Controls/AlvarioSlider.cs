@@ -25,9 +25,9 @@ namespace CleanMyPC.Controls
 		protected override void OnRender(DrawingContext drawingContext)
 		{
 			base.OnRender(drawingContext);
-			// The size uses the Width property, not ActualWidth, so an unset Width of NaN
-			// misplaces the Max caption.
-			Size drawingSize = new Size(this.Width, this.ActualHeight);
+			// The size uses the ActualWidth property, so the Max caption is placed correctly
+			// even when Width is unset.
+			Size drawingSize = new Size(this.ActualWidth, this.ActualHeight);
 
 		    int minInt = System.Convert.ToInt32(this.Minimum);
 		    int maxInt = System.Convert.ToInt32(this.Maximum);

@@ -72,6 +72,7 @@ namespace CleanMyPC.Controls
         public CleanMyPCListView()
         {
             CanCheckUncheck = true;
+            Columns = new GridViewColumnCollection();
 
             // handledEventsToo is true, so these still run after the column header or its gripper
             // has marked the event handled.
@@ -1107,13 +1108,13 @@ namespace CleanMyPC.Controls
 
                     DeleteItemsInvoked(this, new DeleteEventArgs(justDelete));
 
-                    if (indexToSelect != -1)
+                    if (indexToSelect != -1 && itemContainersStorage.Count > 0)
                     {
                         if (SelectedItem != null)
                         {
                             SelectedItem.IsSelected = false;
                         }
-                        itemContainersStorage[indexToSelect].IsSelected = true;
+                        itemContainersStorage[Math.Min(indexToSelect, itemContainersStorage.Count - 1)].IsSelected = true;
                     }
                 }
             }
@@ -1272,7 +1273,7 @@ namespace CleanMyPC.Controls
                         int columnIndex = columns.IndexOf(column);
                         if (columnIndex != -1)
                         {
-                            double maxAvailableWidthForColumn = 0;
+                            double maxAvailableWidthForColumn = double.MaxValue;
 
                             switch (ColumnsAutoResize)
                             {

@@ -981,13 +981,13 @@ namespace CleanMyPC.Controls {
 
                 DeleteItemsInvoked(this, new DeleteEventArgs(justDelete));
 
-                if (index != -1) {
+                if (index != -1 && this.itemContainersStorage.Count > 0) {
                     if (this.SelectedItem != null) {
                         this.SelectedItem.IsSelected = false;
                     }
 
                     // This indexes the storage as it stands after the handler's removals.
-                    this.itemContainersStorage[index].IsSelected = true;
+                    this.itemContainersStorage[Math.Min(index, this.itemContainersStorage.Count - 1)].IsSelected = true;
                 }
             }
             }
@@ -1107,7 +1107,7 @@ namespace CleanMyPC.Controls {
                         int indexOfResizedColumn = gvcc.IndexOf(resizedColumn);
 
                         if (indexOfResizedColumn != -1) {
-                            double maxWidth = 0;
+                            double maxWidth = double.PositiveInfinity;
 
                             switch (ColumnsAutoResize) {
                                 case ListsHelper.ColumnsAutoResizeMode.StretchOne:

@@ -1821,7 +1821,7 @@ namespace CleanMyPC.Controls
             int columnIndex = columns.IndexOf(column);
             if (columnIndex != -1)
             {
-                double maxWidth = 0;
+                double maxWidth = double.PositiveInfinity;
                 switch (this.ColumnsAutoResize)
                 {
                     case ListsHelper.ColumnsAutoResizeMode.StretchOne:

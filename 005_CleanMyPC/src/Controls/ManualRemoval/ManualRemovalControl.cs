@@ -123,7 +123,7 @@ namespace CleanMyPC.Controls.ManualRemoval
 				HeightMainWorkGrid = e.NewSize.Height;
 				// One row is taken as 41 units high; a 615-high grid gives 615 / 41 = 15 rows.
 				// Convert.ToInt32 rounds to nearest, so 630 gives 15.37 and rounds to 15.
-				PageItemCount = Convert.ToInt32(HeightMainWorkGrid / 41);
+				PageItemCount = Math.Max(1, Convert.ToInt32(HeightMainWorkGrid / 41));
 			}
 			Update();
 		}

@@ -29,6 +29,7 @@ namespace CleanMyPC.Controls
             hiddenItemsOnTop = new FrameworkElement {Height = 0};
             hiddenItemsOnBottom = new FrameworkElement {Height = 0};
             CanCheckUncheck = true;
+            SetValue(ColumnsProperty, new GridViewColumnCollection());
         }
         // Variables for clear prepared items
         public List<ModernListViewItem> ItemContainersStorage { get; private set; }
@@ -215,13 +216,13 @@ namespace CleanMyPC.Controls
 
         /// <summary>
         /// An empty list only resets the internal selection. It does not scroll and does not touch
-        /// the IsSelected flags of the containers. A null list fails on Count.
+        /// the IsSelected flags of the containers. A null list is treated like an empty one.
         /// </summary>
         private static void OnSelectedItemsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var mlv = (ModernListView) d;
             var newValue = (IList) e.NewValue;
-            if (newValue.Count == 0)
+            if (newValue == null || newValue.Count == 0)
             {
                 mlv.itemContainersStorageSelected = new List<ModernListViewItem>();
                 return;
@@ -635,7 +636,7 @@ namespace CleanMyPC.Controls
                     }
                     else
                     {
-                        if (SelectedItems.Count > 1)
+                        if (SelectedItems != null && SelectedItems.Count > 1)
                         {
                             if (SelectedItems.Contains(item.DataItem))
                             {
@@ -759,6 +760,7 @@ namespace CleanMyPC.Controls
                 }
 
                 itemContainersStorageCache = new List<ModernListViewItem>();
+                itemContainersStorageSelected = new List<ModernListViewItem>();
                 SelectedItem = null;
                 if (mainItemsScroller != null)
                 {
@@ -946,7 +948,7 @@ namespace CleanMyPC.Controls
                         // Space on a row inside a multi-row selection keeps that row alone
                         // selected, and otherwise toggles it. SpaceItemInvoked then fires for the
                         // current SelectedItem when CanCheckUncheck allows it.
-                        if (SelectedItems.Count > 1)
+                        if (SelectedItems != null && SelectedItems.Count > 1)
                         {
                             if (SelectedItems.Contains(orig.DataItem))
                             {

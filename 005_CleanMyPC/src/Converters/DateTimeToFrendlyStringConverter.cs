@@ -28,7 +28,7 @@ namespace CleanMyPC.Converters
                     years--;
 
                 // Counts full months elapsed. Example: 10 Mar to 5 May gives 2 − 1 = 1.
-                int totalMonths = (now.Month - date.Value.Month) + 12 * years;
+                int totalMonths = (now.Month - date.Value.Month) + 12 * (now.Year - date.Value.Year);
                 if (now.Day < date.Value.Day)
                     totalMonths--;
 
@@ -118,7 +118,7 @@ namespace CleanMyPC.Converters
                 if (now.Month < date.Value.Month || (now.Month == date.Value.Month && now.Day < date.Value.Day))
                     years--;
 
-                int totalMonths = (now.Month - date.Value.Month) + 12 * years;
+                int totalMonths = (now.Month - date.Value.Month) + 12 * (now.Year - date.Value.Year);
                 if (now.Day < date.Value.Day)
                     totalMonths--;
 

@@ -28,7 +28,7 @@ namespace CleanMyPC.Converters
             }
             catch
             {
-                return value.ToString();
+                return value == null ? null : value.ToString();
             }
         }
 

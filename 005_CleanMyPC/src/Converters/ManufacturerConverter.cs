@@ -18,7 +18,7 @@ namespace CleanMyPC.Converters
             }
             catch
             {
-                return value.ToString();
+                return value?.ToString();
             }
         }
 

@@ -59,15 +59,14 @@ namespace CleanMyPC.Converters.ProgrammUninstall
                         case TrashType.Registry:
                             return null;
                         case TrashType.StartMenu:
-                            // A relative path passed to Uri throws, so these cases end as null
-                            // through the catch.
-                            return new System.Windows.Media.Imaging.BitmapImage(new Uri(@"../../assets/img/html-logo_01.png"));
+                            // These paths are relative, so the Uri is built as relative.
+                            return new System.Windows.Media.Imaging.BitmapImage(new Uri(@"../../assets/img/html-logo_01.png", UriKind.Relative));
                         case TrashType.DesktopFile:
-                            return new System.Windows.Media.Imaging.BitmapImage(new Uri(@"../../assets/img/html-logo_01.png"));
+                            return new System.Windows.Media.Imaging.BitmapImage(new Uri(@"../../assets/img/html-logo_01.png", UriKind.Relative));
                         case TrashType.None:
-                            return new System.Windows.Media.Imaging.BitmapImage(new Uri(@"../../assets/img/html-logo_01.png"));
+                            return new System.Windows.Media.Imaging.BitmapImage(new Uri(@"../../assets/img/html-logo_01.png", UriKind.Relative));
                         case TrashType.Other:
-                        return new System.Windows.Media.Imaging.BitmapImage(new Uri(@"../../assets/img/html-logo_02.png"));
+                        return new System.Windows.Media.Imaging.BitmapImage(new Uri(@"../../assets/img/html-logo_02.png", UriKind.Relative));
                         case TrashType.ApplicationRoot:
                             // Assumes ApplicationRoot items are this model type; otherwise the
                             // null reference ends as null.

@@ -27,17 +27,17 @@ namespace CleanMyPC.Converters
                 // bytes shows as about 0.93 rather than 1.
                 if (curValueType >= Math.Pow(1000, 3))
                 {
-                    // The result is unrounded and formatted with the current culture, e.g.
-                    // 1,500,000,000 gives about 1.3969838619232178.
-                    sizeContent = string.Format("{0}", curValueType / Math.Pow(1024, 3));
+                    // The result is rounded to two decimal places, as SizeToStringConverter does, and
+                    // formatted with the current culture, e.g. 1,500,000,000 gives 1.4.
+                    sizeContent = string.Format("{0:0.##}", curValueType / Math.Pow(1024, 3));
                 }
                 else if (curValueType >= Math.Pow(1000, 2))
                 {
-                     sizeContent = string.Format("{0}", curValueType / Math.Pow(1024, 2));
+                     sizeContent = string.Format("{0:0.##}", curValueType / Math.Pow(1024, 2));
                 }
                 else if (curValueType >= Math.Pow(1000, 1))
                 {
-                     sizeContent = string.Format("{0}", curValueType / Math.Pow(1024, 1));
+                     sizeContent = string.Format("{0:0.##}", curValueType / Math.Pow(1024, 1));
                 }
                 else if (curValueType > 0)
                 {

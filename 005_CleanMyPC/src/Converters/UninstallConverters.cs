@@ -141,7 +141,7 @@ namespace CleanMyPC.Converters
                 if (src == null)
                 {
                     int sz = System.Convert.ToBoolean(values[1]) ? 32 : 16;
-                    src = new BitmapImage(new Uri(@"\images\uninstaller\" + sz + @"\unk.png"));
+                    src = new BitmapImage(new Uri(@"pack://application:,,,/Images/Uninstaller/" + sz + @"/unk.png"));
                 }
                 return src;
             }

@@ -358,6 +358,10 @@ namespace CleanMyPC.OperationWindows
                 
                 _cancel = true;
                 Close();
+
+                // Released after the close so the worker can reach the cancel check and finish.
+                remover.PauseObj.Pause = false;
+                pauseObj.Pause = false;
             }
             catch
             {
@@ -427,6 +431,13 @@ namespace CleanMyPC.OperationWindows
 
                     // User chose to continue, so erasing resumes and the window stays open.
                     e.Cancel = true;
+                }
+                else
+                {
+                    // Released so the worker can reach the cancel check and finish.
+                    _cancel = true;
+                    remover.PauseObj.Pause = false;
+                    pauseObj.Pause = false;
                 }
             }
             catch

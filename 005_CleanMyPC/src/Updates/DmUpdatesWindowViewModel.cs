@@ -238,6 +238,7 @@ public class DmUpdatesWindowViewModel : ViewModelBase
         if (xmlRss != null)
         {
             CurrentState = UpdateStates.ReleaseNotesState;
+            updateRss = xmlRss;
             PrepareReleaseNotes(xmlRss);
         }
         else
@@ -348,13 +349,16 @@ public class DmUpdatesWindowViewModel : ViewModelBase
             screensAnalytics, CategoryAnalytics.Update, ActionAnalytics.InstallUpdate,
             "Version:" + updateVersion, null);
         WriteAboutStartUpdate(updateVersion);
-        // Handlers are added per click; clicking install again subscribes them again and each
-        // event fires once per subscription.
+        // Handlers are removed before being added, so clicking install again keeps a single
+        // subscription for each event.
+        updatesFramework.DownloadCompleted -= UpdatesFrameworkOnDownloadCompleted;
+        updatesFramework.DownloadCanceled -= UpdatesFrameworkOnDownloadCanceled;
+        updatesFramework.DownloadProgressChanged -= UpdatesFrameworkOnDownloadProgressChanged;
         updatesFramework.DownloadCompleted += UpdatesFrameworkOnDownloadCompleted;
         updatesFramework.DownloadCanceled += UpdatesFrameworkOnDownloadCanceled;
         updatesFramework.DownloadProgressChanged += UpdatesFrameworkOnDownloadProgressChanged;
         DownloadInProgress = true;
-        // updateRss is set only by a check that found an update, not by the constructor feed.
+        // updateRss holds the constructor feed, or the feed of a check that found an update.
         updatesFramework.DownloadUpdate(updateRss);
     }
 

@@ -83,7 +83,7 @@ public class MyComputerManualRemovalViewModel : ViewModelBase
 		{
 			HeightMainWorkGrid = e.NewSize.Height;
 			// One row per 41 pixels of height; for example a 615-pixel grid gives 15 rows.
-			PageItemCount = Convert.ToInt32 ( HeightMainWorkGrid / 41.0 );
+			PageItemCount = Math.Max ( 1, Convert.ToInt32 ( HeightMainWorkGrid / 41.0 ) );
 		}
 		Update ( );
 	}

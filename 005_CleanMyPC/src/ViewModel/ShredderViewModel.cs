@@ -921,7 +921,7 @@ namespace CleanMyPC.ViewModel
 			Dictionary<string, long> toDelete = new Dictionary<string, long>();
 			List<string> unsuccessful = new List<string>();
 			// The buttons switch to Stop before anything is known to run; each early return below
-			// must undo this, and only the limit-check path does.
+			// undoes this.
 			SetStop();
 			foreach (ResultInfo child in FileDirListForDelete.Child)
 			{
@@ -937,6 +937,7 @@ namespace CleanMyPC.ViewModel
 			if (toDelete.Count == 0)
 			{
 				MessageManager.ShowMessage(MessageTypes.DeleteItem, MainWindowHelper.Current.MainShellView, App.CurrentApp.Locale.Erase);
+				SetNormal();
 				return;
 			}
 			cleanedSizeHelper = new CleanedSizeHelper();

@@ -24,6 +24,7 @@ namespace SecureEraseDropAgent.Controls
 
         private Storyboard storyboard;
         private bool continueAnimation = true;
+        private bool settling;
         private Thickness[] iconsMargins = new Thickness[3];
 
         #endregion
@@ -56,6 +57,9 @@ namespace SecureEraseDropAgent.Controls
         private void StartAnimation()
         {
             continueAnimation = true;
+            // A running settle animation starts the next cycle itself when it completes.
+            if (settling)
+                return;
 
             // Background priority runs after pending layout, so gridTrimming.ActualHeight is
             // measured by the time it is read.
@@ -125,6 +129,7 @@ namespace SecureEraseDropAgent.Controls
                     ta3.FillBehavior = FillBehavior.Stop;
                     storyboard2.Children.Add(ta3);
                     storyboard2.Completed += storyboard2_Completed;
+                    settling = true;
                     storyboard2.Begin(this, true);
                 }
             }
@@ -134,6 +139,7 @@ namespace SecureEraseDropAgent.Controls
         {
             // These match the values storyboard2 ended on, so there is no jump when its Stop fill
             // behaviour drops back to the base values.
+            settling = false;
             iconFile1.Margin = iconsMargins[0];
             iconFile2.Margin = iconsMargins[1];
             iconFile3.Margin = iconsMargins[2];

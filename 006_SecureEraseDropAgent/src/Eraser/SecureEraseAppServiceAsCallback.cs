@@ -140,6 +140,7 @@ namespace SecureEraseDropAgent.Eraser
             if (client != null)
             {
                 App.Log("SendRegisterWindow Created");
+                var previousClient = ChanelInstance;
                 ChanelInstance = client;
                 ChanelInstance.InnerChannel.Faulted += InnerChannel_Faulted;
                 // The binding's receive timeout sets when registration is repeated; see
@@ -148,8 +149,22 @@ namespace SecureEraseDropAgent.Eraser
                 SetReconnectTimer();
 
                 App.Log("SendRegisterWindow RegisterWindow start");
-                var registered = client.RegisterWindow();
-                App.Log("SendRegisterWindow RegisterWindow end, result is " + registered);
+                try
+                {
+                    var registered = client.RegisterWindow();
+                    App.Log("SendRegisterWindow RegisterWindow end, result is " + registered);
+                }
+                catch (Exception ex)
+                {
+                    App.Log(ex.ToString());
+                }
+                // The old channel is released once the service holds the new one, so no callback
+                // is sent to a closed channel in between.
+                if (previousClient != null)
+                {
+                    previousClient.InnerChannel.Faulted -= InnerChannel_Faulted;
+                    previousClient.Abort();
+                }
             }
             else
             {
@@ -173,7 +188,9 @@ namespace SecureEraseDropAgent.Eraser
             // Fires once, because a period of -1 ms disables repeating. It fires at 90% of the
             // receive timeout, so a 10-minute timeout re-registers after 9 minutes. Each call
             // replaces the stored timer reference.
-            reconnectTimer = new Timer(obj => SendRegisterWindow(), null, TimeSpan.FromMinutes(CurrentReceiveTimeout.TotalMinutes * 0.9), TimeSpan.FromMilliseconds(-1));
+            var previousTimer = Interlocked.Exchange(ref reconnectTimer, new Timer(obj => SendRegisterWindow(), null, TimeSpan.FromMinutes(CurrentReceiveTimeout.TotalMinutes * 0.9), TimeSpan.FromMilliseconds(-1)));
+            if (previousTimer != null)
+                previousTimer.Dispose();
         }
 
         /// <summary>

@@ -74,7 +74,14 @@ namespace SecureEraseDropAgent
             // gives 13.5 s. The field keeps the timer reachable, and each call replaces it.
             reconnectTimer = new Timer(obj =>
             {
-                SendRegisterWindow();
+                try
+                {
+                    SendRegisterWindow();
+                }
+                catch (Exception ex)
+                {
+                    App.Log("HotKeyService SendRegisterWindow() failed: " + ex.Message);
+                }
             }, null, TimeSpan.FromMinutes(CurrentReceiveTimeout.TotalMinutes * 0.9), TimeSpan.FromMilliseconds(-1));
         }
 

@@ -87,7 +87,14 @@ namespace SecureEraseDropAgent
             // the stored timer.
             reconnectTimer = new Timer(obj =>
             {
-                SendRegisterWindow();
+                try
+                {
+                    SendRegisterWindow();
+                }
+                catch (Exception ex)
+                {
+                    App.Log("MouseHotZoneService SendRegisterWindow() failed: " + ex.Message);
+                }
             }, null, TimeSpan.FromMinutes(CurrentReceiveTimeout.TotalMinutes * 0.9), TimeSpan.FromMilliseconds(-1));
         }
 

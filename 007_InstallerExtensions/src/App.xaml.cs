@@ -59,7 +59,7 @@ public partial class App {
 	/// </summary>
 	private static Stream? GetResourceStream(string resourcePath) {
 		try {
-			System.Windows.Resources.StreamResourceInfo? streamResource = GetResourceStream(new Uri(resourcePath));
+			System.Windows.Resources.StreamResourceInfo? streamResource = GetResourceStream(new Uri(resourcePath, UriKind.RelativeOrAbsolute));
 
 			return streamResource?.Stream;
 		}

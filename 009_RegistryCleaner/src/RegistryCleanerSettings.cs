@@ -101,7 +101,7 @@ namespace RegistryCleaner
       {
          get
          {
-            if (string.IsNullOrEmpty(_backupFile))
+            if (string.IsNullOrEmpty(_backupFile) && !ReferenceEquals(this, Default))
             {
                // BackupFile starts as "" in the singleton, so this fallback returns "" again
                // instead of a file name.

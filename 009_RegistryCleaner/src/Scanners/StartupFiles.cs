@@ -81,13 +81,20 @@ namespace RegistryCleaner.Scanners{
         private bool ScanInvalidFiles(RegistryKey keyStartup) {
             if (keyStartup == null)
                 return false;
+            if (keyStartup.Name.EndsWith(@"\Shell Extensions\Approved", System.StringComparison.OrdinalIgnoreCase)) {
+                keyStartup.Close();
+                return true;
+            }
             bool retState = true;
             string[] valuesNames = keyStartup.GetValueNames();
             foreach (string valueName in valuesNames) {
                 RegistryScannerMasterClass.WaitWhilePause();
                 try {
-                    string path = keyStartup.GetValue(valueName) as string;
-                    // An empty or non-string value is reported at once, with no file check.
+                    object value = keyStartup.GetValue(valueName);
+                    if (value != null && !(value is string))
+                        continue;
+                    string path = value as string;
+                    // An empty value is reported at once, with no file check.
                     if (string.IsNullOrEmpty(path)) {
                         helpfulClass.AddNewRegKeyError(ScanersEnum.StartupFiles, ScanerValue, RegErrorTypes.NotExistingFile, keyStartup.ToString(), valueName, valueName);
                         continue;

@@ -1,10 +1,11 @@
 using Microsoft.Win32;
+using System;
 using System.Collections.Generic;
 using Common;
 
 namespace RegistryCleaner.Scanners{
     /// <summary>
-    /// Reports video device map values whose string data names a file that does not exist.
+    /// Reports video device map values whose string data names a registry key that does not exist.
     /// </summary>
     sealed class SystemDrivers : BaseScanner {
 		private static readonly string ScanerValue = @"Missing System Drivers";
@@ -46,13 +47,21 @@ namespace RegistryCleaner.Scanners{
                 PathChanged(keyDriver, valueName);
                 // Non-string and empty data is skipped without a report, unlike StartupFiles.
                 if (string.IsNullOrEmpty(path)) continue;
-                if (HelpfulClassBase.FileExists(path)) continue;
+                if (RegistryPathExists(path)) continue;
                 helpfulClass.AddNewRegKeyError(ScanersEnum.SystemDrivers, ScanerValue, RegErrorTypes.NotExistingFile, keyDriver.ToString(), valueName, valueName);
             }
             keyDriver.Close();
             // Always true once the key opened; per-value errors are not caught here and go up to
             // StartScaning.
             return true;
+        }
+
+        private static bool RegistryPathExists(string path) {
+            const string prefix = @"\Registry\Machine\";
+            if (!path.StartsWith(prefix, StringComparison.OrdinalIgnoreCase)) return true;
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(path.Substring(prefix.Length))) {
+                return key != null;
+            }
         }
     }
 }

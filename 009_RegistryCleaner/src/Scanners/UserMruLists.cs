@@ -53,7 +53,8 @@ namespace RegistryCleaner.Scanners{
                             PathChanged(keyMui, valueName);
 
                             // Any name containing .dll or .exe is kept without a file check.
-                            if (valueName.Contains(".dll")
+                            // Names with no backslash, such as MRU letters, are not file paths.
+                            if (valueName.Contains(".dll") || !valueName.Contains("\\")
                                 || valueName.Contains(".exe") || HelpfulClassBase.FileExists(valueName)) continue;
 
                             int lastIndex = valueName.LastIndexOf("\\", StringComparison.Ordinal);

@@ -32,9 +32,9 @@ namespace RegistryCleaner.Scanners{
             try {
                 Logger.Log(@"Started scaning "  + ScanerValue);
                 foreach (string path in ScanPaths) {
-                    // Paths are full key names from RegistryKey.Name, reopened here under
-                    // LocalMachine.
-                    RegistryKey keyAppEvent = Registry.LocalMachine.OpenSubKey(path);
+                    // Paths are full key names from RegistryKey.Name, reopened here through
+                    // the helper that resolves their hive.
+                    RegistryKey keyAppEvent = helpfulClass.OpenRegKey(path);
                     if(keyAppEvent == null) continue;
                     foreach (string subKeyName in keyAppEvent.GetSubKeyNames()) {
                         RegistryScannerMasterClass.WaitWhilePause();

@@ -34,6 +34,9 @@ namespace ReminderSystem
         [DllImport("user32.dll")]
         public static extern int GetWindowLong(IntPtr hWnd, int nIndex);
 
+        [DllImport("kernel32.dll")]
+        private static extern int GetCurrentThreadId();
+
         public static MainWindow Current
         {
             get { return current; }
@@ -50,7 +53,7 @@ namespace ReminderSystem
             // 5 is WH_CBT, a hook that is told about window activation on the given thread.
             hook = SetWindowsHookEx(5,
             cbtCallbackDelegate, (System.IntPtr)0,
-            System.Threading.Thread.CurrentThread.ManagedThreadId);
+            GetCurrentThreadId());
         }
 
 

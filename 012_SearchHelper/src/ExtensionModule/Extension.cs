@@ -135,14 +135,15 @@ namespace SearchHelper.ExtensionModule
         {
             if (ext != null)
             {
-                // These unregister steps start processes without waiting, so they may still be
-                // running when the files are deleted below.
+                // These unregister steps wait up to ten seconds for each process before the files are
+                // deleted below.
                 if (ext.IsBHO)
                 {
                     ////Regsvr32.exe /u 
                     try
                     {
                         var proc = Process.Start("Regsvr32.exe", "/u \"" + ext.Path + "\"");
+                        proc?.WaitForExit(10000);
                     }
                     catch { ; }
 
@@ -150,6 +151,7 @@ namespace SearchHelper.ExtensionModule
                     try
                     {
                         var proc = Process.Start(System.Environment.GetFolderPath(System.Environment.SpecialFolder.System) + "\\rundll32.exe", "\"" + ext.Path + "\"" + ",RunDLL32");
+                        proc?.WaitForExit(10000);
                     }
                     catch { ; }
 
@@ -157,6 +159,7 @@ namespace SearchHelper.ExtensionModule
                     try
                     {
                         var proc = Process.Start(System.Environment.GetFolderPath(System.Environment.SpecialFolder.System) + "\\rundll32.exe", "\"" + ext.Path + "\"" + ",RunDLL32");
+                        proc?.WaitForExit(10000);
                     }
                     catch { ; }
                 }

@@ -23,6 +23,15 @@ namespace SearchHelper
 			int nSize,
 			string lpFilename); //PathToIni
 
+		[DllImport("KERNEL32.DLL", EntryPoint = "GetPrivateProfileStringW", CallingConvention = CallingConvention.StdCall,
+			ExactSpelling = true, CharSet = CharSet.Unicode, SetLastError = true)]
+		private static extern int GetPrivateProfileString (string lpAppName,
+			string lpKeyName,
+			string lpDefault,
+			StringBuilder lpReturnString,
+			int nSize,
+			string lpFilename);
+
 		/// <summary>
 		/// Serializes the map to JSON and, unless convertToBase64 is false, wraps the UTF-8 bytes
 		/// of that JSON in Base64.
@@ -42,15 +51,15 @@ namespace SearchHelper
 		}
 		public static string GetIniValue (string filename, string section, string paramName)
 		{
-			// The buffer is 255 spaces, and the Win32 call fills it in place. The string is
-			// returned whole, so the value can carry a null terminator and trailing spaces.
-			string ret = new string(' ', 255);
+			// The buffer holds 255 characters, and the Win32 call fills it. Only the value up to
+			// the null terminator is returned.
+			StringBuilder ret = new StringBuilder(255);
 
 			// The returned character count goes unused, and an empty string is passed as the
 			// default for a missing key.
 			int i = GetPrivateProfileString (section, paramName, "", ret, 255, filename);
 
-			return ret;
+			return ret.ToString();
 		}
 		/// <summary>
 		/// Adds up the lengths of all files under the folder by recursion. A subfolder that throws

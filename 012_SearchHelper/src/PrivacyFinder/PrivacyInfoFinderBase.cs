@@ -154,7 +154,7 @@ namespace SearchHelper.PrivacyFinder
                     Parent.UpdateDeleteAllFindersStatus();
                     Parent.SetterFromChild = false;
                 }
-                RaisePropertyChanged("Delete"); // for checkboack editor
+                RaisePropertyChanged("FullDelete"); // for checkboack editor
                 RaisePropertyChanged("SafetyLevel"); // for safety image
             }
         }

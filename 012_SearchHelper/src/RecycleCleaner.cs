@@ -138,8 +138,8 @@ namespace SearchHelper
 
 			foreach (var item in GetAllRecyclers()) {
 				foreach (var file in SearchUtilities.Search (item, "*", false)) {
-					// Only files that FileIONative.IsFileLocked reports as locked are added.
-					if(FileIONative.IsFileLocked (file)) {
+					// Only files that FileIONative.IsFileLocked reports as not locked are added.
+					if(!FileIONative.IsFileLocked (file)) {
 						results.Add (file);
 					}
 				}

@@ -140,12 +140,13 @@ public class SpecificPaths
                             GetProfilesDirectory(stringBuilder, ref lpcchSize);
                             GetProfilesDirectory(stringBuilder, ref lpcchSize);
                             string[] directories = Directory.GetDirectories(stringBuilder.ToString());
-                            _allUsers = new List<string>();
+                            List<string> users = new List<string>();
                             string[] array = directories;
                             foreach (string path in array)
                             {
-                                _allUsers.Add(Path.GetFileName(path));
+                                users.Add(Path.GetFileName(path));
                             }
+                            _allUsers = users;
                         }
                         catch
                         {
@@ -155,12 +156,13 @@ public class SpecificPaths
                             string text = SafeGetEnvironmentFolderPath(Environment.SpecialFolder.ApplicationData);
                             int num = text.IndexOf("\\", 4);
                             string[] directories2 = Directory.GetDirectories(text.Substring(0, num));
-                            _allUsers = new List<string>();
+                            List<string> users = new List<string>();
                             string[] array = directories2;
                             foreach (string path2 in array)
                             {
-                                _allUsers.Add(Path.GetFileName(path2));
+                                users.Add(Path.GetFileName(path2));
                             }
+                            _allUsers = users;
                         }
                     }
                 }
@@ -396,9 +398,9 @@ public class SpecificPaths
                 return "*";
         }
         string text = strSpPath.Replace("||", "");
-        // Both operands test the same "||", so any wrapped token reads the User-scope variable and
-        // an unwrapped name reads the Process-scope one.
-        string environmentVariable = Environment.GetEnvironmentVariable(target: (!strSpPath.Contains("||") && !strSpPath.Contains("||")) ? EnvironmentVariableTarget.Process : EnvironmentVariableTarget.User, variable: text);
+        // Both operands test the same "||", so any wrapped token reads the User-scope variable first,
+        // falling back to the Process scope, and an unwrapped name reads the Process-scope one.
+        string environmentVariable = Environment.GetEnvironmentVariable(target: (!strSpPath.Contains("||") && !strSpPath.Contains("||")) ? EnvironmentVariableTarget.Process : EnvironmentVariableTarget.User, variable: text) ?? Environment.GetEnvironmentVariable(text);
         // A variable that is not set yields "", which makes GetFullPath return "".
         if (environmentVariable == null)
         {

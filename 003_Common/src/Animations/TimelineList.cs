@@ -109,8 +109,8 @@ namespace Common.Animations
                 do
                 {
                     comparand = impl;
-                    EventHandler value2 = (EventHandler)System.Delegate.Combine(comparand, value);
-                    impl = System.Threading.Interlocked.CompareExchange(ref onCompleted, value2, comparand);
+                    EventHandler combined = (EventHandler)System.Delegate.Combine(comparand, value);
+                    impl = System.Threading.Interlocked.CompareExchange(ref onCompleted, combined, comparand);
                 }
                 while ((object)impl != (object)comparand);
             }
@@ -123,8 +123,8 @@ namespace Common.Animations
                 do
                 {
                     comparand = impl;
-                    EventHandler value2 = (EventHandler)System.Delegate.Remove(comparand, value);
-                    impl = System.Threading.Interlocked.CompareExchange(ref onCompleted, value2, comparand);
+                    EventHandler remaining = (EventHandler)System.Delegate.Remove(comparand, value);
+                    impl = System.Threading.Interlocked.CompareExchange(ref onCompleted, remaining, comparand);
                 }
                 while ((object)impl != (object)comparand);
             }

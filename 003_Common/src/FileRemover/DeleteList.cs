@@ -105,10 +105,10 @@ namespace Common.FileRemover
 
         public static bool FindRFileInRecycleBin(string FileName)
         {
-            var str = @"\$R";
+            var pattern = @"\$R";
             // The pattern "\$R" matches a literal "$R" anywhere in the name, not only at the start
             // of a segment.
-            if (Regex.Match(FileName, str).Success) return true;
+            if (Regex.Match(FileName, pattern).Success) return true;
             return false;
         }
 
@@ -142,12 +142,12 @@ namespace Common.FileRemover
                     {
                         var target = @"S-\d-\d-\d*-\d*-\d*-\d*";
                         var replacement = @"\$R";
-                        var path2 = path;
-                        path2 = Regex.Replace(path2, target, replacement);
-                        path2 = path2.Replace(@"\$RRecycle.Bin", @"\$Recycle.Bin");
-                        if (path2.IsDirectoryItem())
+                        var rewrittenPath = path;
+                        rewrittenPath = Regex.Replace(rewrittenPath, target, replacement);
+                        rewrittenPath = rewrittenPath.Replace(@"\$RRecycle.Bin", @"\$Recycle.Bin");
+                        if (rewrittenPath.IsDirectoryItem())
                         {
-                            directory = new DirectoryInfo(path2);
+                            directory = new DirectoryInfo(rewrittenPath);
 
                             if (directory.IsValid())
                             {
@@ -164,7 +164,7 @@ namespace Common.FileRemover
                         }
                         else
                         {
-                            var info = new FileInfo(path2);
+                            var info = new FileInfo(rewrittenPath);
                             if (info.IsValid())
                                 size = info.GetLength();
                         }
@@ -278,9 +278,9 @@ namespace Common.FileRemover
 
                 if (!delete)
                 {
-                    foreach (var dir in DeleteListInfo.ForbiddenFiles)
+                    foreach (var forbiddenFile in DeleteListInfo.ForbiddenFiles)
                     {
-                        if (string.Compare(this[i], dir, true) == 0)
+                        if (string.Compare(this[i], forbiddenFile, true) == 0)
                         {
                             Forbidden.Add(this[i]);
                             RemoveAt(i);
@@ -398,9 +398,9 @@ namespace Common.FileRemover
 
                 if (!delete)
                 {
-                    foreach (var dir in DeleteListInfo.ForbiddenFiles)
+                    foreach (var forbiddenFile in DeleteListInfo.ForbiddenFiles)
                     {
-                        if (string.Compare(this[i], dir, true) == 0)
+                        if (string.Compare(this[i], forbiddenFile, true) == 0)
                         {
                             Forbidden.Add(this[i]);
                             RemoveAt(i);

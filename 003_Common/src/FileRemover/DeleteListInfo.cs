@@ -82,7 +82,7 @@ namespace Common.FileRemover {
             // Sorting by length puts each ancestor path before any path it contains, e.g. "c:\"
             // (3) before "c:\windows" (10). The comparison does not order paths of equal length,
             // and List.Sort is not stable, so those keep no fixed order.
-            Comparison<string> comparison = (item1, item2) => item1.Length - item2.Length;
+            Comparison<string> comparison = (first, second) => first.Length - second.Length;
             ForbiddenDirectories.Sort(comparison);
             ForbiddenDirectoriesToDeleteIn.Sort(comparison);
             ForbiddenFiles.Sort(comparison);

@@ -33,13 +33,13 @@ namespace Common
             String info,
             ScanersEnum se,
             RegErrorTypes error,
-            String str,
-            String str2,
+            String baseKey,
+            String subKey,
             String valueName,
             ErrorPriority ep = ErrorPriority.SafelyForRemove)
         {
-            base.AddResult(path, param, value, info, se, error, str, str2, valueName, ep);
-            var registryError = new RegistryError(se, error, str, str2, valueName, ep);
+            base.AddResult(path, param, value, info, se, error, baseKey, subKey, valueName, ep);
+            var registryError = new RegistryError(se, error, baseKey, subKey, valueName, ep);
             System.Action add = () =>
             {
                 var leaf = new RegInfo(path, 1, path, param, value, registryError, true) { EnableParent = true, Size = 1 };

@@ -255,8 +255,8 @@ namespace Common
             String info,
             ScanersEnum se,
             RegErrorTypes error,
-            String str,
-            String str2,
+            String baseKey,
+            String subKey,
             String valueName,
             ErrorPriority ep = ErrorPriority.SafelyForRemove)
         {

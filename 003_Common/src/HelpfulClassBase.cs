@@ -260,8 +260,7 @@ namespace Common
             String valueName,
             ErrorPriority ep = ErrorPriority.SafelyForRemove)
         {
-            var tempCountError = CountError;
-            CountError = tempCountError + 1;
+            CountError++;
         }
 
         public String ExtractUnicodeStringFromBinary(object keyObj)

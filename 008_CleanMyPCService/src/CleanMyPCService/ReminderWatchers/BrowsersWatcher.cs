@@ -158,18 +158,18 @@ namespace CleanMyPCService.ReminderWatchers
 		/// Compares only the common leading segments, so "C:\A" matches "C:\A\B". One path being a
 		/// prefix of the other counts as the same location.
 		/// </summary>
-		bool CompareLocations(string path1, string path2)
+		bool CompareLocations(string installLocation, string processLocation)
 		{
-			string[] parts1 = NormalizePath(path1).Split('\\');
-			string[] parts2 = NormalizePath(path2).Split('\\');
+			string[] installParts = NormalizePath(installLocation).Split('\\');
+			string[] processParts = NormalizePath(processLocation).Split('\\');
 
-			for (int i = 0; i < Math.Min(parts1.Length, parts2.Length); i++)
+			for (int i = 0; i < Math.Min(installParts.Length, processParts.Length); i++)
 			{
-				if (parts1.Length > i)
+				if (installParts.Length > i)
 				{
-					if (parts2.Length > i)
+					if (processParts.Length > i)
 					{
-						if (parts1[i] != parts2[i])
+						if (installParts[i] != processParts[i])
 							return false;
 					}
 				}

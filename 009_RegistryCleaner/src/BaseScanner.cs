@@ -30,12 +30,12 @@ namespace RegistryCleaner
             {
                 // 11 is the length of "HKEY_USERS\"; e.g. "HKEY_USERS\S-1-5-18\Software" gives
                 // "S-1-5-18".
-                string str = key.Substring(11, key.Length - 11);
-                int i = str.IndexOf('\\');
+                string remainder = key.Substring(11, key.Length - 11);
+                int i = remainder.IndexOf('\\');
                 if (i >= 0)
-                    retval = str.Substring(0, i);
-                else if (str.Length > 0)
-                    retval = str;
+                    retval = remainder.Substring(0, i);
+                else if (remainder.Length > 0)
+                    retval = remainder;
             }
 
             return retval;

@@ -110,10 +110,10 @@ namespace RegistryCleaner
             Console.WriteLine(e);
          }
          // The handler is copied first so one that is removed meanwhile is not called as null.
-         var temp = ScaningCompited;
-         if (temp != null)
+         var handler = ScaningCompited;
+         if (handler != null)
          {
-            temp(count);
+            handler(count);
          }
       }
    }

@@ -444,12 +444,12 @@ namespace CleanMyPC.ViewModel
 				{
 					Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, (ThreadStart)delegate
 					{
-						ResultInfo item2 = new ResultInfo(fileName, 1, new FileInfo(fileName).Length)
+						ResultInfo fileItem = new ResultInfo(fileName, 1, new FileInfo(fileName).Length)
 						{
 							Icon = IconHelper.GetIcon(fileName, true, IconSize.Small, FolderType.File),
 							Delete = !InProgress
 						};
-						AddItem(item2);
+						AddItem(fileItem);
 					});
 				}
 			}
@@ -551,14 +551,14 @@ namespace CleanMyPC.ViewModel
 			// resets the flag.
 			if (!isSelectionDialogInitialized)
 			{
-				string text = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\pics";
+				string startFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\pics";
 				if (currentFolderBrowserDialog is Dialogs.FolderBrowserDialog)
 				{
-					((Dialogs.FolderBrowserDialog)currentFolderBrowserDialog).SelectedPath = text;
+					((Dialogs.FolderBrowserDialog)currentFolderBrowserDialog).SelectedPath = startFolder;
 				}
 				else if (currentFolderBrowserDialog is FolderBrowserDialog)
 				{
-					((FolderBrowserDialog)currentFolderBrowserDialog).SelectedPath = text;
+					((FolderBrowserDialog)currentFolderBrowserDialog).SelectedPath = startFolder;
 				}
 			}
 			DialogResult result = DialogResult.None;
@@ -578,14 +578,14 @@ namespace CleanMyPC.ViewModel
 			{
 				return;
 			}
-			string text2 = (currentFolderBrowserDialog.GetType().GetProperty("SelectedPath")?.GetValue(currentFolderBrowserDialog, null) as string);
+			string selectedPath = (currentFolderBrowserDialog.GetType().GetProperty("SelectedPath")?.GetValue(currentFolderBrowserDialog, null) as string);
 			DirectoryInfo info = null;
 			FileInfo[] files = null;
-			if (IsFolderEnableToRemove(text2, true))
+			if (IsFolderEnableToRemove(selectedPath, true))
 			{
 				try
 				{
-					info = new DirectoryInfo(text2);
+					info = new DirectoryInfo(selectedPath);
 					files = info.GetFiles();
 				}
 				catch
@@ -593,7 +593,7 @@ namespace CleanMyPC.ViewModel
 					// Listing the folder failed, most likely from lack of rights; the message
 					// offers an admin restart and the folder dialog again. Progress is ended
 					// because IsFolderEnableToRemove already began it.
-					ShowAccessFailMessage(text2, true, showAddFilesDialog: false);
+					ShowAccessFailMessage(selectedPath, true, showAddFilesDialog: false);
 					if (Application.Current != null)
 					{
 						Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, (ThreadStart)EndProgress);
@@ -601,7 +601,7 @@ namespace CleanMyPC.ViewModel
 					return;
 				}
 				SetMainView();
-				ManualAddDirs(text2, info, files);
+				ManualAddDirs(selectedPath, info, files);
 			}
 			isSelectionDialogInitialized = true;
 		}
@@ -774,8 +774,8 @@ namespace CleanMyPC.ViewModel
 			long num = cleanedSizeHelper.ReportFinished(cuttedExpectation: false);
 			CommonContent.ProgressValue = 100.0;
 			AnalyticsTracker.Current.SendEvent(ScreensAnalytics.ShredderView, CategoryAnalytics.ShredderUsage, ActionAnalytics.ShredderFilesCleaned, "FilesCount", deleteCount);
-			long num2 = Convert.ToInt64(cleanedSizeHelper.cleanedSize / 1048576.0);
-			AnalyticsTracker.Current.SendEvent(ScreensAnalytics.ShredderView, CategoryAnalytics.ShredderUsage, ActionAnalytics.ShredderFilesCleaned, "FilesMBCount", num2);
+			long cleanedMegabytes = Convert.ToInt64(cleanedSizeHelper.cleanedSize / 1048576.0);
+			AnalyticsTracker.Current.SendEvent(ScreensAnalytics.ShredderView, CategoryAnalytics.ShredderUsage, ActionAnalytics.ShredderFilesCleaned, "FilesMBCount", cleanedMegabytes);
 			AnalyticsTracker.Current.SendEvent(ScreensAnalytics.ShredderView, CategoryAnalytics.ShredderUsage, ActionAnalytics.ShredderFilesCleaned, "ShreddingLevel", UserSettings.Current.AdvancedSecureEraseLevel);
 			if (unsuccessful != null && unsuccessful.Count > 0)
 			{
@@ -954,33 +954,33 @@ namespace CleanMyPC.ViewModel
 			// updates; every touch of bound state from this thread goes through Dispatcher.Invoke.
 			removeThread = new Thread((ThreadStart)delegate
 			{
-				foreach (string item2 in new List<string>(toDelete.Keys))
+				foreach (string filePath in new List<string>(toDelete.Keys))
 				{
 					// Items inside the application's own folder are refused here on the worker
 					// thread, after the size check. The list is copied first because entries are
 					// removed from the dictionary while looping over the keys.
-					if (item2.ToLower().Contains(AppDomain.CurrentDomain.BaseDirectory.ToLower()))
+					if (filePath.ToLower().Contains(AppDomain.CurrentDomain.BaseDirectory.ToLower()))
 					{
-						ShowFailMessage(item2, false);
-						toDelete.Remove(item2);
+						ShowFailMessage(filePath, false);
+						toDelete.Remove(filePath);
 					}
 				}
-				int num;
+				int eraseLevel;
 				try
 				{
 					// The stored level is cast to FullFileRemover.Method below, so anything
 					// outside 1 to 4, or a failed read, falls back to level 1.
-					num = UserSettings.Current.AdvancedSecureEraseLevel;
-					if (num < 1 || num > 4)
+					eraseLevel = UserSettings.Current.AdvancedSecureEraseLevel;
+					if (eraseLevel < 1 || eraseLevel > 4)
 					{
-						num = 1;
+						eraseLevel = 1;
 					}
 				}
 				catch
 				{
-					num = 1;
+					eraseLevel = 1;
 				}
-				double num2 = 0.0;
+				double progressBase = 0.0;
 				foreach (KeyValuePair<string, long> item3 in toDelete)
 				{
 					// Checked before each item only; an item already being shredded runs to its
@@ -1007,7 +1007,7 @@ namespace CleanMyPC.ViewModel
 										// share of the whole bar and added to the shares already
 										// finished. With 4 items and p = 40 on the second item: 25
 										// + 40 / 4 = 35.
-										CommonContent.ProgressValue = num2 + p / (double)toDelete.Count;
+										CommonContent.ProgressValue = progressBase + p / (double)toDelete.Count;
 									}
 								}, progress);
 							}
@@ -1015,7 +1015,7 @@ namespace CleanMyPC.ViewModel
 						remover.FilePath = item3.Key;
 						try
 						{
-							if (remover.StartShredder((FullFileRemover.Method)num))
+							if (remover.StartShredder((FullFileRemover.Method)eraseLevel))
 							{
 								cleanedSizeHelper.ReportCleanned(item3.Value);
 							}
@@ -1040,7 +1040,7 @@ namespace CleanMyPC.ViewModel
 					// The base offset grows by an equal share per item whatever its size or
 					// outcome, including items the size limit skipped. With 4 items each step adds
 					// 25, so the third item's progress runs from 50 to 75.
-					num2 += 100.0 / (double)toDelete.Count;
+					progressBase += 100.0 / (double)toDelete.Count;
 				}
 				// deleteCount starts as the number of checked items and ends as the number erased,
 				// which is what the "FilesCount" event reports. Items dropped by the folder check

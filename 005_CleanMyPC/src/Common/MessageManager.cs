@@ -59,13 +59,13 @@ namespace CleanMyPC.Common
                 case MessageTypes.Message:
                 case MessageTypes.YouNeedSelect:
                 case MessageTypes.PleaseSelectCheckbox:
-                    string str = ((App)Application.Current).Locale.PleaseSelectCheckbox;
-                    string str1 = " ";
+                    string selectPrompt = ((App)Application.Current).Locale.PleaseSelectCheckbox;
+                    string separator = " ";
                     // Only the first argument is used, lower-cased. Extra arguments are ignored.
                     // With no arguments the text ends as the prompt, a space and a period, e.g. "X
                     // ." with the blank before the dot.
-                    string str2 = (args != null && args.Length > 0 ? args[0].ToLower() : string.Empty);
-                    customMessageWindow = new CustomMessageWindow(string.Concat(str, str1, str2, "."), UserSettings.Current.ProgramName, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                    string firstArgument = (args != null && args.Length > 0 ? args[0].ToLower() : string.Empty);
+                    customMessageWindow = new CustomMessageWindow(string.Concat(selectPrompt, separator, firstArgument, "."), UserSettings.Current.ProgramName, MessageBoxButton.OK, MessageBoxImage.Asterisk);
 
                     nullable = new bool?(false);
                     flag = true;
@@ -125,8 +125,8 @@ namespace CleanMyPC.Common
                 case MessageTypes.Error:
                     // All arguments are appended, each preceded by a space. For example, args
                     // {"a","b"} gives the locale text followed by " a b".
-                    string str5 = (args != null && args.Length > 0 ? " " + string.Join(" ", args) : string.Empty);
-                    customMessageWindow = new CustomMessageWindow(string.Concat(((App)Application.Current).Locale.SomeItemsWasNotDeleted, str5), UserSettings.Current.ProgramName, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                    string failedItems = (args != null && args.Length > 0 ? " " + string.Join(" ", args) : string.Empty);
+                    customMessageWindow = new CustomMessageWindow(string.Concat(((App)Application.Current).Locale.SomeItemsWasNotDeleted, failedItems), UserSettings.Current.ProgramName, MessageBoxButton.OK, MessageBoxImage.Asterisk);
 
                     nullable = new bool?(false);
                     flag = true;
@@ -183,10 +183,10 @@ namespace CleanMyPC.Common
                     // A plain text replace of "{0}" is used instead of string.Format. Other braces
                     // in the localized text or in a file path therefore cannot raise a format
                     // error. Only the first argument is inserted.
-                    string str3 = "{0}";
+                    string placeholder = "{0}";
                     string[] strArrays = args;
                     // OKCancel with flag false: the caller gets true only for OK.
-                    customMessageWindow = new CustomMessageWindow(updateErrorCouldNotReplaceFile.Replace(str3, (strArrays != null && strArrays.Length > 0 ? strArrays[0] : string.Empty)), UserSettings.Current.ProgramName, MessageBoxButton.OKCancel, MessageBoxImage.Exclamation);
+                    customMessageWindow = new CustomMessageWindow(updateErrorCouldNotReplaceFile.Replace(placeholder, (strArrays != null && strArrays.Length > 0 ? strArrays[0] : string.Empty)), UserSettings.Current.ProgramName, MessageBoxButton.OKCancel, MessageBoxImage.Exclamation);
                     break;
                 case MessageTypes.Disconnected:
                 case MessageTypes.ThereIsNoInternet:
@@ -223,13 +223,13 @@ namespace CleanMyPC.Common
                 case MessageTypes.ItemDontDeleteTrusted:
                     // Arguments are joined with ", " into the single placeholder of the localized
                     // text. The trailing Close argument supplies the button label.
-                    string str6 = (args != null && args.Length > 0 ? string.Join(", ", args) : string.Empty);
-                    customMessageWindow = new CustomMessageWindow(string.Format(App.CurrentApp.Locale.YouCannotDelete, str6), "CleanMyPC", MessageBoxButton.OK, MessageBoxImage.Asterisk, App.CurrentApp.Locale.Close);
+                    string restrictedItems = (args != null && args.Length > 0 ? string.Join(", ", args) : string.Empty);
+                    customMessageWindow = new CustomMessageWindow(string.Format(App.CurrentApp.Locale.YouCannotDelete, restrictedItems), "CleanMyPC", MessageBoxButton.OK, MessageBoxImage.Asterisk, App.CurrentApp.Locale.Close);
                     break;
                 case MessageTypes.GoAdmin:
                 case MessageTypes.ItemDontDeleteAccess:
-                    string str7 = (args != null && args.Length > 0 ? string.Join(", ", args) : string.Empty);
-                    customMessageWindow = new CustomMessageWindow(string.Format(App.CurrentApp.Locale.YouCannotDeleteAccessDenied, str7), "CleanMyPC", MessageBoxButton.OK, MessageBoxImage.Asterisk, App.CurrentApp.Locale.Close);
+                    string deniedItems = (args != null && args.Length > 0 ? string.Join(", ", args) : string.Empty);
+                    customMessageWindow = new CustomMessageWindow(string.Format(App.CurrentApp.Locale.YouCannotDeleteAccessDenied, deniedItems), "CleanMyPC", MessageBoxButton.OK, MessageBoxImage.Asterisk, App.CurrentApp.Locale.Close);
                     break;
                 case MessageTypes.AskSectorErase:
                     customMessageWindow = new CustomMessageWindow(App.CurrentApp.Locale.ItemsWillBeErasedWithoutMaximalSecurity, "CleanMyPC", MessageBoxButton.YesNo, MessageBoxImage.Question);
@@ -287,9 +287,9 @@ namespace CleanMyPC.Common
                     customMessageWindow = new CustomMessageWindow(string.Format(App.CurrentApp.Locale.CouldNotEnableHibernation, new object[0]), "CleanMyPC", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                     break;
                 case MessageTypes.LoadSettings:
-                    string str4 = ((App)Application.Current).Locale.LoadSettings;
+                    string loadSettingsText = ((App)Application.Current).Locale.LoadSettings;
                     string[] strArrays1 = args;
-                    customMessageWindow = new CustomMessageWindow(string.Concat(str4, (strArrays1 != null && strArrays1.Length > 0 ? " " + string.Join(" ", strArrays1) : string.Empty)), UserSettings.Current.ProgramName, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                    customMessageWindow = new CustomMessageWindow(string.Concat(loadSettingsText, (strArrays1 != null && strArrays1.Length > 0 ? " " + string.Join(" ", strArrays1) : string.Empty)), UserSettings.Current.ProgramName, MessageBoxButton.OK, MessageBoxImage.Asterisk);
 
                     nullable = new bool?(false);
                     flag = true;
@@ -354,7 +354,7 @@ namespace CleanMyPC.Common
                 // flag false keeps the answer.
                 if (flag)
                 {
-                    Nullable<bool> flag1 = customMessageWindow.ShowDialog();
+                    customMessageWindow.ShowDialog();
                 }
                 else
                 {
@@ -363,13 +363,11 @@ namespace CleanMyPC.Common
             }
             
             Nullable<bool> nullable1 = nullable;
-            bool flag2 = true;
             // Logs the same boolean that is returned, computed from the same nullable.
-            Logger.Log(string.Concat("[MessageManager][ShowMessage]: ", messageType.ToString(), " Result = ", (nullable1.GetValueOrDefault() == flag2 & nullable1.HasValue).ToString()));
+            Logger.Log(string.Concat("[MessageManager][ShowMessage]: ", messageType.ToString(), " Result = ", (nullable1.GetValueOrDefault() == true & nullable1.HasValue).ToString()));
 
             nullable1 = nullable;
-            flag2 = true;
-            return (nullable1.GetValueOrDefault() == flag2 & nullable1.HasValue);
+            return (nullable1.GetValueOrDefault() == true & nullable1.HasValue);
         }
 
         /// <summary>

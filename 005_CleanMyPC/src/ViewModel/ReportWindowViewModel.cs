@@ -793,7 +793,7 @@ namespace CleanMyPC.ViewModel
 				}
 				if (fileInfo.Length > 5.0 * Math.Pow(1024.0, 2.0))
 				{
-					bool? flag2 = new DMMessageBox(string.Format(App.CurrentApp.Locale.Error_FileIssue_Large, name), string.Empty, MessageBoxButton.OK, MessageBoxImage.Exclamation)
+					new DMMessageBox(string.Format(App.CurrentApp.Locale.Error_FileIssue_Large, name), string.Empty, MessageBoxButton.OK, MessageBoxImage.Exclamation)
 					{
 						YesButtonText = App.CurrentApp.Locale.ButtonTitle_OK
 					}.ShowDialog();
@@ -837,24 +837,24 @@ namespace CleanMyPC.ViewModel
 		private void CompressFolder(string path, ZipOutputStream zipStream, int folderOffset)
 		{
 			string[] files = Directory.GetFiles(path);
-			foreach (string text in files)
+			foreach (string filePath in files)
 			{
-				FileInfo fileInfo = new FileInfo(text);
-				ZipEntry zipEntry = new ZipEntry(ZipEntry.CleanName(text.Substring(folderOffset)));
+				FileInfo fileInfo = new FileInfo(filePath);
+				ZipEntry zipEntry = new ZipEntry(ZipEntry.CleanName(filePath.Substring(folderOffset)));
 				zipEntry.DateTime = fileInfo.LastWriteTime;
 				zipEntry.Size = fileInfo.Length;
 				zipStream.PutNextEntry(zipEntry);
 				byte[] buffer = new byte[4096];
-				using (FileStream source = File.OpenRead(text))
+				using (FileStream source = File.OpenRead(filePath))
 				{
 					StreamUtils.Copy(source, zipStream, buffer);
 				}
 				zipStream.CloseEntry();
 			}
 			string[] directories = Directory.GetDirectories(path);
-			foreach (string path2 in directories)
+			foreach (string subfolder in directories)
 			{
-				CompressFolder(path2, zipStream, folderOffset);
+				CompressFolder(subfolder, zipStream, folderOffset);
 			}
 		}
 
@@ -1235,14 +1235,14 @@ namespace CleanMyPC.ViewModel
 			// (Continue) drops every missing file and goes on.
 			if (AttachedFiles.Any((AttachedFile af) => !File.Exists(af.FilePath)))
 			{
-				string text = Path.GetFileName(AttachedFiles.First((AttachedFile af) => !File.Exists(af.FilePath)).FilePath);
-				DMMessageBox obj2 = new DMMessageBox(string.Format(App.CurrentApp.Locale.Error_FileIssue_Deleted, text), string.Empty, MessageBoxButton.YesNo, MessageBoxImage.Exclamation)
+				string missingFileName = Path.GetFileName(AttachedFiles.First((AttachedFile af) => !File.Exists(af.FilePath)).FilePath);
+				DMMessageBox messageBox = new DMMessageBox(string.Format(App.CurrentApp.Locale.Error_FileIssue_Deleted, missingFileName), string.Empty, MessageBoxButton.YesNo, MessageBoxImage.Exclamation)
 				{
 					YesButtonText = App.CurrentApp.Locale.ButtonTitle_Stop,
 					NoButtonText = App.CurrentApp.Locale.ButtonTitle_Continue
 				};
-				bool? flag = obj2.ShowDialog();
-				if (obj2.Result == MessageBoxResult.Yes)
+				messageBox.ShowDialog();
+				if (messageBox.Result == MessageBoxResult.Yes)
 				{
 					return;
 				}
@@ -1257,8 +1257,8 @@ namespace CleanMyPC.ViewModel
 			// sent and the user has to remove it.
 			if (AttachedFiles.Any((AttachedFile af) => new FileInfo(af.FilePath).Length > 5.0 * Math.Pow(1024.0, 2.0)))
 			{
-				string text2 = Path.GetFileName(AttachedFiles.First((AttachedFile af) => new FileInfo(af.FilePath).Length > 5.0 * Math.Pow(1024.0, 2.0)).FilePath);
-				bool? flag2 = new DMMessageBox(string.Format(App.CurrentApp.Locale.Error_FileIssue_Large, text2), string.Empty, MessageBoxButton.OK, MessageBoxImage.Exclamation)
+				string oversizedFileName = Path.GetFileName(AttachedFiles.First((AttachedFile af) => new FileInfo(af.FilePath).Length > 5.0 * Math.Pow(1024.0, 2.0)).FilePath);
+				new DMMessageBox(string.Format(App.CurrentApp.Locale.Error_FileIssue_Large, oversizedFileName), string.Empty, MessageBoxButton.OK, MessageBoxImage.Exclamation)
 				{
 					YesButtonText = App.CurrentApp.Locale.ButtonTitle_Stop
 				}.ShowDialog();
@@ -1286,7 +1286,7 @@ namespace CleanMyPC.ViewModel
 						// A failed send shows the disconnected message and closes this window
 						// before the failure path runs, so the failure path's own dialog may show
 						// after the window is closed.
-						object obj3 = System.Windows.Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new ThreadStart(ShowDisconnectedMessage));
+						System.Windows.Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new ThreadStart(ShowDisconnectedMessage));
 					}
 					FeedbackFrameworkOnSendReportCompleted(this, new SendFeedbackCompletedEventArgs(false));
 				}

@@ -42,28 +42,28 @@ namespace CleanMyPC.Converters
 
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            double value1;
+            double numerator;
             try
             {
-                value1 = System.Convert.ToDouble(values[0]);
+                numerator = System.Convert.ToDouble(values[0]);
             }
             catch
             {
-                value1 = 0;
+                numerator = 0;
             }
 
-            double value2;
+            double divisor;
             try
             {
-                value2 = System.Convert.ToDouble(values[1]);
+                divisor = System.Convert.ToDouble(values[1]);
             }
             catch
             {
-                value2 = 1;
+                divisor = 1;
             }
 
             // Double division never throws: a zero divisor gives Infinity, or NaN for 0/0.
-            return value1 / value2;
+            return numerator / divisor;
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)

@@ -19,27 +19,27 @@ namespace CleanMyPC.Controls.WindowControls
 		{
 			add
 			{
-				EventHandler eventHandler = onClosing;
-				EventHandler eventHandler2;
+				EventHandler currentHandlers = onClosing;
+				EventHandler seenHandlers;
 				do
 				{
-					eventHandler2 = eventHandler;
-					EventHandler value2 = (EventHandler)Delegate.Combine(eventHandler2, value);
-					eventHandler = Interlocked.CompareExchange(ref onClosing, value2, eventHandler2);
+					seenHandlers = currentHandlers;
+					EventHandler newHandlers = (EventHandler)Delegate.Combine(seenHandlers, value);
+					currentHandlers = Interlocked.CompareExchange(ref onClosing, newHandlers, seenHandlers);
 				}
-				while ((object)eventHandler != eventHandler2);
+				while ((object)currentHandlers != seenHandlers);
 			}
 			remove
 			{
-				EventHandler eventHandler = onClosing;
-				EventHandler eventHandler2;
+				EventHandler currentHandlers = onClosing;
+				EventHandler seenHandlers;
 				do
 				{
-					eventHandler2 = eventHandler;
-					EventHandler value2 = (EventHandler)Delegate.Remove(eventHandler2, value);
-					eventHandler = Interlocked.CompareExchange(ref onClosing, value2, eventHandler2);
+					seenHandlers = currentHandlers;
+					EventHandler newHandlers = (EventHandler)Delegate.Remove(seenHandlers, value);
+					currentHandlers = Interlocked.CompareExchange(ref onClosing, newHandlers, seenHandlers);
 				}
-				while ((object)eventHandler != eventHandler2);
+				while ((object)currentHandlers != seenHandlers);
 			}
 		}
 

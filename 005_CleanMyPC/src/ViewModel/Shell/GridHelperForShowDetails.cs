@@ -45,24 +45,21 @@ namespace CleanMyPC.ViewModel.Shell
 		public void ShowDetailsGridOnLoaded(object sender, RoutedEventArgs e)
 		{
 			Grid grid = sender as Grid;
-			bool flag = grid != null;
-			if (flag)
+			if (grid != null)
 			{
 				this.VisibilityBorder = grid.Visibility;
 				this.OpacityBorder = grid.Opacity;
-				System.ComponentModel.DependencyPropertyDescriptor dependencyPropertyDescriptor = System.ComponentModel.DependencyPropertyDescriptor.FromProperty(UIElement.OpacityProperty, typeof(Grid));
-				bool flag2 = dependencyPropertyDescriptor != null;
-				if (flag2)
+				System.ComponentModel.DependencyPropertyDescriptor opacityDescriptor = System.ComponentModel.DependencyPropertyDescriptor.FromProperty(UIElement.OpacityProperty, typeof(Grid));
+				if (opacityDescriptor != null)
 				{
 					// AddValueChanged keeps the handler until it is removed, and nothing here
 					// removes it; loading the grid again adds a second subscription.
-					dependencyPropertyDescriptor.AddValueChanged((Grid)sender, new EventHandler(this.OpacityChanged));
+					opacityDescriptor.AddValueChanged((Grid)sender, new EventHandler(this.OpacityChanged));
 				}
-				System.ComponentModel.DependencyPropertyDescriptor dependencyPropertyDescriptor2 = System.ComponentModel.DependencyPropertyDescriptor.FromProperty(UIElement.VisibilityProperty, typeof(Grid));
-				bool flag3 = dependencyPropertyDescriptor2 != null;
-				if (flag3)
+				System.ComponentModel.DependencyPropertyDescriptor visibilityDescriptor = System.ComponentModel.DependencyPropertyDescriptor.FromProperty(UIElement.VisibilityProperty, typeof(Grid));
+				if (visibilityDescriptor != null)
 				{
-					dependencyPropertyDescriptor2.AddValueChanged((Grid)sender, new EventHandler(this.VisibilityChanged));
+					visibilityDescriptor.AddValueChanged((Grid)sender, new EventHandler(this.VisibilityChanged));
 				}
 			}
 		}
@@ -70,8 +67,7 @@ namespace CleanMyPC.ViewModel.Shell
 		private void VisibilityChanged(object sender, EventArgs e)
 		{
 			Grid grid = sender as Grid;
-			bool flag = grid != null;
-			if (flag)
+			if (grid != null)
 			{
 				this.VisibilityBorder = grid.Visibility;
 			}
@@ -80,8 +76,7 @@ namespace CleanMyPC.ViewModel.Shell
 		private void OpacityChanged(object sender, EventArgs e)
 		{
 			Grid grid = sender as Grid;
-			bool flag = grid != null;
-			if (flag)
+			if (grid != null)
 			{
 				this.OpacityBorder = grid.Opacity;
 			}

@@ -393,10 +393,10 @@ namespace CleanMyPC.ViewModel.MainControls.MyComputerHelpers
 				myComputerViewModel.ContentHelper.ScanCompletedDescriptionSemiBold = onlySizeSizeToStringConverter.Convert(((TrashItemViewModel)myComputerViewModel.TrashHeaderResultViewModel).SelectedSize, null, null, CultureInfo.InvariantCulture)?.ToString() + "";
 				MyComputerContentHelper contentHelper = myComputerViewModel.ContentHelper;
 				TrashItemViewModel trashHeaderResultViewModel = (TrashItemViewModel)myComputerViewModel.TrashHeaderResultViewModel;
-				object obj = onlyTypeSizeToStringConverter.Convert(trashHeaderResultViewModel.SelectedSize, null, null, CultureInfo.InvariantCulture);
+				object sizeUnit = onlyTypeSizeToStringConverter.Convert(trashHeaderResultViewModel.SelectedSize, null, null, CultureInfo.InvariantCulture);
 				// The unit text is followed by the localized "found" word. For example, a unit
 				// string "MB" becomes "MB " plus Locale.ScanFound.
-				contentHelper.ScanCompletedDescriptionLight = obj?.ToString() + " " + App.CurrentApp.Locale.ScanFound;
+				contentHelper.ScanCompletedDescriptionLight = sizeUnit?.ToString() + " " + App.CurrentApp.Locale.ScanFound;
 				break;
 			}
 			case CompleteState.Cleaned:
@@ -408,12 +408,12 @@ namespace CleanMyPC.ViewModel.MainControls.MyComputerHelpers
 				UserSettings current = UserSettings.Current;
 				// The cleaned summary reads the stored LastTimeCleaned value, not the current
 				// selection. A language change therefore re-renders the last clean's size.
-				object obj2 = onlySizeSizeToStringConverter.Convert(current.LastTimeCleaned, null, null, CultureInfo.InvariantCulture);
-				contentHelper2.CleanCompletedDescriptionSemiBold = obj2?.ToString() + "";
+				object sizeNumber = onlySizeSizeToStringConverter.Convert(current.LastTimeCleaned, null, null, CultureInfo.InvariantCulture);
+				contentHelper2.CleanCompletedDescriptionSemiBold = sizeNumber?.ToString() + "";
 				MyComputerContentHelper contentHelper3 = myComputerViewModel.ContentHelper;
 				UserSettings current2 = UserSettings.Current;
-				object obj3 = onlyTypeSizeToStringConverter.Convert(current2.LastTimeCleaned, null, null, CultureInfo.InvariantCulture);
-				contentHelper3.CleanCompletedDescriptionLight = obj3?.ToString() + " " + App.CurrentApp.Locale.CleanFound;
+				object sizeUnit = onlyTypeSizeToStringConverter.Convert(current2.LastTimeCleaned, null, null, CultureInfo.InvariantCulture);
+				contentHelper3.CleanCompletedDescriptionLight = sizeUnit?.ToString() + " " + App.CurrentApp.Locale.CleanFound;
 				break;
 			}
 			case CompleteState.NothingToClean:

@@ -125,8 +125,7 @@ namespace CleanMyPC.ViewModel.SplashScreen
 		public void ActivationView_OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
 		{
 			Window window = sender as Window;
-			bool flag2 = !(sender is Window);
-			if (!flag2)
+			if (sender is Window)
 			{
 				window.DragMove();
 			}

@@ -385,9 +385,9 @@ namespace CleanMyPC.ViewModel.MainControls
 						// The containers are sorted by level, so parents are ticked before their
 						// children.
 						listViewItemContaiers3.Sort((CleanMyPCTreeListViewItem itemFromTree1, CleanMyPCTreeListViewItem itemFromTree2) => itemFromTree1.Level - itemFromTree2.Level);
-						foreach (CleanMyPCTreeListViewItem item2 in listViewItemContaiers3)
+						foreach (CleanMyPCTreeListViewItem container in listViewItemContaiers3)
 						{
-							item2.DataItem.Delete = true;
+							container.DataItem.Delete = true;
 						}
 					};
 					contextMenu.Items.Add(menuCheck3);
@@ -399,9 +399,9 @@ namespace CleanMyPC.ViewModel.MainControls
 					{
 						List<CleanMyPCTreeListViewItem> listViewItemContaiers2 = treeView.GetListViewItemContaiers();
 						listViewItemContaiers2.Sort((CleanMyPCTreeListViewItem itemFromTree1, CleanMyPCTreeListViewItem itemFromTree2) => itemFromTree1.Level - itemFromTree2.Level);
-						foreach (CleanMyPCTreeListViewItem item3 in listViewItemContaiers2)
+						foreach (CleanMyPCTreeListViewItem container in listViewItemContaiers2)
 						{
-							item3.DataItem.Delete = false;
+							container.DataItem.Delete = false;
 						}
 					};
 					contextMenu.Items.Add(menuCheck3);

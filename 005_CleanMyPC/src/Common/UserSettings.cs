@@ -1037,8 +1037,8 @@ namespace CleanMyPC.Common
                         var installDateParsed = installDate == null ? string.Empty : installDate.ToString();
 
                         Program.InternalLog("Check for PrivacyShareSystemInfo start");
-                        var value3 = registryKey.GetValue(Constants.REGISTRY_VALUE_PRIVACY_SHARE_SYSTEM_INFO);
-                        var privacyShareSystemInfoFlag = value3 == null ? string.Empty : value3.ToString();
+                        var privacyShareSystemInfoValue = registryKey.GetValue(Constants.REGISTRY_VALUE_PRIVACY_SHARE_SYSTEM_INFO);
+                        var privacyShareSystemInfoFlag = privacyShareSystemInfoValue == null ? string.Empty : privacyShareSystemInfoValue.ToString();
                         // The registry value, when it equals one of the flag constants, overrides
                         // the file; any other value leaves the file's setting.
                         if (string.Equals(privacyShareSystemInfoFlag, Constants.REGISTRY_FLAG_TRUE))

@@ -22,80 +22,80 @@ public class SpecificPaths
 
     public static string SafeGetEnvironmentFolderPath(Environment.SpecialFolder folder)
     {
-        string text = null;
+        string folderPath = null;
         try
         {
-            text = Environment.GetFolderPath(folder);
+            folderPath = Environment.GetFolderPath(folder);
         }
         catch
         {
         }
         // A failed lookup and an empty result are treated alike, so both fall back to fixed paths
         // built on drive C and the current user name.
-        if (text == null || text.Trim() == string.Empty)
+        if (folderPath == null || folderPath.Trim() == string.Empty)
         {
             switch (folder)
             {
                 case Environment.SpecialFolder.ApplicationData:
-                    text = "C:\\Users\\" + Environment.UserName + "\\AppData\\Roaming\\";
+                    folderPath = "C:\\Users\\" + Environment.UserName + "\\AppData\\Roaming\\";
                     break;
                 case Environment.SpecialFolder.CommonApplicationData:
-                    text = "C:\\ProgramData\\";
+                    folderPath = "C:\\ProgramData\\";
                     break;
                 case Environment.SpecialFolder.CommonProgramFiles:
-                    text = "C:\\Program Files\\Common Files\\";
+                    folderPath = "C:\\Program Files\\Common Files\\";
                     break;
                 case Environment.SpecialFolder.Cookies:
-                    text = "C:\\Users\\" + Environment.UserName + "\\AppData\\Local\\Microsoft\\Windows\\INetCookies\\";
+                    folderPath = "C:\\Users\\" + Environment.UserName + "\\AppData\\Local\\Microsoft\\Windows\\INetCookies\\";
                     break;
                 case Environment.SpecialFolder.Desktop:
                 case Environment.SpecialFolder.DesktopDirectory:
-                    text = "C:\\Users\\" + Environment.UserName + "\\Desktop\\";
+                    folderPath = "C:\\Users\\" + Environment.UserName + "\\Desktop\\";
                     break;
                 case Environment.SpecialFolder.Favorites:
-                    text = "C:\\Users\\" + Environment.UserName + "\\Favorites\\";
+                    folderPath = "C:\\Users\\" + Environment.UserName + "\\Favorites\\";
                     break;
                 case Environment.SpecialFolder.History:
-                    text = "C:\\Users\\" + Environment.UserName + "\\AppData\\Local\\Microsoft\\Windows\\History\\";
+                    folderPath = "C:\\Users\\" + Environment.UserName + "\\AppData\\Local\\Microsoft\\Windows\\History\\";
                     break;
                 case Environment.SpecialFolder.InternetCache:
-                    text = "C:\\Users\\" + Environment.UserName + "\\AppData\\Local\\Microsoft\\Windows\\INetCache\\";
+                    folderPath = "C:\\Users\\" + Environment.UserName + "\\AppData\\Local\\Microsoft\\Windows\\INetCache\\";
                     break;
                 case Environment.SpecialFolder.LocalApplicationData:
-                    text = "C:\\Users\\" + Environment.UserName + "\\AppData\\Local\\";
+                    folderPath = "C:\\Users\\" + Environment.UserName + "\\AppData\\Local\\";
                     break;
                 case Environment.SpecialFolder.Personal:
-                    text = "C:\\Users\\" + Environment.UserName + "\\Documents\\";
+                    folderPath = "C:\\Users\\" + Environment.UserName + "\\Documents\\";
                     break;
                 case Environment.SpecialFolder.MyMusic:
-                    text = "C:\\Users\\" + Environment.UserName + "\\Music\\";
+                    folderPath = "C:\\Users\\" + Environment.UserName + "\\Music\\";
                     break;
                 case Environment.SpecialFolder.MyPictures:
-                    text = "C:\\Users\\" + Environment.UserName + "\\Pictures\\";
+                    folderPath = "C:\\Users\\" + Environment.UserName + "\\Pictures\\";
                     break;
                 case Environment.SpecialFolder.ProgramFiles:
-                    text = "C:\\Program Files\\";
+                    folderPath = "C:\\Program Files\\";
                     break;
                 case Environment.SpecialFolder.Programs:
-                    text = "C:\\Users\\" + Environment.UserName + "\\AppData\\Roaming\\Microsoft\\Windows\\Start Menu\\Programs\\";
+                    folderPath = "C:\\Users\\" + Environment.UserName + "\\AppData\\Roaming\\Microsoft\\Windows\\Start Menu\\Programs\\";
                     break;
                 case Environment.SpecialFolder.Recent:
-                    text = "C:\\Users\\" + Environment.UserName + "\\AppData\\Roaming\\Microsoft\\Windows\\Recent\\";
+                    folderPath = "C:\\Users\\" + Environment.UserName + "\\AppData\\Roaming\\Microsoft\\Windows\\Recent\\";
                     break;
                 case Environment.SpecialFolder.SendTo:
-                    text = "C:\\Users\\" + Environment.UserName + "\\AppData\\Roaming\\Microsoft\\Windows\\SendTo\\";
+                    folderPath = "C:\\Users\\" + Environment.UserName + "\\AppData\\Roaming\\Microsoft\\Windows\\SendTo\\";
                     break;
                 case Environment.SpecialFolder.StartMenu:
-                    text = "C:\\Users\\" + Environment.UserName + "\\AppData\\Roaming\\Microsoft\\Windows\\Start Menu\\";
+                    folderPath = "C:\\Users\\" + Environment.UserName + "\\AppData\\Roaming\\Microsoft\\Windows\\Start Menu\\";
                     break;
                 case Environment.SpecialFolder.Startup:
-                    text = "C:\\Users\\" + Environment.UserName + "\\AppData\\Roaming\\Microsoft\\Windows\\Start Menu\\Programs\\Startup\\";
+                    folderPath = "C:\\Users\\" + Environment.UserName + "\\AppData\\Roaming\\Microsoft\\Windows\\Start Menu\\Programs\\Startup\\";
                     break;
                 case Environment.SpecialFolder.System:
-                    text = "C:\\Windows\\System32\\";
+                    folderPath = "C:\\Windows\\System32\\";
                     break;
                 case Environment.SpecialFolder.Templates:
-                    text = "C:\\Users\\" + Environment.UserName + "\\AppData\\Roaming\\Microsoft\\Windows\\Templates\\";
+                    folderPath = "C:\\Users\\" + Environment.UserName + "\\AppData\\Roaming\\Microsoft\\Windows\\Templates\\";
                     break;
                 // These folders have no fallback, so the method returns null or the blank string
                 // it got when the lookup fails.
@@ -109,7 +109,7 @@ public class SpecificPaths
                     break;
             }
         }
-        return text;
+        return folderPath;
     }
 
     public static List<string> PossibleNamesAllUsers { get; } = new List<string> { "Все пользователи", "All Users" };
@@ -141,8 +141,7 @@ public class SpecificPaths
                             GetProfilesDirectory(stringBuilder, ref lpcchSize);
                             string[] directories = Directory.GetDirectories(stringBuilder.ToString());
                             List<string> users = new List<string>();
-                            string[] array = directories;
-                            foreach (string path in array)
+                            foreach (string path in directories)
                             {
                                 users.Add(Path.GetFileName(path));
                             }
@@ -153,14 +152,13 @@ public class SpecificPaths
                             // Fallback takes the profiles root from the roaming AppData path, cut
                             // at the first separator after index 4. For example
                             // "C:\Users\Bob\AppData\Roaming\" gives "C:\Users".
-                            string text = SafeGetEnvironmentFolderPath(Environment.SpecialFolder.ApplicationData);
-                            int num = text.IndexOf("\\", 4);
-                            string[] directories2 = Directory.GetDirectories(text.Substring(0, num));
+                            string roamingAppData = SafeGetEnvironmentFolderPath(Environment.SpecialFolder.ApplicationData);
+                            int profilesRootLength = roamingAppData.IndexOf("\\", 4);
+                            string[] directories = Directory.GetDirectories(roamingAppData.Substring(0, profilesRootLength));
                             List<string> users = new List<string>();
-                            string[] array = directories2;
-                            foreach (string path2 in array)
+                            foreach (string path in directories)
                             {
-                                users.Add(Path.GetFileName(path2));
+                                users.Add(Path.GetFileName(path));
                             }
                             _allUsers = users;
                         }
@@ -182,31 +180,31 @@ public class SpecificPaths
     /// </summary>
     public static string GetFullPath(string specificPath)
     {
-        string text = "";
+        string fullPath = "";
         // RemoveEmptyEntries drops doubled separators, so "a\\b" splits the same as "a\b".
-        string[] array = specificPath.Split(new char[1] { Path.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries);
-        for (int i = 0; i < array.Length; i++)
+        string[] segments = specificPath.Split(new char[1] { Path.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries);
+        for (int i = 0; i < segments.Length; i++)
         {
-            if (array[i].StartsWith("||"))
+            if (segments[i].StartsWith("||"))
             {
-                if (array[i].EndsWith("||"))
+                if (segments[i].EndsWith("||"))
                 {
-                    array[i] = GetSpecificFolderPath(array[i].ToLower());
+                    segments[i] = GetSpecificFolderPath(segments[i].ToLower());
                 }
             }
 
-            if (string.IsNullOrEmpty(array[i]))
+            if (string.IsNullOrEmpty(segments[i]))
             {
                 return "";
             }
-            text = text + array[i] + Path.DirectorySeparatorChar;
+            fullPath = fullPath + segments[i] + Path.DirectorySeparatorChar;
         }
         // Trailing separators are trimmed, but a bare drive root such as "C:\" keeps its slash.
-        while (text.EndsWith("\\") && (text.Length != 3 || text[1] != ':' || text[2] != '\\'))
+        while (fullPath.EndsWith("\\") && (fullPath.Length != 3 || fullPath[1] != ':' || fullPath[2] != '\\'))
         {
-            text = text.Remove(text.Length - 1);
+            fullPath = fullPath.Remove(fullPath.Length - 1);
         }
-        return text;
+        return fullPath;
     }
 
     /// <summary>
@@ -215,15 +213,15 @@ public class SpecificPaths
     /// </summary>
     private static uint ComputeStringHash(string s)
     {
-        uint num = 2166136261u;
+        uint hash = 2166136261u;
         if (s != null)
         {
             for (int i = 0; i < s.Length; i++)
             {
-                num = (s[i] ^ num) * 16777619;
+                hash = (s[i] ^ hash) * 16777619;
             }
         }
-        return num;
+        return hash;
     }
 
     /// <summary>
@@ -232,7 +230,7 @@ public class SpecificPaths
     /// </summary>
     private static string GetSpecificFolderPath(string strSpPath)
     {
-        string text3;
+        string userName;
         // Some cases compare the string after the hash matches, to guard against collisions. The
         // other cases rely on the hash alone.
         switch (ComputeStringHash(strSpPath))
@@ -266,129 +264,124 @@ public class SpecificPaths
             case 2376493598u:
             case 1657613056u:
             {
-                string text2 = SafeGetEnvironmentFolderPath(Environment.SpecialFolder.System);
+                string systemFolder = SafeGetEnvironmentFolderPath(Environment.SpecialFolder.System);
                 // Parent of System32, for example "C:\Windows".
-                return text2.Remove(text2.LastIndexOf('\\'));
+                return systemFolder.Remove(systemFolder.LastIndexOf('\\'));
             }
             case 1649982977u:
             case 1121729559u:
             {
-                string source2 = SafeGetEnvironmentFolderPath(Environment.SpecialFolder.LocalApplicationData);
-                text3 = Environment.UserName;
-                string[] array = source2.Split(new char[1] { Path.DirectorySeparatorChar });
-                string text4 = "";
-                string[] array2 = array;
-                foreach (string text5 in array2)
+                string localAppData = SafeGetEnvironmentFolderPath(Environment.SpecialFolder.LocalApplicationData);
+                userName = Environment.UserName;
+                string[] segments = localAppData.Split(new char[1] { Path.DirectorySeparatorChar });
+                string maskedPath = "";
+                foreach (string segment in segments)
                 {
                     // Any segment containing the user name becomes "||", the profile wildcard.
                     // This also catches segments where the name is only a substring.
-                    if (text5.Contains(text3))
+                    if (segment.Contains(userName))
                     {
-                        text4 = text4 + "||" + Path.DirectorySeparatorChar;
+                        maskedPath = maskedPath + "||" + Path.DirectorySeparatorChar;
                     }
                     else
                     {
-                        text4 = text4 + text5 + Path.DirectorySeparatorChar;
+                        maskedPath = maskedPath + segment + Path.DirectorySeparatorChar;
                     }
                 }
-                return text4.TrimEnd(Path.DirectorySeparatorChar);
+                return maskedPath.TrimEnd(Path.DirectorySeparatorChar);
             }
             case 2164025615u:
             {
-                string source3 = SafeGetEnvironmentFolderPath(Environment.SpecialFolder.ApplicationData);
+                string roamingAppData = SafeGetEnvironmentFolderPath(Environment.SpecialFolder.ApplicationData);
                 // Dropping the last segment of roaming AppData leaves the AppData folder.
-                string text6 = source3.Remove(source3.LastIndexOf('\\'));
-                text3 = Environment.UserName;
-                string[] array3 = text6.Split(new char[1] { Path.DirectorySeparatorChar });
-                string text7 = "";
-                string[] array4 = array3;
-                foreach (string text8 in array4)
+                string appDataFolder = roamingAppData.Remove(roamingAppData.LastIndexOf('\\'));
+                userName = Environment.UserName;
+                string[] segments = appDataFolder.Split(new char[1] { Path.DirectorySeparatorChar });
+                string maskedPath = "";
+                foreach (string segment in segments)
                 {
-                    if (text8.Contains(text3))
+                    if (segment.Contains(userName))
                     {
-                        text7 = text7 + "||" + Path.DirectorySeparatorChar;
+                        maskedPath = maskedPath + "||" + Path.DirectorySeparatorChar;
                     }
                     else
                     {
-                        text7 = text7 + text8 + Path.DirectorySeparatorChar;
+                        maskedPath = maskedPath + segment + Path.DirectorySeparatorChar;
                     }
                 }
-                return text7.TrimEnd(Path.DirectorySeparatorChar);
+                return maskedPath.TrimEnd(Path.DirectorySeparatorChar);
             }
             case 1257559073u:
             case 4144502839u:
             {
-                string source4 = SafeGetEnvironmentFolderPath(Environment.SpecialFolder.ApplicationData);
-                string text9 = source4.Remove(source4.LastIndexOf('\\'));
-                text3 = Environment.UserName;
-                string[] array5 = text9.Split(new char[1] { Path.DirectorySeparatorChar });
-                string text10 = "";
-                string[] array6 = array5;
-                foreach (string text11 in array6)
+                string roamingAppData = SafeGetEnvironmentFolderPath(Environment.SpecialFolder.ApplicationData);
+                string appDataFolder = roamingAppData.Remove(roamingAppData.LastIndexOf('\\'));
+                userName = Environment.UserName;
+                string[] segments = appDataFolder.Split(new char[1] { Path.DirectorySeparatorChar });
+                string maskedPath = "";
+                foreach (string segment in segments)
                 {
-                    if (text11.Contains(text3))
+                    if (segment.Contains(userName))
                     {
-                        text10 = text10 + "||" + Path.DirectorySeparatorChar;
+                        maskedPath = maskedPath + "||" + Path.DirectorySeparatorChar;
                     }
                     else
                     {
-                        text10 = text10 + text11 + Path.DirectorySeparatorChar;
+                        maskedPath = maskedPath + segment + Path.DirectorySeparatorChar;
                     }
                 }
                 // Unlike the sibling cases, this one keeps a trailing separator before "Cookies\".
-                return text10 + "Cookies\\";
+                return maskedPath + "Cookies\\";
             }
             case 2639744352u:
             case 3548088869u:
             {
-                string source6 = SafeGetEnvironmentFolderPath(Environment.SpecialFolder.Personal);
-                string text14 = source6.Remove(source6.LastIndexOf('\\'));
+                string documentsFolder = SafeGetEnvironmentFolderPath(Environment.SpecialFolder.Personal);
+                string profileFolder = documentsFolder.Remove(documentsFolder.LastIndexOf('\\'));
                 // Goes two levels up from Documents and appends a fixed download folder name. For
                 // example "C:\Users\Bob\Documents" gives "C:\Users\Загрузки\".
-                return text14.Remove(text14.LastIndexOf('\\') + 1) + "Загрузки\\";
+                return profileFolder.Remove(profileFolder.LastIndexOf('\\') + 1) + "Загрузки\\";
             }
             case 4206536642u:
             case 890855339u:
             {
-                string source8 = SafeGetEnvironmentFolderPath(Environment.SpecialFolder.ApplicationData);
-                text3 = Environment.UserName;
-                string[] array7 = source8.Split(new char[1] { Path.DirectorySeparatorChar });
-                string text17 = "";
-                string[] array8 = array7;
-                foreach (string text18 in array8)
+                string roamingAppData = SafeGetEnvironmentFolderPath(Environment.SpecialFolder.ApplicationData);
+                userName = Environment.UserName;
+                string[] segments = roamingAppData.Split(new char[1] { Path.DirectorySeparatorChar });
+                string maskedPath = "";
+                foreach (string segment in segments)
                 {
-                    if (text18.Contains(text3))
+                    if (segment.Contains(userName))
                     {
-                        text17 = text17 + "||" + Path.DirectorySeparatorChar;
+                        maskedPath = maskedPath + "||" + Path.DirectorySeparatorChar;
                     }
                     else
                     {
-                        text17 = text17 + text18 + Path.DirectorySeparatorChar;
+                        maskedPath = maskedPath + segment + Path.DirectorySeparatorChar;
                     }
                 }
-                return text17.TrimEnd(Path.DirectorySeparatorChar);
+                return maskedPath.TrimEnd(Path.DirectorySeparatorChar);
             }
             case 1281250607u:
                 return SafeGetEnvironmentFolderPath(Environment.SpecialFolder.CommonApplicationData);
             case 2276753387u:
             {
-                string source7 = SafeGetEnvironmentFolderPath(Environment.SpecialFolder.Personal);
-                text3 = Environment.UserName;
-                string[] array11 = source7.Split(new char[1] { Path.DirectorySeparatorChar });
-                string text21 = "";
-                string[] array12 = array11;
-                foreach (string text22 in array12)
+                string documentsFolder = SafeGetEnvironmentFolderPath(Environment.SpecialFolder.Personal);
+                userName = Environment.UserName;
+                string[] segments = documentsFolder.Split(new char[1] { Path.DirectorySeparatorChar });
+                string maskedPath = "";
+                foreach (string segment in segments)
                 {
-                    if (text22.Contains(text3))
+                    if (segment.Contains(userName))
                     {
-                        text21 = text21 + "||" + Path.DirectorySeparatorChar;
+                        maskedPath = maskedPath + "||" + Path.DirectorySeparatorChar;
                     }
                     else
                     {
-                        text21 = text21 + text22 + Path.DirectorySeparatorChar;
+                        maskedPath = maskedPath + segment + Path.DirectorySeparatorChar;
                     }
                 }
-                return text21.TrimEnd(Path.DirectorySeparatorChar);
+                return maskedPath.TrimEnd(Path.DirectorySeparatorChar);
             }
             case 1828378630u:
                 return SafeGetEnvironmentFolderPath(Environment.SpecialFolder.UserProfile);
@@ -397,38 +390,37 @@ public class SpecificPaths
             case 2244945025u:
                 return "*";
         }
-        string text = strSpPath.Replace("||", "");
+        string variableName = strSpPath.Replace("||", "");
         // Both operands test the same "||", so any wrapped token reads the User-scope variable first,
         // falling back to the Process scope, and an unwrapped name reads the Process-scope one.
-        string environmentVariable = Environment.GetEnvironmentVariable(target: (!strSpPath.Contains("||") && !strSpPath.Contains("||")) ? EnvironmentVariableTarget.Process : EnvironmentVariableTarget.User, variable: text) ?? Environment.GetEnvironmentVariable(text);
+        string environmentVariable = Environment.GetEnvironmentVariable(target: (!strSpPath.Contains("||") && !strSpPath.Contains("||")) ? EnvironmentVariableTarget.Process : EnvironmentVariableTarget.User, variable: variableName) ?? Environment.GetEnvironmentVariable(variableName);
         // A variable that is not set yields "", which makes GetFullPath return "".
         if (environmentVariable == null)
         {
             return "";
         }
-        text3 = Environment.UserName;
-        string[] array9 = environmentVariable.Split(new char[1] { Path.DirectorySeparatorChar });
-        string text19 = "";
-        string[] array10 = array9;
-        foreach (string text20 in array10)
+        userName = Environment.UserName;
+        string[] valueSegments = environmentVariable.Split(new char[1] { Path.DirectorySeparatorChar });
+        string maskedValue = "";
+        foreach (string valueSegment in valueSegments)
         {
-            if (text20.Contains(text3))
+            if (valueSegment.Contains(userName))
             {
-                text19 = text19 + "||" + Path.DirectorySeparatorChar;
+                maskedValue = maskedValue + "||" + Path.DirectorySeparatorChar;
             }
             else
             {
-                text19 = text19 + text20 + Path.DirectorySeparatorChar;
+                maskedValue = maskedValue + valueSegment + Path.DirectorySeparatorChar;
             }
         }
         try
         {
-            text19 = text19.TrimEnd(Path.DirectorySeparatorChar);
-            return text19;
+            maskedValue = maskedValue.TrimEnd(Path.DirectorySeparatorChar);
+            return maskedValue;
         }
         catch
         {
-            return text19;
+            return maskedValue;
         }
     }
 
@@ -466,20 +458,20 @@ public class SpecificPaths
         {
             return false;
         }
-        List<string> list = new List<string>();
-        int num = extensions.Count - 1;
-        for (int i = 0; i < num; i++)
+        List<string> earlierPieces = new List<string>();
+        int lastIndex = extensions.Count - 1;
+        for (int i = 0; i < lastIndex; i++)
         {
-            list.Add(extensions[i]);
+            earlierPieces.Add(extensions[i]);
         }
         // A literal suffix match is taken greedily, with no backtracking into the other branches.
-        if (str.EndsWith(extensions[num]))
+        if (str.EndsWith(extensions[lastIndex]))
         {
-            string str2 = str.Substring(0, str.Length - extensions[num].Length);
-            return CheckFormat(str2, list);
+            string remainder = str.Substring(0, str.Length - extensions[lastIndex].Length);
+            return CheckFormat(remainder, earlierPieces);
         }
         // The remaining text must be exactly one of the two Program Files names.
-        if (extensions[num] == "||user||")
+        if (extensions[lastIndex] == "||user||")
         {
             if (!(str == "Program Files"))
             {
@@ -487,29 +479,29 @@ public class SpecificPaths
             }
             return true;
         }
-        if (extensions[num] == "||")
+        if (extensions[lastIndex] == "||")
         {
             // "||" matches only the name of an existing profile folder.
             return AllUsers.Contains(str);
         }
-        if (extensions[num] == "*")
+        if (extensions[lastIndex] == "*")
         {
             // A trailing lone "*" matches any text within a single path segment.
             if (extensions.Count == 1)
             {
                 return !str.Contains("\\");
             }
-            int num2 = str.Length;
+            int prefixLength = str.Length;
             // Tries shorter prefixes for the earlier pieces. Reaching a separator ends the search,
             // so "*" never crosses a folder boundary.
-            while ((num2 = num2 - 1) > 0)
+            while ((prefixLength = prefixLength - 1) > 0)
             {
-                string text = str.Substring(0, num2);
-                if (text.EndsWith("\\"))
+                string prefix = str.Substring(0, prefixLength);
+                if (prefix.EndsWith("\\"))
                 {
-                    return CheckFormat(text, list);
+                    return CheckFormat(prefix, earlierPieces);
                 }
-                if (CheckFormat(text, list))
+                if (CheckFormat(prefix, earlierPieces))
                 {
                     return true;
                 }
@@ -517,10 +509,10 @@ public class SpecificPaths
             return false;
         }
         // "%_%" consumes exactly one character. An empty str here would make Substring throw.
-        if (extensions[num] == "%_%")
+        if (extensions[lastIndex] == "%_%")
         {
-            string str3 = str.Substring(0, str.Length - 1);
-            if (CheckFormat(str3, list))
+            string remainder = str.Substring(0, str.Length - 1);
+            if (CheckFormat(remainder, earlierPieces))
             {
                 return true;
             }
@@ -534,14 +526,14 @@ public class SpecificPaths
     /// </summary>
     private List<string> GetExtensionList(string extension)
     {
-        List<string> list = new List<string>();
-        bool flag = true;
+        List<string> pieces = new List<string>();
+        bool startNewPiece = true;
         for (int i = 0; i < extension.Length; i++)
         {
             if (extension[i] == '*')
             {
-                flag = true;
-                list.Add("*");
+                startNewPiece = true;
+                pieces.Add("*");
                 continue;
             }
             if (extension[i] == '%')
@@ -549,22 +541,20 @@ public class SpecificPaths
                 // A "%" not followed by "_%" is kept as a literal character.
                 if (i + 2 < extension.Length && extension[i + 1] == '_' && extension[i + 2] == '%')
                 {
-                    flag = true;
-                    list.Add("%_%");
+                    startNewPiece = true;
+                    pieces.Add("%_%");
                     i += 2;
                     continue;
                 }
             }
-            if (flag)
+            if (startNewPiece)
             {
-                list.Add("");
-                flag = false;
+                pieces.Add("");
+                startNewPiece = false;
             }
-            List<string> list2 = list;
-            int index = list.Count - 1;
-            list2[index] += extension[i];
+            pieces[pieces.Count - 1] += extension[i];
         }
-        return list;
+        return pieces;
     }
 
     /// <summary>

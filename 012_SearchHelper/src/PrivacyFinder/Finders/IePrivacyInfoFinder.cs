@@ -167,22 +167,22 @@ namespace SearchHelper.PrivacyFinder.Finders
                 historyAutocompleteInfo.Paths.Clear();
             
             // Тк C# edb не читает необходимо сохранить их отдельно
-            var  path2 = new ExecInfoPath(() => DeleteHistory());
-            if (path2.Pattern != null)
+            var  historyPath = new ExecInfoPath(() => DeleteHistory());
+            if (historyPath.Pattern != null)
             { 
-                path2.NeedsToBeDeleted = historyAutocompleteInfoSelected;
-                delInfo.Paths.Add(path2);
+                historyPath.NeedsToBeDeleted = historyAutocompleteInfoSelected;
+                delInfo.Paths.Add(historyPath);
             }
 
             //Destinations lists in Windows 10
             if (Common.SystemProfiler.OsVersion >= Common.OsVersion.Win10)
             {
-                var path4 = new ExecInfoPath(CleanDestinationsList);
-                if (path4.Pattern != null)
+                var destinationsListPath = new ExecInfoPath(CleanDestinationsList);
+                if (destinationsListPath.Pattern != null)
                 {
                     // Jump-list cleaning follows the History choice, not the Authorization choice.
-                    path4.NeedsToBeDeleted = historyAutocompleteInfoSelected;
-                    delInfo.Paths.Add(path4);
+                    destinationsListPath.NeedsToBeDeleted = historyAutocompleteInfoSelected;
+                    delInfo.Paths.Add(destinationsListPath);
                 }
             }
 

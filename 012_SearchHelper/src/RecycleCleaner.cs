@@ -39,8 +39,8 @@ namespace SearchHelper
 
 				do {
 					comparand = handler;
-					ScanCompalateHandler value2 = (ScanCompalateHandler)System.Delegate.Combine (comparand, value);
-					handler = System.Threading.Interlocked.CompareExchange<ScanCompalateHandler> (ref scanComplate,value2, comparand);
+					ScanCompalateHandler combined = (ScanCompalateHandler)System.Delegate.Combine (comparand, value);
+					handler = System.Threading.Interlocked.CompareExchange<ScanCompalateHandler> (ref scanComplate,combined, comparand);
 				} while ((object)handler != (object)comparand);
 			}
 			remove {
@@ -49,8 +49,8 @@ namespace SearchHelper
 
 				do {
 					comparand = handler;
-					ScanCompalateHandler value2 = (ScanCompalateHandler)System.Delegate.Remove (comparand, value);
-					handler = System.Threading.Interlocked.CompareExchange<ScanCompalateHandler> (ref scanComplate,value2, comparand);
+					ScanCompalateHandler reduced = (ScanCompalateHandler)System.Delegate.Remove (comparand, value);
+					handler = System.Threading.Interlocked.CompareExchange<ScanCompalateHandler> (ref scanComplate,reduced, comparand);
 				} while ((object)handler != (object)comparand);
 			}
 		}

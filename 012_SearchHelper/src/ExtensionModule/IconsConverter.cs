@@ -22,7 +22,7 @@ namespace SearchHelper.ExtensionModule
       JToken root = JToken.Load(reader);
       List<object> list = new List<object>();
 
-      int num = 0;
+      int bestResolution = 0;
 
       string result = string.Empty;
 
@@ -34,9 +34,9 @@ namespace SearchHelper.ExtensionModule
 
         // Strict comparison keeps the first path when sizes tie; with keys "16" and "48" the "48"
         // path wins. An empty object or only non-positive sizes yield an empty string.
-        if (resolution > num)
+        if (resolution > bestResolution)
         {
-          num = resolution;
+          bestResolution = resolution;
           result = value.Value;
         }
       }

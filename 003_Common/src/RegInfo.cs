@@ -207,9 +207,9 @@ namespace Common
                 RegInfo child = current._findChildByName(name);
                 if (child == null)
                 {
-                    // Names in PermanentItems become top-level nodes: the new node is attached to
-                    // this node through Add and then again to the current node, so the path lookup
-                    // continues from it.
+                    // Names in PermanentItems become top-level nodes: below the top, the new node is
+                    // attached to this node through Add and then also to the current node, so the
+                    // path lookup continues from it.
                     if (PermanentItems.NameList.ContainsKey(name))
                     {
                         RegInfo permanentItemInfo = new RegInfo(name)
@@ -221,7 +221,8 @@ namespace Common
                             permanentItemInfo.Delete = PermanentItems.NameList[name].Delete;
                         }
                         permanentItemInfo.ShowVisualChildren = true;
-                        Add(permanentItemInfo);
+                        if (current != this)
+                            Add(permanentItemInfo);
                         child = permanentItemInfo;
                     }
                     else
@@ -285,7 +286,8 @@ namespace Common
             RegInfo registryInfo = (RegInfo)d;
             // A node whose flag was cleared by a neighbour's cascade takes this change without
             // cascading further and re-arms its flag, so one user toggle spreads through the tree
-            // once instead of re-entering from every node it touches.
+            // once instead of re-entering from every node it touches. Flags that no change
+            // re-armed are re-armed after the cascade.
             if (registryInfo._toChange)
             {
                 // Children and ancestors are flagged first so that the Delete writes below do
@@ -294,6 +296,8 @@ namespace Common
                 registryInfo.RecalculateChildDelete();
                 registryInfo._setFlagToParents(false);
                 registryInfo.RecalculateParentDelete();
+                registryInfo._setFlagToChild(true);
+                registryInfo._setFlagToParents(true);
             }
             else
             {

@@ -277,9 +277,8 @@ public class SpecificPaths
                 string maskedPath = "";
                 foreach (string segment in segments)
                 {
-                    // Any segment containing the user name becomes "||", the profile wildcard.
-                    // This also catches segments where the name is only a substring.
-                    if (segment.Contains(userName))
+                    // The segment that is the user name becomes "||", the profile wildcard.
+                    if (segment == userName)
                     {
                         maskedPath = maskedPath + "||" + Path.DirectorySeparatorChar;
                     }
@@ -300,7 +299,7 @@ public class SpecificPaths
                 string maskedPath = "";
                 foreach (string segment in segments)
                 {
-                    if (segment.Contains(userName))
+                    if (segment == userName)
                     {
                         maskedPath = maskedPath + "||" + Path.DirectorySeparatorChar;
                     }
@@ -321,7 +320,7 @@ public class SpecificPaths
                 string maskedPath = "";
                 foreach (string segment in segments)
                 {
-                    if (segment.Contains(userName))
+                    if (segment == userName)
                     {
                         maskedPath = maskedPath + "||" + Path.DirectorySeparatorChar;
                     }
@@ -351,7 +350,7 @@ public class SpecificPaths
                 string maskedPath = "";
                 foreach (string segment in segments)
                 {
-                    if (segment.Contains(userName))
+                    if (segment == userName)
                     {
                         maskedPath = maskedPath + "||" + Path.DirectorySeparatorChar;
                     }
@@ -372,7 +371,7 @@ public class SpecificPaths
                 string maskedPath = "";
                 foreach (string segment in segments)
                 {
-                    if (segment.Contains(userName))
+                    if (segment == userName)
                     {
                         maskedPath = maskedPath + "||" + Path.DirectorySeparatorChar;
                     }
@@ -404,7 +403,7 @@ public class SpecificPaths
         string maskedValue = "";
         foreach (string valueSegment in valueSegments)
         {
-            if (valueSegment.Contains(userName))
+            if (valueSegment == userName)
             {
                 maskedValue = maskedValue + "||" + Path.DirectorySeparatorChar;
             }

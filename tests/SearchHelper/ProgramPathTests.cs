@@ -27,5 +27,26 @@ namespace Tests.SearchHelper
                 Environment.SetEnvironmentVariable("cmpc_tests_folder", null);
             }
         }
+
+        /// <summary>
+        /// Only the folder that is the user's name becomes the profile wildcard, not a folder
+        /// whose name merely contains it.
+        /// </summary>
+        [Fact]
+        public void PathWithVariableUnderTheUsersFolder_MasksOnlyThatFolder()
+        {
+            string files = Path.Combine(Path.GetTempPath(), Environment.UserName + "-files");
+            Environment.SetEnvironmentVariable("cmpc_tests_folder", Path.Combine(files, Environment.UserName));
+            try
+            {
+                var path = new XmlPath { Path = "||cmpc_tests_folder||" + Path.DirectorySeparatorChar + "Cache" };
+
+                Assert.Equal(Path.Combine(files, "||", "Cache") + Path.DirectorySeparatorChar, path.Path);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("cmpc_tests_folder", null);
+            }
+        }
     }
 }

@@ -46,7 +46,7 @@ namespace RegistryCleaner
          while (files.Count > 0)
          {
             // Each restore deletes its own file afterwards, so a completed restore cannot be
-            // applied a second time.
+            // applied a second time; one whose keys could not all be opened stays.
             RestoreBackup(files[files.Count - 1].FullName);
             files.RemoveAt(files.Count - 1);
          }
@@ -74,6 +74,7 @@ namespace RegistryCleaner
          }
 
          Microsoft.Win32.RegistryKey[] keys = new Microsoft.Win32.RegistryKey[r.Length];
+         bool allKeysOpened = true;
          for (int i = 0; i < r.Length; i++)
          {
             string strKey = r[i].BaseKey;
@@ -121,6 +122,7 @@ namespace RegistryCleaner
             }
             catch (Exception)
             {
+               allKeysOpened = false;
             }
 
             // Entries without stored values still have their keys recreated.
@@ -134,8 +136,10 @@ namespace RegistryCleaner
 
          reader.Close();
 
-         // The backup is deleted even when some of its keys could not be recreated.
-         DeleteBackupFile(backupFilePath);
+         // The backup is kept when a key could not be opened or created, so it can be restored
+         // again.
+         if (allKeysOpened)
+            DeleteBackupFile(backupFilePath);
 
          Logger.Log("} CreateBackup()");
       }

@@ -80,5 +80,21 @@ namespace Tests.RegistryCleaner
                 Assert.Equal("chosen", key.GetValue("State"));
             Assert.Equal(new[] { "Backup_2024.01.01 00-00-00.xml" }, Array.ConvertAll(Directory.GetFiles(backupDirectory), Path.GetFileName));
         }
+
+        /// <summary>
+        /// A key that cannot be created (here a name over the registry's 255 characters) leaves
+        /// its backup in place.
+        /// </summary>
+        [Fact]
+        public void Restore_KeepsTheBackupWhenAKeyCannotBeCreated()
+        {
+            string file = Path.Combine(backupDirectory, "Backup_2024.01.01 00-00-00.xml");
+            using (var writer = new StreamWriter(file, false))
+                new XmlSerializer(typeof(XmlRegistryError[])).Serialize(writer, new[] { new XmlRegistryError { BaseKey = "HKEY_CURRENT_USER", SubKey = OwnKey + @"\" + new string('k', 256) } });
+
+            Restore("Backup_2024.01.01 00-00-00.xml");
+
+            Assert.True(File.Exists(file));
+        }
     }
 }

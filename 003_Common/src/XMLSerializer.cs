@@ -143,9 +143,8 @@ namespace Common
                   if (currentState.CmpPropInfo != null)
                   {
                      // The value passed is state.ElementValue, the root's accumulated text, even
-                     // when currentState is the child. Setting a string property with it throws
-                     // for non-string types.
-                     currentState.CmpPropInfo.SetValue(deserializedObj, state.ElementValue);
+                     // when currentState is the child, converted to the property's type.
+                     currentState.CmpPropInfo.SetValue(deserializedObj, Convert.ChangeType(state.ElementValue, currentState.CmpPropInfo.PropertyInfo.PropertyType, System.Globalization.CultureInfo.InvariantCulture));
                   }
 
                   if (isChildState)

@@ -69,5 +69,22 @@ namespace Tests.CleanMyPC
                 Assert.Equal("Go", locale.Activate);
             }
         }
+
+        public class Counted
+        {
+            public int Count { get; set; }
+        }
+
+        /// <summary>
+        /// The serializer fills any type's simple properties from their text, numbers as well.
+        /// </summary>
+        [Fact]
+        public void NumberElement_IsReadIntoANumberProperty()
+        {
+            using (var stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes("<Counted><Count>3</Count></Counted>")))
+            {
+                Assert.Equal(3, ((Counted)new CleanMyPCXmlSerializer(typeof(Counted)).Deserialize(stream)).Count);
+            }
+        }
     }
 }

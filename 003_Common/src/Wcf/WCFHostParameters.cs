@@ -117,7 +117,7 @@ namespace Common.Wcf
                      return;
                }
 
-               if (this.ServiceSingletonInstance != null && this.ServiceSingletonInstance.GetType() != this.ServiceType)
+               if (this.ServiceSingletonInstance != null)
                   this.cmpServiceHost  = new ServiceHost(this.ServiceSingletonInstance, new Uri[] { new Uri(this.AssociatedWCFUri.FullParrentAddress) });
                else
                   this.cmpServiceHost = new ServiceHost(this.ServiceType, new Uri[] { new Uri(this.AssociatedWCFUri.FullParrentAddress) });

@@ -179,7 +179,7 @@ namespace CleanMyPC.OperationWindows {
 /*219*/                    _automaticCleanUpState = AutomaticCleanUpState.Start;
 /*221*/                    TitleTextBlock.Text = App.CurrentApp.Locale.RecycleCleanup;
 
-/*223*/                    TextRunUp(AboutTextBlock, string.Format(App.CurrentApp.Locale.AutomaticTrashCleanup, "<bold>" + sizeConv.Convert(trashSize, null, null, null) + "</bold>"));
+/*223*/                    TextRunUp(AboutTextBlock, string.Format(App.CurrentApp.Locale.AutomaticTrashCleanup, "<bold>" + sizeConv.Convert(this.trashSize, null, null, null) + "</bold>"));
 
 /*224*/                    Uri trashImageUri = new Uri(@"/Resources/AutomaticCleanUp/Trash.png", UriKind.RelativeOrAbsolute);
 
